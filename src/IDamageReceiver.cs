@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// caused is the object that dealt the damage.
+/// </summary>
+public interface IDamageReceiver
+{
+  void TakeDamage(float damage, GameObject caused);
+}

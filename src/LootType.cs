@@ -1,0 +1,16 @@
+/// <summary>
+/// Type of loot.
+/// </summary>
+public enum LootType
+{
+    /// <summary>
+    /// Flower loot.
+    /// </summary>
+    Flower = 0,
+
+
+    /// <summary>
+    /// Pebble loot.
+    /// </summary>
+    Pebble = 1
+}

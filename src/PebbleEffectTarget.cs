@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Carries no behaviour of its own.
+/// </summary>
+public class PebbleEffectTarget : MonoBehaviour {
+
+	void Start () {
+	
+	}
+}

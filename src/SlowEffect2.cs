@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no members and behaves exactly like the base Effect.
+/// </summary>
+public class SlowEffect2 : Effect {
+
+}

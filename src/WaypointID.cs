@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WaypointID : MonoBehaviour {
+    public int pathNumber;
+    public int waypointNumber;
+}
