@@ -6,5 +6,6 @@ public enum AltarType {
     /// Explicit values keep saved or serialized data stable if members are reordered.
     /// </summary>
     Standard = 0,
+    Food = Standard,
     Cave = 1
 }

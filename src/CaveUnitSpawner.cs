@@ -154,7 +154,8 @@ public class CaveUnitSpawner : MonoBehaviour
 		
 		// The inclusive bound asks for one call more than the free count; SpawnUnit's own limit
 		// check stops the surplus on server or offline.
-		for(int i = 0; i <= MaxUnitAllowed - unitCount; i++)
+		int missingUnits = MaxUnitAllowed - unitCount;
+		for(int i = 0; i <= missingUnits; i++)
 		{
 			SpawnUnit();
 		}

@@ -50,7 +50,7 @@ public class CavemanIconsController : MonoBehaviour {
 			CaveStatus[] caveStatusList = currentConfig.GetCavesStatus(stageInfo.StageId);
 			if (stageInfo.State == StageState.Unlocked) {
 				foreach (CaveStatus caveStatus in caveStatusList) {
-					if (caveStatus.Status == StageState.Unlocked) {
+					if (caveStatus.Status == CaveStatus.CStatus.Enabled) {
 						if (!gameHandler.UserSaveData.UnlockedCavemanList.Contains(caveStatus.CaveKey)) {
 							gameHandler.UserSaveData.UnlockedCavemanList.Add(caveStatus.CaveKey);
 							gameHandler.UserSaveData.Save();

@@ -12,5 +12,10 @@ public enum LootType
     /// <summary>
     /// Pebble loot.
     /// </summary>
-    Pebble = 1
+    Pebble = 1,
+
+    /// <summary>
+    /// Currency loot.
+    /// </summary>
+    Currency = 2
 }

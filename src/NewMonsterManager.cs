@@ -198,6 +198,9 @@ public class TutorialLevelOneHandlerNew : MonoBehaviour, ITutorialStepCallback {
 		
 		Messenger.Broadcast("savethecave.event.tutorialmessages.ended", MessengerMode.DONT_REQUIRE_LISTENER);
 		
+		PlayerPrefs.SetInt("tutorialLevelComplete", 1);
+		PlayerPrefs.Save();
+		
 		objectsHandler.ShowFlowerHUD(false);
 		
 		Destroy(gameObject);

@@ -334,7 +334,7 @@ public class StageMapController : MonoBehaviour
 		LevelMapStage levelMap = stageMarkerPosition[info.StageId];
 		GameObject newMarker = CreateStageMarker(new Vector3(levelMap.Position.x, levelMap.Position.y, levelMap.Position.z), info);
 		newMarker.transform.parent = stageMarkerHolder.transform;
-		if (info.State == StageState.Cleared && info.Rank == RankStar.Zero)
+		if (info.State == StageState.Cleared && info.Star == RankStar.Three)
 		{
 			SetupSparkle(newMarker);
 		}
@@ -414,7 +414,7 @@ public class StageMapController : MonoBehaviour
 		{
 			// The host sends the stage id to all clients before loading the networked scene.
 			GetComponent<NetworkView>().RPC( "SetupStage", RPCMode.Others, activeStageId );
-			GameHandler.Instance.LevelLoadingController.LoadNetworkLevel(NEXT_SCENE_NAME);
+			GameHandler.Instance.LevelLoadingController.LoadNetworkLevel(NEXT_SCENE_NAME, false);
 		}
 		
 		if(Network.isServer)

@@ -28,7 +28,7 @@ public class VolcanoCustomization : MapObjectCustomization {
 
             // The handler is looked up once and cached for every later volcano.
             if (mapHolderHandler == null) {
-                mapHolderHandler = FindObjectOfType(typeof(MapHolderHandler)) as MapHolderHandler;
+                mapHolderHandler = GameObject.FindObjectOfType(typeof(MapHolderHandler)) as MapHolderHandler;
             }
             // Positions are copied at this moment, so ScorchedEarth objects added afterwards are
             // not known to this volcano.
@@ -40,7 +40,7 @@ public class VolcanoCustomization : MapObjectCustomization {
 
             Volcano volcanoStat = gameConfig.GetVolcanoWithId(VOLCANO_1_KEY);
 
-            GameObject newVolcano = (GameObject)Instantiate(
+            GameObject newVolcano = (GameObject)GameObject.Instantiate(
                 volcanoPrefab, mapObject.transform.position,
                 Quaternion.identity);
             // The new volcano goes under the placeholder's parent so it keeps its place in the map
@@ -70,7 +70,7 @@ public class VolcanoCustomization : MapObjectCustomization {
 
             // Done last because the placeholder's transform was needed for position and parent
             // above.
-            Destroy(mapObject);
+            GameObject.Destroy(mapObject);
         }
     }
 

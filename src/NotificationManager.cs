@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The game's place for local notifications; the game schedules none, so it holds nothing yet.
+public class NotificationManager : MonoBehaviour
+{
+}

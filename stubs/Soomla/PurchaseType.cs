@@ -1,0 +1,10 @@
+// Stand-in for Soomla.Store.PurchaseType: how an item is paid for.
+namespace Soomla.Store
+{
+	public abstract class PurchaseType
+	{
+		public PurchasableVirtualItem AssociatedItem;
+
+		internal abstract void Buy(string payload);
+	}
+}

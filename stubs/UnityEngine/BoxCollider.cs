@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.BoxCollider: a box of the given local center and size.
+namespace UnityEngine
+{
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; } = Vector3.zero;
+		public Vector3 size { get; set; } = Vector3.one;
+
+		public override Bounds bounds
+		{
+			get { return WorldBox(center, size); }
+		}
+	}
+}

@@ -1,0 +1,281 @@
+// Stand-in for UnityEngine.Matrix4x4: a 4x4 float matrix (m<row><column>) with TRS, products, point and vector transforms and inverse.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Matrix4x4 : IEquatable<Matrix4x4>
+	{
+		public float m00, m10, m20, m30;
+		public float m01, m11, m21, m31;
+		public float m02, m12, m22, m32;
+		public float m03, m13, m23, m33;
+
+		public float this[int row, int column]
+		{
+			get { return this[row + column * 4]; }
+			set { this[row + column * 4] = value; }
+		}
+
+		// Column-major index, as Unity's.
+		public float this[int index]
+		{
+			get
+			{
+				switch (index)
+				{
+					case 0: return m00;
+					case 1: return m10;
+					case 2: return m20;
+					case 3: return m30;
+					case 4: return m01;
+					case 5: return m11;
+					case 6: return m21;
+					case 7: return m31;
+					case 8: return m02;
+					case 9: return m12;
+					case 10: return m22;
+					case 11: return m32;
+					case 12: return m03;
+					case 13: return m13;
+					case 14: return m23;
+					case 15: return m33;
+					default: throw new IndexOutOfRangeException("Invalid matrix index!");
+				}
+			}
+			set
+			{
+				switch (index)
+				{
+					case 0: m00 = value; break;
+					case 1: m10 = value; break;
+					case 2: m20 = value; break;
+					case 3: m30 = value; break;
+					case 4: m01 = value; break;
+					case 5: m11 = value; break;
+					case 6: m21 = value; break;
+					case 7: m31 = value; break;
+					case 8: m02 = value; break;
+					case 9: m12 = value; break;
+					case 10: m22 = value; break;
+					case 11: m32 = value; break;
+					case 12: m03 = value; break;
+					case 13: m13 = value; break;
+					case 14: m23 = value; break;
+					case 15: m33 = value; break;
+					default: throw new IndexOutOfRangeException("Invalid matrix index!");
+				}
+			}
+		}
+
+		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
+
+		public static Matrix4x4 identity
+		{
+			get
+			{
+				Matrix4x4 m = new Matrix4x4();
+				m.m00 = 1f;
+				m.m11 = 1f;
+				m.m22 = 1f;
+				m.m33 = 1f;
+				return m;
+			}
+		}
+
+		public bool isIdentity { get { return this == identity; } }
+		public Matrix4x4 inverse { get { return Inverse(this); } }
+		public Matrix4x4 transpose { get { return Transpose(this); } }
+
+		public static Matrix4x4 Translate(Vector3 vector)
+		{
+			Matrix4x4 m = identity;
+			m.m03 = vector.x;
+			m.m13 = vector.y;
+			m.m23 = vector.z;
+			return m;
+		}
+
+		public static Matrix4x4 Scale(Vector3 vector)
+		{
+			Matrix4x4 m = new Matrix4x4();
+			m.m00 = vector.x;
+			m.m11 = vector.y;
+			m.m22 = vector.z;
+			m.m33 = 1f;
+			return m;
+		}
+
+		public static Matrix4x4 Rotate(Quaternion q)
+		{
+			return TRS(Vector3.zero, q, Vector3.one);
+		}
+
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+		{
+			float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
+			float xx = q.x * x2, yy = q.y * y2, zz = q.z * z2;
+			float xy = q.x * y2, xz = q.x * z2, yz = q.y * z2;
+			float wx = q.w * x2, wy = q.w * y2, wz = q.w * z2;
+			Matrix4x4 m;
+			m.m00 = (1f - (yy + zz)) * s.x;
+			m.m10 = (xy + wz) * s.x;
+			m.m20 = (xz - wy) * s.x;
+			m.m30 = 0f;
+			m.m01 = (xy - wz) * s.y;
+			m.m11 = (1f - (xx + zz)) * s.y;
+			m.m21 = (yz + wx) * s.y;
+			m.m31 = 0f;
+			m.m02 = (xz + wy) * s.z;
+			m.m12 = (yz - wx) * s.z;
+			m.m22 = (1f - (xx + yy)) * s.z;
+			m.m32 = 0f;
+			m.m03 = pos.x;
+			m.m13 = pos.y;
+			m.m23 = pos.z;
+			m.m33 = 1f;
+			return m;
+		}
+
+		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
+		{
+			this = TRS(pos, q, s);
+		}
+
+		public Vector3 MultiplyPoint(Vector3 p)
+		{
+			Vector3 r = MultiplyPoint3x4(p);
+			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
+			w = 1f / w;
+			return new Vector3(r.x * w, r.y * w, r.z * w);
+		}
+
+		public Vector3 MultiplyPoint3x4(Vector3 p)
+		{
+			return new Vector3(
+				m00 * p.x + m01 * p.y + m02 * p.z + m03,
+				m10 * p.x + m11 * p.y + m12 * p.z + m13,
+				m20 * p.x + m21 * p.y + m22 * p.z + m23);
+		}
+
+		public Vector3 MultiplyVector(Vector3 v)
+		{
+			return new Vector3(
+				m00 * v.x + m01 * v.y + m02 * v.z,
+				m10 * v.x + m11 * v.y + m12 * v.z,
+				m20 * v.x + m21 * v.y + m22 * v.z);
+		}
+
+		public static Matrix4x4 Transpose(Matrix4x4 m)
+		{
+			Matrix4x4 t = new Matrix4x4();
+			for (int r = 0; r < 4; r++)
+			{
+				for (int c = 0; c < 4; c++)
+				{
+					t[r, c] = m[c, r];
+				}
+			}
+			return t;
+		}
+
+		// General inverse by cofactors; a singular matrix gives zero, as in Unity.
+		public static Matrix4x4 Inverse(Matrix4x4 m)
+		{
+			double[] a = new double[16];
+			for (int i = 0; i < 16; i++)
+			{
+				a[i] = m[i / 4, i % 4];
+			}
+			double[] inv = new double[16];
+			inv[0] = a[5] * a[10] * a[15] - a[5] * a[11] * a[14] - a[9] * a[6] * a[15] + a[9] * a[7] * a[14] + a[13] * a[6] * a[11] - a[13] * a[7] * a[10];
+			inv[4] = -a[4] * a[10] * a[15] + a[4] * a[11] * a[14] + a[8] * a[6] * a[15] - a[8] * a[7] * a[14] - a[12] * a[6] * a[11] + a[12] * a[7] * a[10];
+			inv[8] = a[4] * a[9] * a[15] - a[4] * a[11] * a[13] - a[8] * a[5] * a[15] + a[8] * a[7] * a[13] + a[12] * a[5] * a[11] - a[12] * a[7] * a[9];
+			inv[12] = -a[4] * a[9] * a[14] + a[4] * a[10] * a[13] + a[8] * a[5] * a[14] - a[8] * a[6] * a[13] - a[12] * a[5] * a[10] + a[12] * a[6] * a[9];
+			inv[1] = -a[1] * a[10] * a[15] + a[1] * a[11] * a[14] + a[9] * a[2] * a[15] - a[9] * a[3] * a[14] - a[13] * a[2] * a[11] + a[13] * a[3] * a[10];
+			inv[5] = a[0] * a[10] * a[15] - a[0] * a[11] * a[14] - a[8] * a[2] * a[15] + a[8] * a[3] * a[14] + a[12] * a[2] * a[11] - a[12] * a[3] * a[10];
+			inv[9] = -a[0] * a[9] * a[15] + a[0] * a[11] * a[13] + a[8] * a[1] * a[15] - a[8] * a[3] * a[13] - a[12] * a[1] * a[11] + a[12] * a[3] * a[9];
+			inv[13] = a[0] * a[9] * a[14] - a[0] * a[10] * a[13] - a[8] * a[1] * a[14] + a[8] * a[2] * a[13] + a[12] * a[1] * a[10] - a[12] * a[2] * a[9];
+			inv[2] = a[1] * a[6] * a[15] - a[1] * a[7] * a[14] - a[5] * a[2] * a[15] + a[5] * a[3] * a[14] + a[13] * a[2] * a[7] - a[13] * a[3] * a[6];
+			inv[6] = -a[0] * a[6] * a[15] + a[0] * a[7] * a[14] + a[4] * a[2] * a[15] - a[4] * a[3] * a[14] - a[12] * a[2] * a[7] + a[12] * a[3] * a[6];
+			inv[10] = a[0] * a[5] * a[15] - a[0] * a[7] * a[13] - a[4] * a[1] * a[15] + a[4] * a[3] * a[13] + a[12] * a[1] * a[7] - a[12] * a[3] * a[5];
+			inv[14] = -a[0] * a[5] * a[14] + a[0] * a[6] * a[13] + a[4] * a[1] * a[14] - a[4] * a[2] * a[13] - a[12] * a[1] * a[6] + a[12] * a[2] * a[5];
+			inv[3] = -a[1] * a[6] * a[11] + a[1] * a[7] * a[10] + a[5] * a[2] * a[11] - a[5] * a[3] * a[10] - a[9] * a[2] * a[7] + a[9] * a[3] * a[6];
+			inv[7] = a[0] * a[6] * a[11] - a[0] * a[7] * a[10] - a[4] * a[2] * a[11] + a[4] * a[3] * a[10] + a[8] * a[2] * a[7] - a[8] * a[3] * a[6];
+			inv[11] = -a[0] * a[5] * a[11] + a[0] * a[7] * a[9] + a[4] * a[1] * a[11] - a[4] * a[3] * a[9] - a[8] * a[1] * a[7] + a[8] * a[3] * a[5];
+			inv[15] = a[0] * a[5] * a[10] - a[0] * a[6] * a[9] - a[4] * a[1] * a[10] + a[4] * a[2] * a[9] + a[8] * a[1] * a[6] - a[8] * a[2] * a[5];
+			double det = a[0] * inv[0] + a[1] * inv[4] + a[2] * inv[8] + a[3] * inv[12];
+			Matrix4x4 result = new Matrix4x4();
+			if (det == 0)
+			{
+				return result;
+			}
+			for (int i = 0; i < 16; i++)
+			{
+				result[i / 4, i % 4] = (float)(inv[i] / det);
+			}
+			return result;
+		}
+
+		public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
+		{
+			Matrix4x4 res = new Matrix4x4();
+			for (int r = 0; r < 4; r++)
+			{
+				for (int c = 0; c < 4; c++)
+				{
+					res[r, c] = lhs[r, 0] * rhs[0, c] + lhs[r, 1] * rhs[1, c] + lhs[r, 2] * rhs[2, c] + lhs[r, 3] * rhs[3, c];
+				}
+			}
+			return res;
+		}
+
+		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)
+		{
+			return lhs.Equals(rhs);
+		}
+
+		public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs)
+		{
+			return !lhs.Equals(rhs);
+		}
+
+		public bool Equals(Matrix4x4 other)
+		{
+			for (int i = 0; i < 16; i++)
+			{
+				if (!this[i].Equals(other[i]))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Matrix4x4 && Equals((Matrix4x4)other);
+		}
+
+		public override int GetHashCode()
+		{
+			int h = 0;
+			for (int i = 0; i < 16; i++)
+			{
+				h = h * 31 + this[i].GetHashCode();
+			}
+			return h;
+		}
+
+		public override string ToString()
+		{
+			CultureInfo c = CultureInfo.InvariantCulture;
+			string s = "";
+			for (int r = 0; r < 4; r++)
+			{
+				s += this[r, 0].ToString("F5", c) + "\t" + this[r, 1].ToString("F5", c) + "\t" + this[r, 2].ToString("F5", c) + "\t" + this[r, 3].ToString("F5", c) + "\n";
+			}
+			return s;
+		}
+	}
+}

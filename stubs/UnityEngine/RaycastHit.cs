@@ -1,0 +1,21 @@
+// Stand-in for UnityEngine.RaycastHit: what a Physics ray hit.
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+		public Vector3 point { get; internal set; }
+		public Vector3 normal { get; internal set; }
+		public float distance { get; internal set; }
+
+		public Transform transform
+		{
+			get { return collider != null ? collider.transform : null; }
+		}
+
+		public Rigidbody rigidbody
+		{
+			get { return collider != null ? collider.attachedRigidbody : null; }
+		}
+	}
+}

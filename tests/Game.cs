@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Runs the game as the start does, in a fresh data folder of its own, and keeps what it printed.
+/// </summary>
+public class Game
+{
+	public readonly string DataPath;
+	private readonly StringWriter output = new StringWriter();
+
+	public Game(Action<string> prepare = null)
+	{
+		DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(DataPath);
+		if (prepare != null)
+		{
+			prepare(DataPath);
+		}
+		Player.Start(DataPath);
+	}
+
+	/// <summary>
+	/// Carries out the start's commands, one a line, and returns what they printed.
+	/// </summary>
+	public string Do(string script)
+	{
+		output.GetStringBuilder().Clear();
+		foreach (string line in script.Split('\n'))
+		{
+			Player.Execute(line, output);
+		}
+		return output.ToString();
+	}
+}
