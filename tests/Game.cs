@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -17,6 +18,34 @@ public class Game
 		if (prepare != null)
 		{
 			prepare(DataPath);
+		}
+		Launch();
+	}
+
+	/// <summary>
+	/// Starts the game again in the same data folder, as a new process would: the game's static
+	/// state begins afresh.
+	/// </summary>
+	public void Launch()
+	{
+		foreach (Type type in typeof(GameHandler).Assembly.GetTypes())
+		{
+			if (type.ContainsGenericParameters)
+			{
+				continue;
+			}
+			if (type.TypeInitializer != null)
+			{
+				type.TypeInitializer.Invoke(null, null);
+				continue;
+			}
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly)
+				{
+					field.SetValue(null, null);
+				}
+			}
 		}
 		Player.Start(DataPath);
 	}

@@ -22,7 +22,39 @@ public class StartUpTests
 		PlayerPrefs.SetInt("tutorialLevelComplete", 1);
 		PlayerPrefs.Save();
 
-		Player.Start(first.DataPath);
+		first.Launch();
 		Assert.Equal("LevelMap", first.Do("run 3\ntap TapToStartButton\nrun 3\nscene").Trim());
+	}
+}
+
+public class StartUpRuleTests
+{
+	private const string ConfigFolder = "data/data/com.elvarix.savethecave/files/";
+
+	[Fact]
+	public void CachedConfigIsReadBeforeTheBundledOne()
+	{
+		Game first = new Game();
+		string bundled = Resources.Load<TextAsset>("CavemanGameConfig").text;
+		Directory.CreateDirectory(Path.Combine(first.DataPath, ConfigFolder));
+		File.WriteAllText(Path.Combine(first.DataPath, ConfigFolder, "CavemanGameConfig.xml"),
+			bundled.Replace("<InitialCoins>250</InitialCoins>", "<InitialCoins>777</InitialCoins>"));
+
+		first.Launch();
+		Assert.Equal(777, GameHandler.Instance.CavemanConfig.ConfigXml.GetStageWithId(1).InitialCoins);
+	}
+
+	[Fact]
+	public void BrokenSaveGivesFreshSaveWithStageOneUnlocked()
+	{
+		Game game = new Game(data =>
+		{
+			string saves = Path.Combine(data, "data/data/com.elvarix.savethecave/files/Saves");
+			Directory.CreateDirectory(saves);
+			File.WriteAllText(Path.Combine(saves, "User.xml"), "<UserSaveData><broken");
+		});
+		UserSaveData save = GameHandler.Instance.UserSaveData;
+		Assert.Contains(save.UnlockedStages, stage => stage.StageId == 1);
+		Assert.Empty(save.ClearedStages);
 	}
 }
