@@ -18,6 +18,10 @@ public static class Registry
 		EncyclopediaRegistry.Register();
 		LobbyRegistry.Register();
 		GameSceneRegistry.Register();
+		CavesRegistry.Register();
+		HeroRegistry.Register();
+		LootRegistry.Register();
+		MapObjectsRegistry.Register();
 		TutorialRegistry.Register();
 		LevelBuilderRegistry.Register();
 		ServicesRegistry.Register();

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// The MapObjects area's prefabs, and its objects in the level scene.
+/// </summary>
+public static class MapObjectsRegistry
+{
+	public static void Register()
+	{
+	}
+
+	/// <summary>
+	/// Called by the level scene's builder once GameController's object is built.
+	/// </summary>
+	public static void AddToGameScene(GameObject gameController)
+	{
+	}
+}
