@@ -2,9 +2,10 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-// Opens its popup by growing it from nothing to its size and closes it by shrinking it back, in
-// real time so it also plays while the game is paused; OnOpenPopUpFinished and
-// OnClosePopUpFinished are called at the ends.
+// Opens its popup by sliding it up from below the screen to its place and closes it by sliding it
+// back down, in real time so it also plays while the game is paused; OnOpenPopUpFinished and
+// OnClosePopUpFinished are called at the ends. The popup keeps its size, so what its code adds to it
+// while it opens keeps its own size too.
 public class AnimatePopUp : MonoBehaviour
 {
 	public float openDuration = 0.3f;
@@ -13,22 +14,20 @@ public class AnimatePopUp : MonoBehaviour
 	public Action OnOpenPopUpFinished;
 	public Action OnClosePopUpFinished;
 
-	private Vector3 openScale;
+	public float slideDistance = 768f;
+
 	private Coroutine running;
 
-	private void Awake()
-	{
-		openScale = transform.localScale;
-	}
-
+	// Opens at the place the popup has when asked.
 	public void OpenPopUp()
 	{
-		Animate(Vector3.zero, openScale, openDuration, true);
+		Vector3 place = transform.localPosition;
+		Animate(place + Vector3.down * slideDistance, place, openDuration, true);
 	}
 
 	public void ClosePopUp()
 	{
-		Animate(transform.localScale, Vector3.zero, closeDuration, false);
+		Animate(transform.localPosition, transform.localPosition + Vector3.down * slideDistance, closeDuration, false);
 	}
 
 	private void Animate(Vector3 from, Vector3 to, float duration, bool opening)
@@ -37,12 +36,12 @@ public class AnimatePopUp : MonoBehaviour
 		{
 			StopCoroutine(running);
 		}
-		running = StartCoroutine(Scale(from, to, duration, opening));
+		running = StartCoroutine(Slide(from, to, duration, opening));
 	}
 
-	private IEnumerator Scale(Vector3 from, Vector3 to, float duration, bool opening)
+	private IEnumerator Slide(Vector3 from, Vector3 to, float duration, bool opening)
 	{
-		transform.localScale = from;
+		transform.localPosition = from;
 		float elapsed = 0f;
 		float last = Time.realtimeSinceStartup;
 		while (elapsed < duration)
@@ -51,9 +50,9 @@ public class AnimatePopUp : MonoBehaviour
 			float now = Time.realtimeSinceStartup;
 			elapsed += now - last;
 			last = now;
-			transform.localScale = Vector3.Lerp(from, to, Mathf.Clamp01(elapsed / duration));
+			transform.localPosition = Vector3.Lerp(from, to, Mathf.Clamp01(elapsed / duration));
 		}
-		transform.localScale = to;
+		transform.localPosition = to;
 		running = null;
 		Action finished = opening ? OnOpenPopUpFinished : OnClosePopUpFinished;
 		if (finished != null)

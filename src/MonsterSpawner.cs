@@ -157,6 +157,8 @@ public class MonsterSpawner : MonoBehaviour
 		if (lootDropper != null)
 		{
 			lootDropper.mapLootDropper = FindObjectOfType<MapLootDropper>();
+			lootDropper.pebbleLootData = config.GetLoot("pebble");
+			lootDropper.flowerLootData = config.GetLoot("flower");
 			lootDropper.disableFlowerDrop = disableFlowerDrop;
 		}
 

@@ -111,6 +111,7 @@ public class VictoryScreenController : MonoBehaviour {
 		// Food is sent in batches split at the star thresholds, 1.5 seconds apart, to line up with
 		// the star delays in PlayStarAnimation. Ratings not listed send no food.
 		switch(starRating) {
+		case RankStar.One:
 		case RankStar.Zero:
 			foodFillController.FillFood(foodFlyStartingPosition, foodFlyEndPosition, remainingFood, .1f);
 			break;
@@ -139,6 +140,7 @@ public class VictoryScreenController : MonoBehaviour {
 		// Filled stars glow and move when their fill completes; unfilled stars move right away.
 		// Ratings not listed show no stars.
 		switch(starRating) {
+		case RankStar.One:
 		case RankStar.Zero:
 			StartCoroutine(PlayFirstStarAnimation(0.0f, true));
 			StartCoroutine(PlaySecondStarAnimation(1.5f, false));

@@ -13,6 +13,10 @@ public static class Player
 	public static void Start(string dataPath)
 	{
 		Engine.Reset();
+		if (Environment.GetEnvironmentVariable("GAME_DEBUG") == "1")
+		{
+			Engine.IsDebugBuild = true;
+		}
 		Engine.DataPath = Path.GetFullPath(dataPath);
 		Directory.CreateDirectory(Engine.DataPath);
 		// The data folder is the phone's file system root too, so the code's relative Android paths
@@ -53,6 +57,9 @@ public static class Player
 			case "drag":
 				Input.QueueDrag(new Vector2(Number(words[1]), Number(words[2])), new Vector2(Number(words[3]), Number(words[4])));
 				break;
+			case "type":
+				Type(words[1], string.Join(" ", words.Skip(2)), output);
+				break;
 			case "look":
 				Look(output);
 				break;
@@ -62,7 +69,10 @@ public static class Player
 			case "quit":
 				return false;
 			default:
-				output.WriteLine("unknown command: " + words[0]);
+				if (!ServicesRegistry.Execute(words, output))
+				{
+					output.WriteLine("unknown command: " + words[0]);
+				}
 				break;
 		}
 		return true;
@@ -102,6 +112,21 @@ public static class Player
 		Vector3 screen = camera.WorldToScreenPoint(target.transform.position);
 		Input.QueueTap(new Vector2(screen.x, screen.y));
 		Engine.Tick();
+		Engine.Tick();
+	}
+
+	/// <summary>
+	/// Types text into the active text field named name, as the phone's keyboard would.
+	/// </summary>
+	private static void Type(string name, string text, TextWriter output)
+	{
+		GameObject field = Engine.AllObjects.FirstOrDefault(go => go.activeInHierarchy && go.name == name && go.GetComponent<tk2dUITextInput>() != null);
+		if (field == null)
+		{
+			output.WriteLine("no text field named " + name);
+			return;
+		}
+		field.GetComponent<tk2dUITextInput>().Text = text;
 		Engine.Tick();
 	}
 

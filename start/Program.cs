@@ -9,6 +9,7 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		args = ServicesRegistry.TakeOptions(args);
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 		Player.Start(Environment.GetEnvironmentVariable("GAME_DATA") ?? "data");
 		string line;

@@ -26,6 +26,7 @@ public static class SplashScreenPrefab
 		splash.loadingDotAnim = global::Build.Sprite("LoadingDots", splash.loadingText, "loading_dot").gameObject.AddComponent<Animation>();
 
 		splash.aboutUs = global::Build.Button("AboutUsButton", screen, new Vector3(400, -300, 0)).gameObject;
+		splash.aboutUs.AddComponent<AboutUsButtonController>().creditsPrefab = global::Build.Asset<GameObject>("Credits");
 
 		splash.toBattleSound = global::Build.Asset<AudioClip>("to_battle");
 		splash.persistingSoundPrefab = global::Build.Asset<PersistingSoundScript>("PersistingSound");

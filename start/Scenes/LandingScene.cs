@@ -9,5 +9,6 @@ public static class LandingScene
 	{
 		global::Build.Cameras();
 		global::Build.Object<FirstSceneLoader>("FirstSceneLoader");
+		ServicesRegistry.BuildLandingObjects();
 	}
 }

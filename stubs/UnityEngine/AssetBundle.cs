@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AssetBundle: a text list of asset names (first is main), loaded through Resources.Load.
+// Stand-in for UnityEngine.AssetBundle: a text list of asset names (first is main), loaded through Resources.Load; an asset only bundles hold is registered by the start as "AssetBundles/<name>".
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -39,14 +39,17 @@ namespace UnityEngine
 			return assetNames.Contains(name);
 		}
 
+		// Where the start registers the assets that only bundles hold, out of Resources.Load's reach.
+		public const string BundledOnly = "AssetBundles/";
+
 		public Object Load(string name)
 		{
-			return Contains(name) ? Resources.Load(name) : null;
+			return Load(name, typeof(Object));
 		}
 
 		public Object Load(string name, Type type)
 		{
-			return Contains(name) ? Resources.Load(name, type) : null;
+			return Contains(name) ? Resources.Load(BundledOnly + name, type) ?? Resources.Load(name, type) : null;
 		}
 
 		public Object LoadAsset(string name)

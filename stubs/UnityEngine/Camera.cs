@@ -100,6 +100,14 @@ namespace UnityEngine
 			return new Vector3(screen.x / Screen.width, screen.y / Screen.height, screen.z);
 		}
 
+		// Whether the bounds overlap the camera's view in x and y.
+		internal bool Sees(Bounds bounds)
+		{
+			Vector3 c = transform.position;
+			return bounds.max.x >= c.x - HalfWidth && bounds.min.x <= c.x + HalfWidth
+				&& bounds.max.y >= c.y - HalfHeight && bounds.min.y <= c.y + HalfHeight;
+		}
+
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), new Vector3(0f, 0f, 1f));

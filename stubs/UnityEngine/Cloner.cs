@@ -1,8 +1,9 @@
 // Engine helper (no Unity counterpart): Object.Instantiate. Clones a GameObject's whole hierarchy: each component
 // is made new (so field initialisers run) and gets the serialized state copied, with references into the
 // original hierarchy pointing to the clones. Serialized means public or [SerializeField] fields, not
-// [NonSerialized], static, readonly or delegates, of types Unity serializes; the stand-ins' own components
-// (this assembly) get their private fields copied too.
+// [NonSerialized], static, readonly or delegates, of types Unity serializes (a null list or array comes out
+// empty, as Unity's serializer has no null ones); the stand-ins' own components (this assembly) get their
+// private fields copied too.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,13 +141,28 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					object value = Copy(f.GetValue(from), map, depth);
+					object original = f.GetValue(from);
+					// Unity's serializer has no null list or array: the clone gets an empty one.
+					object value = original == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) ? Empty(f.FieldType) : Copy(original, map, depth);
 					if (value != Skip)
 					{
 						f.SetValue(to, value);
 					}
 				}
 			}
+		}
+
+		static object Empty(Type t)
+		{
+			if (t.IsArray)
+			{
+				return Array.CreateInstance(t.GetElementType(), 0);
+			}
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				return Activator.CreateInstance(t);
+			}
+			return null;
 		}
 
 		static bool IsEngineBase(Type t)

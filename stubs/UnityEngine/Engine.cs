@@ -339,6 +339,16 @@ namespace UnityEngine
 			{
 				Component[] made = held.ToArray();
 				held.Clear();
+				// As in Unity, the loaded objects' Starts come before those of objects their Awake or
+				// OnEnable instantiates (Start is sent only to live behaviours, once).
+				foreach (Component component in made)
+				{
+					MonoBehaviour behaviour = component as MonoBehaviour;
+					if ((object)behaviour != null)
+					{
+						pendingStart.Add(behaviour);
+					}
+				}
 				foreach (Component component in made)
 				{
 					MonoBehaviour behaviour = component as MonoBehaviour;

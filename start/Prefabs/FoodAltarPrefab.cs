@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// FoodAltar: the altar with the stage's food, which monsters at their path's end eat
+/// (MapLoader's foodAltarPrefab). Its food pieces are listed in FoodAltarFoods.
+/// </summary>
+public static class FoodAltarPrefab
+{
+	public static GameObject Build()
+	{
+		FoodAltarController altar = global::Build.Object<FoodAltarController>("FoodAltar");
+		GameObject root = altar.gameObject;
+		root.tag = "GoFoodAltar";
+		root.AddComponent<NetworkView>();
+		altar.altarType = AltarType.Food;
+		altar.foodAltarXml = global::Build.Asset<TextAsset>("FoodAltarFoods");
+		altar.altarSprite = global::Build.Sprite("AltarSprite", root, "food_altar");
+		altar.highlightSprite = global::Build.Sprite("Highlight", root, "food_altar_highlight");
+		altar.foodParent = global::Build.Object("FoodParent", root);
+
+		BoxCollider arrival = global::Build.Object<BoxCollider>("Arrival", root);
+		arrival.isTrigger = true;
+		arrival.size = new Vector3(60, 60, 100);
+		altar.altarArrivalController = arrival.gameObject.AddComponent<FoodAltarArrivalController>();
+		root.AddComponent<NetworkFoodAltarController>().foodAltarController = altar;
+		return root;
+	}
+}
