@@ -25,5 +25,6 @@ public static class Registry
 		TutorialRegistry.Register();
 		LevelBuilderRegistry.Register();
 		ServicesRegistry.Register();
+		StoreRegistry.Register();
 	}
 }

@@ -28,6 +28,14 @@ public class Game
 	/// </summary>
 	public void Launch()
 	{
+		// The last launch's save may still be writing, on its own thread, to a path relative to the
+		// current folder, which the new launch changes.
+		GameHandler last = UnityEngine.Object.FindObjectOfType<GameHandler>();
+		FieldInfo saving = typeof(UserSaveData).GetField("saving", BindingFlags.Instance | BindingFlags.NonPublic);
+		for (int i = 0; last != null && last.UserSaveData != null && (bool)saving.GetValue(last.UserSaveData) && i < 500; i++)
+		{
+			System.Threading.Thread.Sleep(10);
+		}
 		foreach (Type type in typeof(GameHandler).Assembly.GetTypes())
 		{
 			if (type.ContainsGenericParameters)

@@ -82,6 +82,7 @@ public static class GameScene
 		HeroRegistry.AddToGameScene(root);
 		LootRegistry.AddToGameScene(root);
 		MapObjectsRegistry.AddToGameScene(root);
+		StoreRegistry.AddToGameScene(root);
 	}
 
 	/// <summary>
