@@ -653,6 +653,20 @@ namespace UnityEngine
 			return prefab;
 		}
 
+		// The path a built prefab was loaded by (its Resources folders included), as the other peers
+		// load it by; its name when it is no registered prefab.
+		internal static string PrefabPath(GameObject prefab)
+		{
+			foreach (KeyValuePair<string, GameObject> entry in builtPrefabs)
+			{
+				if (ReferenceEquals(entry.Value, prefab))
+				{
+					return entry.Key;
+				}
+			}
+			return prefab.name;
+		}
+
 		// Makes an asset object with nothing sent to it (for placeholders).
 		internal static GameObject NewAsset(string name)
 		{

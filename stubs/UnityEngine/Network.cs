@@ -228,7 +228,7 @@ namespace UnityEngine
 			return new NetworkViewID(false, me, nextViewID++);
 		}
 
-		// The other peers load the prefab by its name with Resources.Load. Not connected, Unity makes
+		// The other peers load the same prefab with Resources.Load. Not connected, Unity makes
 		// nothing (and logs an error); the callers instantiate locally then.
 		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)
 		{
@@ -243,7 +243,7 @@ namespace UnityEngine
 			if (!sendingDisabled.Contains(group))
 			{
 				BinaryWriter w = Begin(Spawn);
-				w.Write(prefab.name);
+				w.Write(Engine.PrefabPath((GameObject)prefab));
 				NetworkWire.Write(w, position);
 				NetworkWire.Write(w, rotation);
 				w.Write(group);

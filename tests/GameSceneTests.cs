@@ -1,0 +1,227 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class GameSceneTests
+{
+	/// <summary>
+	/// A player who has cleared the stages before this one (and seen the god ability intros) opens
+	/// the level map, where the new stage's popup opens by itself.
+	/// </summary>
+	public static Game AtStagePopup(int stage)
+	{
+		ForgetListeners();
+		Game game = new Game();
+		for (int cleared = 1; cleared < stage; cleared++)
+		{
+			GameHandler.Instance.LevelManager.StageCleared(new StageInfo(cleared, RankStar.Three, StageState.Cleared));
+		}
+		PlayerPrefs.SetInt("tutorialLevelComplete", 1);
+		PlayerPrefs.SetInt("AllIntrosPlayed", 1);
+		PlayerPrefs.Save();
+		game.Launch();
+		game.Do("run 3\ntap TapToStartButton\nrun 5");
+		// The title waits for the config server, which answers in real time.
+		for (int wait = 0; wait < 60 && GameObject.Find("Battle") == null; wait++)
+		{
+			game.Do("run 0.5");
+		}
+		return game;
+	}
+
+	/// <summary>
+	/// A new process starts with no event listeners. Game.Launch runs the static constructors again,
+	/// but code the JIT has optimised keeps the tables of static readonly fields (Messenger's), so the
+	/// listeners of an earlier test's objects would hear this test's events: the tables are emptied.
+	/// </summary>
+	private static void ForgetListeners()
+	{
+		foreach (Type type in typeof(GameHandler).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				IDictionary table = field.IsInitOnly ? field.GetValue(null) as IDictionary : null;
+				if (table != null)
+				{
+					table.Clear();
+				}
+			}
+		}
+	}
+
+	public static Game InStage3()
+	{
+		Game game = AtStagePopup(3);
+		game.Do("tap Battle\nrun 5");
+		return game;
+	}
+
+	public static int Count(string screen, string name)
+	{
+		return Regex.Matches(screen, "^" + Regex.Escape(name) + " ", RegexOptions.Multiline).Count;
+	}
+
+	[Fact]
+	public void EnteringAStageLaysOutItsMapWithPebblesFoodAndHero()
+	{
+		Game game = AtStagePopup(3);
+		string screen = game.Do("tap Battle\nrun 5\nscene\nlook");
+
+		Assert.StartsWith("GameScene", screen);
+		Assert.Contains("AltarSprite (900, 480)", screen);
+		Assert.Contains("PebbleText (-440, 330) text=\"280\"", screen);
+		Assert.Equal(20, Count(screen, "Food(Clone)"));
+		Assert.Contains("HeroMain(Clone)", screen);
+		Assert.DoesNotContain("LoadingText", screen);
+	}
+
+	[Fact]
+	public void TappingAWaveIndicatorTwiceSendsItsMonstersAndTheNextWaveFollows()
+	{
+		Game game = InStage3();
+		Assert.Contains("text=\"Capybara x5\"", game.Do("tap WaveIndicator(Clone)\nlook"));
+
+		string screen = game.Do("tap WaveIndicator(Clone)\nrun 10\nlook");
+		Assert.Equal(5, Count(screen, "capybara(Clone)"));
+		Assert.Contains("squirrel(Clone)", game.Do("run 30\nlook"));
+	}
+
+	[Fact]
+	public void UndefendedFoodRunsOutAndDefeatQuitsToTheLevelMap()
+	{
+		Game game = InStage3();
+		game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");
+		string screen = game.Do("run 150\nlook");
+
+		Assert.Equal(0, UnityEngine.Object.FindObjectOfType<FoodAltarController>().CurrentFood);
+		Assert.Contains("DefeatText", screen);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal("LevelMap", game.Do("tap Quit\nrun 5\nscene").Trim());
+	}
+
+	/// <summary>
+	/// Starts the first wave and strikes down every monster on the map each second until the
+	/// victory screen shows.
+	/// </summary>
+	public static string DefendAllWaves(Game game)
+	{
+		game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");
+		for (int second = 0; second < 400 && UnityEngine.Object.FindObjectOfType<VictoryScreenController>() == null; second++)
+		{
+			foreach (IDamageReceiver monster in UnityEngine.Object.FindObjectsOfType<MonsterDamageReceiver>())
+			{
+				monster.TakeDamage(10000, null);
+			}
+			game.Do("run 1");
+		}
+		return game.Do("run 15\nlook");
+	}
+
+	[Fact]
+	public void BeatingAllWavesShowsVictorySavesTheStarsAndUnlocksTheNextStage()
+	{
+		Game game = InStage3();
+		Assert.Contains("VictoryText", DefendAllWaves(game));
+		Assert.Equal("LevelMap", game.Do("tap Continue\nrun 5\nscene").Trim());
+
+		game.Launch();
+		UserSaveData save = GameHandler.Instance.UserSaveData;
+		Assert.Equal(RankStar.Three, save.GetStageCleared(3).Star);
+		Assert.Contains(save.UnlockedStages, stage => stage.StageId == 4);
+	}
+
+	[Fact]
+	public void PauseScreenStopsTimeTogglesSoundClosesAndRestarts()
+	{
+		Game game = InStage3();
+		Assert.Contains("text=\"Paused\"", game.Do("tap PauseButton\nrun 1\nlook"));
+		Assert.Equal(0f, Time.timeScale);
+
+		TextWriter console = Console.Out;
+		StringWriter native = new StringWriter();
+		Console.SetOut(native);
+		game.Do("tap Sound\ntap Help");
+		Console.SetOut(console);
+		Assert.False(SoundStatus.Instance.SfxOn);
+		Assert.Contains("launchUserVoice", native.ToString());
+
+		Assert.DoesNotContain("Paused", game.Do("tap Close\nrun 1\nlook"));
+		Assert.Equal(1f, Time.timeScale);
+
+		game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)\nrun 50\ntap PauseButton\nrun 1");
+		Assert.True(UnityEngine.Object.FindObjectOfType<FoodAltarController>().CurrentFood < 20);
+		string restarted = game.Do("tap Restart\nrun 5\nscene\nlook");
+		Assert.StartsWith("GameScene", restarted);
+		Assert.Equal(20, Count(restarted, "Food(Clone)"));
+		Assert.Equal(0, Count(restarted, "capybara(Clone)"));
+	}
+
+	[Fact]
+	public void FirstMeetingOfAMonsterKindShowsItsAlertAndStatsAndIsSaved()
+	{
+		Game game = InStage3();
+		string alert = game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)\nrun 15\nlook");
+		Assert.Contains("NewMonsterIcon (440, 150) sprite=alert_capybara", alert);
+
+		string stats = game.Do("tap NewMonsterAlertButton\nrun 1\nlook");
+		Assert.Contains("MonsterName (0, 200) text=\"Capybara\"", stats);
+		Assert.Contains("TipText (0, -120) text=\"Send the mudthrower warriors against it.\"", stats);
+		game.Launch();
+		Assert.Contains("capybara", GameHandler.Instance.UserSaveData.SpawnedMonsterList);
+	}
+
+	[Fact]
+	public void TouchingAMonsterShowsItsStatsTooltip()
+	{
+		Game game = InStage3();
+		string screen = game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)\nrun 5\ntap capybara(Clone)\nlook");
+		Assert.Contains("Health (60, 300) text=\"80\"", screen);
+		Assert.Contains("Attack (60, 275) text=\"4-6\"", screen);
+	}
+
+	[Fact]
+	public void StarsComeFromTheFoodLeft()
+	{
+		Game game = InStage3();
+		UnityEngine.Object.FindObjectOfType<FoodAltarController>().SetFood(12);
+		DefendAllWaves(game);
+		Assert.Equal(RankStar.Two, GameHandler.Instance.UserSaveData.GetStageCleared(3).Star);
+	}
+
+	[Fact]
+	public void CallingAWaveEarlyPaysAPebbleForEachTwoSecondsSaved()
+	{
+		Game game = InStage3();
+		// Wave 2's indicator comes 10 s after wave 1 starts and counts 20 s down; called 4 s in.
+		game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)\nrun 14");
+		string screen = game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)\nrun 5\nlook");
+		Assert.Contains("PebbleText (-440, 330) text=\"288\"", screen);
+	}
+
+	[Fact]
+	public void EachMonsterReachingTheAltarEatsItsAppetite()
+	{
+		Game game = InStage3();
+		GameHandler.Instance.CavemanConfig.ConfigXml.GetMonsterWithKey("capybara").Appetite = 2;
+		game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)\nrun 38");
+		Assert.Equal(10, UnityEngine.Object.FindObjectOfType<FoodAltarController>().CurrentFood);
+	}
+
+	[Fact]
+	public void OffScreenWavesAndMonstersNearTheAltarShowAtTheScreenEdge()
+	{
+		// Stage 7's map is wider than the screen: the altar and path 2's start lie to the right.
+		Game game = AtStagePopup(7);
+		game.Do("tap Battle\nrun 5\ntap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");
+		Assert.Contains("OffScreenWaveIcon (462, -234) sprite=wave_pterodactyl", game.Do("run 12\nlook"));
+		Assert.DoesNotContain("OffScreenWaveIcon", game.Do("drag 900 700 300 700\nrun 2\nlook"));
+
+		string screen = game.Do("drag 300 700 900 700\nrun 28\nlook");
+		Assert.Contains("OutOfScreenArrow(Clone) (462, ", screen);
+	}
+}
