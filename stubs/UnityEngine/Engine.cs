@@ -100,6 +100,7 @@ namespace UnityEngine
 			Resources.Clear();
 			Time.Reset();
 			Input.Reset();
+			Network.Shutdown();
 			holding = 0;
 			buildingAsset = 0;
 			inFrame = false;

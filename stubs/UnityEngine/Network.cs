@@ -475,6 +475,16 @@ namespace UnityEngine
 			}
 		}
 
+		// Engine.Reset: the links close and nothing they left behind is delivered.
+		internal static void Shutdown()
+		{
+			Disconnect();
+			Action dropped;
+			while (inbox.TryDequeue(out dropped))
+			{
+			}
+		}
+
 		private static void Reset()
 		{
 			server = null;
