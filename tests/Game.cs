@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -8,6 +11,8 @@ using UnityEngine;
 /// </summary>
 public class Game
 {
+	private static Dictionary<FieldInfo, object> firstValues;
+
 	public readonly string DataPath;
 	private readonly StringWriter output = new StringWriter();
 
@@ -36,26 +41,44 @@ public class Game
 		{
 			System.Threading.Thread.Sleep(10);
 		}
-		foreach (Type type in typeof(GameHandler).Assembly.GetTypes())
+		ResetStatics();
+		Player.Start(DataPath);
+	}
+
+	/// <summary>
+	/// Puts the game's static fields back to the values they had when the first launch began, and
+	/// empties the collections they hold.
+	/// </summary>
+	private static void ResetStatics()
+	{
+		if (firstValues == null)
 		{
-			if (type.ContainsGenericParameters)
+			firstValues = new Dictionary<FieldInfo, object>();
+			foreach (Type type in typeof(GameHandler).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
 			{
-				continue;
-			}
-			if (type.TypeInitializer != null)
-			{
-				type.TypeInitializer.Invoke(null, null);
-				continue;
-			}
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (!field.IsLiteral && !field.IsInitOnly)
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral))
 				{
-					field.SetValue(null, null);
+					firstValues[field] = field.GetValue(null);
 				}
 			}
+			return;
 		}
-		Player.Start(DataPath);
+		foreach (KeyValuePair<FieldInfo, object> first in firstValues)
+		{
+			object value = first.Value;
+			if (value is IEnumerable && !(value is string) && !(value is Array))
+			{
+				MethodInfo clear = value.GetType().GetMethod("Clear", Type.EmptyTypes);
+				if (clear != null)
+				{
+					clear.Invoke(value, null);
+				}
+			}
+			if (!first.Key.IsInitOnly)
+			{
+				first.Key.SetValue(null, value);
+			}
+		}
 	}
 
 	/// <summary>

@@ -161,10 +161,10 @@ public class ServicesTests : IDisposable
 		double amount = 0;
 		string type = null;
 		Action<double, string> onReward = (a, t) => { amount = a; type = t; };
+		Game game = LevelMap();
 		AdsAppLovinEvents.OnRewardInfoApproved += onReward;
 		try
 		{
-			Game game = LevelMap();
 			game.Do("applovin REWARDAPPROVEDINFO|5|coins");
 		}
 		finally
