@@ -13,6 +13,11 @@ public static class LevelMapScene
 		global::Build.Sprite("MapBackground", null, "levelmap_background").transform.position = new Vector3(512, 384, 10);
 		global::Build.Object<BGMStarter>("BGMStarter").music = global::Build.Asset<AudioClip>("levelmap_music");
 
+		// The lobby starts before the stage map, which gives an existing lobby its stage.
+		GameObject ui = global::Build.Object("LevelMapUI");
+		ui.layer = LayerMask.NameToLayer("UIElements");
+		LobbyRegistry.AddToLevelMap(ui);
+
 		StageMapController stageMap = global::Build.Object<StageMapController>("StageMap");
 		stageMap.gameObject.AddComponent<StageMarkerSparkleHandler>();
 		stageMap.gameObject.AddComponent<NetworkView>();
@@ -26,13 +31,10 @@ public static class LevelMapScene
 		stageMap.markerSparkleAudioClip = global::Build.Asset<AudioClip>("marker_sparkle");
 		stageMap.toBattleAudioClip = global::Build.Asset<AudioClip>("to_battle");
 
-		GameObject ui = global::Build.Object("LevelMapUI");
-		ui.layer = LayerMask.NameToLayer("UIElements");
 		tk2dUIItem heroButton = LevelMapRegistry.LabelButton("HeroSelectionButton", ui, new Vector3(-440, -320, 0), "Heroes");
 		heroButton.gameObject.AddComponent<HeroSelectionButtonController>().HeroSelectionPrefab = global::Build.Asset<GameObject>("HeroSelection");
 		Settings(ui);
 		EncyclopediaRegistry.AddInfoButton(ui);
-		LobbyRegistry.AddToLevelMap(ui);
 		ServicesRegistry.AddToLevelMap(ui);
 	}
 
@@ -79,5 +81,6 @@ public static class LevelMapScene
 		GameObject sync = ServicesRegistry.AddSyncButton(root, new Vector3(0, 640, 0));
 
 		slider.settingsItems = new[] { close.gameObject, music, sound, notificationToggle.gameObject, aboutUs.gameObject, moreGames.gameObject, latest.gameObject, sync };
+		LobbyRegistry.AddWifiButton(slider);
 	}
 }

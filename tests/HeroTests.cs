@@ -1,0 +1,153 @@
+using UnityEngine;
+using Xunit;
+
+public class HeroTests
+{
+	/// <summary>
+	/// Stage 3 entered from the level map, its ability intro closed; the basher, unlocked in the
+	/// save, is chosen in the hero selection first when asked.
+	/// </summary>
+	public static Game Level(bool basher = false)
+	{
+		string cleared = LevelMapTests.Stage(1, 3, "Cleared") + LevelMapTests.Stage(2, 3, "Cleared");
+		Game game = LevelMapTests.OpenMap(cleared, LevelMapTests.Stage(3, 0, "Unlocked"),
+			"<HeroStatusList><HeroStatus><heroKey>basherHero</heroKey><unlocked>true</unlocked></HeroStatus></HeroStatusList>");
+		if (basher)
+		{
+			game.Do("tap HeroSelectionButton\nrun 1\ntap Hero2\nrun 1\ntap HeroSelectionClose\nrun 1");
+		}
+		game.Do("touch 470 180\nrun 1\ntap Battle\nrun 5\ntap GodIntroOk\nrun 1");
+		return game;
+	}
+
+	private static Health Hero()
+	{
+		return GameObject.FindWithTag("Hero").GetComponent<Health>();
+	}
+
+	private static void Hit(float damage, GameObject source)
+	{
+		GameObject.FindWithTag("Hero").GetComponent<HeroDamageReceiver>().TakeDamage(damage, source);
+	}
+
+	[Fact]
+	public void TouchMovesTheHeroAndArrivingBySlotOpensItsBuildMenu()
+	{
+		Game game = Level();
+		Assert.Contains("HeroMain(Clone) (700, 500) sprite=hero_main", game.Do("touch 700 500\nrun 3\nlook"));
+
+		string menu = game.Do("touch 500 240\nrun 4\nlook");
+		Assert.Contains("HeroMain(Clone) (500, 240)", menu);
+		Assert.Contains("CaveIcon (470, 270) sprite=gruntCave_icon", menu);
+	}
+
+	[Fact]
+	public void ChosenBasherSpawnsWithItsStatsAndKillsAMonsterOfTheFirstWave()
+	{
+		Game game = Level(true);
+		Assert.Contains("HeroBasher(Clone) (500, 350) sprite=hero_basher", game.Do("look"));
+		Assert.Equal(450, Hero().MaxHP);
+
+		int killed = 0;
+		Messenger<GameObject>.AddListener("EventObjectHasDied", dead => killed += dead.CompareTag(MonsterTags.monsterGround) ? 1 : 0);
+		game.Do("tap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)\nrun 25");
+		Assert.True(killed > 0);
+		Assert.True(Hero().CurrentHP < 450);
+	}
+
+	[Fact]
+	public void HeroDancingAtACaveUpgradesItForFree()
+	{
+		Game game = Level();
+		game.Do("touch 470 200\nrun 3\ntap gruntCaveButton(Clone)\nrun 7");
+		string built = game.Do("look");
+		Assert.Contains("UpgradePrice (423, 200) text=\"100\"", built);
+		Assert.Contains("PebbleText (-440, 330) text=\"210\"", built);
+
+		string upgraded = game.Do("run 8\nlook");
+		Assert.Contains("UpgradePrice (423, 200) text=\"140\"", upgraded);
+		Assert.Contains("PebbleText (-440, 330) text=\"210\"", upgraded);
+	}
+
+	[Fact]
+	public void HeroByARockThrowsRocksAtTheFirstWave()
+	{
+		Game game = Level();
+		// A pile of rocks beside the path, where a map would lay one out.
+		UnityEngine.Object.Instantiate(Resources.Load("Rock"), new Vector3(500, 330, 0), Quaternion.identity);
+		game.Do("tap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)\nrun 12");
+		string seen = "";
+		for (int i = 0; i < 50 && !seen.Contains("HeroRockProjectile(Clone)"); i++)
+		{
+			seen = game.Do("run 0.2\nlook");
+		}
+		Assert.Contains("HeroRockProjectile(Clone)", seen);
+		game.Do("run 1");
+		Assert.Contains(GameObject.FindGameObjectsWithTag("monsterGround"), monster => monster.GetComponent<Health>().CurrentHP < 80);
+	}
+
+	[Fact]
+	public void HeroRepairsADamagedBoneBarricadeBesideIt()
+	{
+		Game game = Level();
+		// A bone barricade as the map's customization fits one: its health and repair side on a trigger.
+		GameObject barricade = new GameObject("BoneBarricade");
+		barricade.tag = "Barricade";
+		barricade.transform.position = new Vector3(620, 350, 0);
+		BoxCollider box = barricade.AddComponent<BoxCollider>();
+		box.size = new Vector3(60, 40, 1);
+		box.isTrigger = true;
+		Health health = barricade.AddComponent<Health>();
+		barricade.AddComponent<BoneBarricadeRepairController>();
+		health.Reduce(55);
+
+		game.Do("touch 600 350\nrun 3");
+		Assert.True(health.CurrentHP > 45 && health.CurrentHP < 100);
+		game.Do("run 5");
+		Assert.Equal(100, health.CurrentHP);
+	}
+
+	[Fact]
+	public void KnockedOutHeroDropsPebblesAndPicksThemUpWhenUp()
+	{
+		Game game = Level();
+		game.Do("tap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)\nrun 3");
+		// A monster's blow knocks the hero out: it costs the monster's pebble penalty (1).
+		Hit(300, GameObject.FindGameObjectWithTag("monsterGround"));
+		string down = game.Do("run 0.5\nlook");
+		Assert.Contains("PebbleText (-440, 330) text=\"279\"", down);
+		Assert.Contains("PebbleLoot(Clone) (", down);
+
+		Assert.Contains("PebbleText (-440, 330) text=\"280\"", game.Do("run 10\nlook"));
+	}
+
+	[Fact]
+	public void KnockedOutHeroGetsUpAfterDeathTimeWithFullHealth()
+	{
+		Game game = Level();
+		Hit(300, null);
+		game.Do("run 7.8");
+		Assert.Equal(0, Hero().CurrentHP);
+		game.Do("run 0.6");
+		Assert.Equal(300, Hero().CurrentHP);
+	}
+
+	[Fact]
+	public void IdleHeroHealsFivePercentASecondAfterThreeSeconds()
+	{
+		Game game = Level();
+		Hit(100, null);
+		game.Do("run 2.9");
+		Assert.Equal(200, Hero().CurrentHP);
+		game.Do("run 2.2");
+		Assert.Equal(245, Hero().CurrentHP);
+	}
+
+	[Fact]
+	public void KnockOutWithoutAMonsterDropsATenthOfThePebbles()
+	{
+		Game game = Level();
+		Hit(300, null);
+		Assert.Contains("PebbleText (-440, 330) text=\"252\"", game.Do("run 0.5\nlook"));
+	}
+}
