@@ -39,6 +39,8 @@ public static class MonsterPrefab
 		else
 		{
 			root.AddComponent<MonsterMeleeStateController>().healthBarController = healthBar;
+			// Where the warriors and the hero that block it stand to fight it.
+			root.AddComponent<FlockingSystem>().battleRadius = 40;
 			animator.Library = Library(root, Clip("Attack", null, "MonsterAttacked", "AttackCompleted"));
 		}
 		return root;
