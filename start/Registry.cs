@@ -13,6 +13,7 @@ public static class Registry
 		Engine.RegisterScene("Landing", LandingScene.Build);
 		Engine.RegisterPrefab("splash_screen", SplashScreenPrefab.Build);
 		Engine.RegisterPrefab("PersistingSound", PersistingSoundPrefab.Build);
+		Engine.RegisterPrefab("GrayOverlay", GrayOverlayPrefab.Build);
 
 		LevelMapRegistry.Register();
 		EncyclopediaRegistry.Register();

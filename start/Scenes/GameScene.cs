@@ -56,6 +56,7 @@ public static class GameScene
 		status.DefeatPopupPrefab = global::Build.Asset<GameObject>("DefeatScreen");
 		status.toBattleAudioClip = global::Build.Asset<AudioClip>("to_battle");
 		status.persistingSoundPrefab = global::Build.Asset<GameObject>("PersistingSound");
+		status.grayOutPrefab = global::Build.Asset<GameObject>("GrayOverlay");
 
 		WaveIndicatorHandler indicators = global::Build.Object<WaveIndicatorHandler>("WaveIndicatorHandler");
 		indicators.waveIndicatorPrefab = global::Build.Asset<GameObject>("WaveIndicator");

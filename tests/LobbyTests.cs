@@ -1,0 +1,302 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using UnityEngine;
+using Xunit;
+
+public class LobbyTests
+{
+	private const string ToLevelMap = "run 3\ntap TapToStartButton\nrun 5";
+
+	[Fact]
+	public void HostCreatesLobbyNamedAndAdvertised()
+	{
+		Game game = new Game(data => Prefs(data, null));
+		LocalNetworkController.DiscoveryFolder = Path.Combine(game.DataPath, "local-lobbies");
+		string look = game.Do(ToLevelMap + "\nlook");
+
+		string name = PlayerPrefs.GetString("USER_LOBBY_NAME");
+		Assert.NotEmpty(name);
+		Assert.Contains("RedPlayerName (220, 460) text=\"" + name + "\"", look);
+		string advertisement = File.ReadAllText(Directory.GetFiles(LocalNetworkController.DiscoveryFolder, "*.lobby").Single());
+		Assert.Contains("name=" + name + "\n", advertisement);
+		Assert.Contains("stage=*Campfire*$0\n", advertisement);
+		Assert.Contains("limit=4\n", advertisement);
+	}
+
+	[Fact]
+	public void GuestFindsLobbyJoinsAndBothListTwoPlayers()
+	{
+		using (Peers peers = Joined())
+		{
+			Assert.Contains("YellowPlayerName (60, 460) text=\"Guest Cave\"", peers.Until(peers.Host, look => look.Contains("Guest Cave")));
+			Assert.Contains("YellowPlayerName (60, 460) text=\"Host Cave\"", peers.Until(peers.Guest, look => look.Contains("Host Cave")));
+		}
+	}
+
+	[Fact]
+	public void HostKicksGuestAfterConfirming()
+	{
+		using (Peers peers = Joined())
+		{
+			peers.Until(peers.Host, look => look.Contains("Guest Cave"));
+			string kick = peers.Host.Do("tap LobbyButton\nrun 1\ntap PlayerAvatar1\ntap KickButton\nlook\ntap YesButton");
+			Assert.Contains("text=\"Kick Guest Cave from the lobby?\"", kick);
+
+			Assert.DoesNotContain("Guest Cave", peers.Until(peers.Host, look => !look.Contains("Guest Cave")));
+			Assert.DoesNotContain("Host Cave", peers.Until(peers.Guest, look => !look.Contains("Host Cave")));
+		}
+	}
+
+	[Fact]
+	public void WifiOffLeavesOrClosesLobbyAndOnCreatesItAgain()
+	{
+		using (Peers peers = Joined())
+		{
+			peers.Until(peers.Host, look => look.Contains("Guest Cave"));
+			peers.Guest.Do("tap SettingsButton\nrun 1\ntap WifiButton");
+			Assert.DoesNotContain("Guest Cave", peers.Until(peers.Host, look => !look.Contains("Guest Cave")));
+
+			Assert.DoesNotContain("PlayerName", peers.Host.Do("tap SettingsButton\nrun 1\ntap WifiButton\nrun 1\nlook"));
+			Assert.Contains("RedPlayerName (220, 460) text=\"Host Cave\"", peers.Host.Do("tap WifiButton\nrun 1\nlook"));
+		}
+	}
+
+	[Fact]
+	public void HostStartsStageAndGuestFollowsIntoGameScene()
+	{
+		using (Peers peers = Joined())
+		{
+			peers.Until(peers.Host, look => look.Contains("Guest Cave"));
+			// Stage 3 is a tutorial stage, which a host with players may not start; stage 4 is the first other.
+			Assert.Contains("This stage can only be played alone.", peers.Host.Do("touch 470 180\nrun 1\nlook\ntap Ok\nrun 1"));
+			// The host's loading screen stays while the guest has not loaded the level.
+			peers.Host.Do("touch 640 260\nrun 1\ntap Battle\nrun 8");
+			Assert.Equal("GameScene", peers.Host.Do("scene").Trim());
+			Assert.Contains("LoadingText", peers.Host.Do("look"));
+
+			Assert.Equal("GameScene", peers.Until(peers.Guest, scene => scene.Trim() == "GameScene", "run 0.5\nscene").Trim());
+			Assert.DoesNotContain("LoadingText", peers.Until(peers.Host, look => !look.Contains("LoadingText")));
+			Assert.DoesNotContain("LoadingText", peers.Until(peers.Guest, look => !look.Contains("LoadingText")));
+
+			// Both close their god ability introductions and call the first wave: the host's monsters come to both.
+			string call = "run 1\ntap GodIntroOk\ntap WaveIcon";
+			Assert.Contains("squirrel(Clone)", Poll(() => peers.Guest.Do(call) + peers.Host.Do(call + "\nlook"), look => look.Contains("squirrel(Clone)")));
+			Assert.Contains("squirrel(Clone)", peers.Until(peers.Guest, look => look.Contains("squirrel(Clone)")));
+		}
+	}
+
+	[Fact]
+	public void JoiningLobbyThatIsGoneReportsConnectionFailed()
+	{
+		using (Peers peers = new Peers(false))
+		{
+			peers.Host.Do(ToLevelMap);
+			Game game = new Game(data => Prefs(data, "Guest Cave"));
+			LocalNetworkController.DiscoveryFolder = Path.Combine(peers.Folder, "local-lobbies");
+			game.Do(ToLevelMap + "\ntap LobbyButton");
+			Assert.Contains("Host Cave  1/4", Poll(() => game.Do("run 1\nlook"), look => look.Contains("Host Cave")));
+
+			peers.Host.Dispose();
+			NetworkConnectionError error = NetworkConnectionError.NoError;
+			Singleton<GameHandler>.Instance.LobbyController.OnFailedToConnectToLobby += e => error = e;
+			game.Do("tap JoinButton");
+			Poll(() => game.Do("run 0.2"), output => error != NetworkConnectionError.NoError);
+			Assert.Equal(NetworkConnectionError.ConnectionFailed, error);
+			Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+		}
+	}
+
+	[Fact]
+	public void FullLobbyIsListedButNotJoined()
+	{
+		Game game = new Game(data => Prefs(data, "Guest Cave"));
+		LocalNetworkController.DiscoveryFolder = Path.Combine(game.DataPath, "local-lobbies");
+		Directory.CreateDirectory(LocalNetworkController.DiscoveryFolder);
+		File.WriteAllLines(Path.Combine(LocalNetworkController.DiscoveryFolder, "full.lobby"), new[]
+		{
+			"game=com.elvarix.savethecave", "name=Full Cave", "port=1", "stage=*Campfire*$0", "limit=4", "players=4",
+			"pid=" + Environment.ProcessId
+		});
+
+		string look = game.Do(ToLevelMap + "\ntap LobbyButton\nrun 2\nlook\ntap JoinButton\nrun 1\nlook");
+		Assert.Contains("text=\"Full Cave  4/4\nCampfire\"", look);
+		Assert.Equal(NetworkPeerType.Server, Network.peerType);
+	}
+
+	[Fact]
+	public void PacketReadsBackWhatWasWrittenInOrder()
+	{
+		PacketWriter.BuildPacket(5);
+		PacketWriter.AddString("stale");
+		PacketWriter.BuildPacket(4);
+		PacketWriter.AddString("itemAbilityFreeze");
+		PacketWriter.AddInt(3);
+		PacketWriter.AddBoolean(true);
+		PacketWriter.AddFloat(1.5f);
+		PacketWriter.AddVector3(new Vector3(1, 2, 3));
+		byte[] packet = PacketWriter.PacketBytes;
+
+		Assert.Equal(4, PacketReader.ReadPacket(packet));
+		Assert.Equal("itemAbilityFreeze", PacketReader.ReadString());
+		Assert.Equal(3, PacketReader.ReadInt());
+		Assert.True(PacketReader.ReadBool());
+		Assert.Equal(1.5f, PacketReader.ReadFloat());
+		Assert.Equal(new Vector3(1, 2, 3), PacketReader.ReadVector3());
+	}
+
+	/// <summary>
+	/// A data folder of a player past the tutorial, with a lobby name if given.
+	/// </summary>
+	private static void Prefs(string data, string lobbyName)
+	{
+		string prefs = "\"tutorialLevelComplete\": [\"int\", \"1\"], \"DidPatchRank\": [\"int\", \"1\"]";
+		if (lobbyName != null)
+		{
+			prefs += ", \"USER_LOBBY_NAME\": [\"string\", \"" + lobbyName + "\"]";
+		}
+		File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{" + prefs + "}");
+	}
+
+	private static string Stage(int id, string state)
+	{
+		return "<StageInfo><StageId>" + id + "</StageId><Star>3</Star><State>" + state + "</State></StageInfo>";
+	}
+
+	/// <summary>
+	/// Runs step until its output satisfies done, for up to 20 seconds of real time (the peers talk
+	/// in real time).
+	/// </summary>
+	private static string Poll(Func<string> step, Func<string, bool> done)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		string output = step();
+		while (!done(output) && watch.Elapsed < TimeSpan.FromSeconds(20))
+		{
+			Thread.Sleep(100);
+			output = step();
+		}
+		return output;
+	}
+
+	/// <summary>
+	/// Two start processes on the stage map, sharing a discovery folder: the guest has joined the
+	/// host's lobby from its lobby screen.
+	/// </summary>
+	private static Peers Joined()
+	{
+		Peers peers = new Peers();
+		peers.Host.Do(ToLevelMap);
+		peers.Guest.Do(ToLevelMap + "\ntap LobbyButton");
+		Assert.Contains("Host Cave  1/4", peers.Until(peers.Guest, look => look.Contains("Host Cave  1/4")));
+		peers.Guest.Do("tap JoinButton");
+		return peers;
+	}
+
+	/// <summary>
+	/// Start processes sharing a discovery folder: a host, and a guest unless the test is the guest.
+	/// </summary>
+	private sealed class Peers : IDisposable
+	{
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "lobby-test-" + Guid.NewGuid().ToString("N"));
+		public readonly Peer Host;
+		public readonly Peer Guest;
+
+		public Peers(bool withGuest = true)
+		{
+			Directory.CreateDirectory(Folder);
+			// The host has cleared stages 1 to 3 and may play 4.
+			Host = new Peer("Host Cave", Folder, Stage(1, "Cleared") + Stage(2, "Cleared") + Stage(3, "Cleared"), Stage(4, "Unlocked"));
+			Guest = withGuest ? new Peer("Guest Cave", Folder) : null;
+		}
+
+		/// <summary>
+		/// Plays both on until the watched one's screen satisfies done; returns that screen.
+		/// </summary>
+		public string Until(Peer watched, Func<string, bool> done, string commands = "run 0.5\nlook")
+		{
+			Peer other = watched == Host ? Guest : Host;
+			return Poll(() =>
+			{
+				other.Do("run 0.5");
+				return watched.Do(commands);
+			}, done);
+		}
+
+		public void Dispose()
+		{
+			Host.Dispose();
+			if (Guest != null)
+			{
+				Guest.Dispose();
+			}
+			Directory.Delete(Folder, true);
+		}
+	}
+
+	/// <summary>
+	/// The start in a process of its own (its own data folder; the discovery folder under folder),
+	/// fed commands on its standard input.
+	/// </summary>
+	private sealed class Peer : IDisposable
+	{
+		private const string End = "tap ~end";
+		private readonly Process process;
+
+		public Peer(string lobbyName, string folder, string cleared = null, string unlocked = null)
+		{
+			string data = Path.Combine(folder, lobbyName.Replace(' ', '-'));
+			Directory.CreateDirectory(data);
+			Prefs(data, lobbyName);
+			if (cleared != null)
+			{
+				string saves = Path.Combine(data, "data/data/com.elvarix.savethecave/files/Saves");
+				Directory.CreateDirectory(saves);
+				File.WriteAllText(Path.Combine(saves, "User.xml"), "<UserSaveData><ClearedStages>" + cleared
+					+ "</ClearedStages><UnlockedStages>" + unlocked + "</UnlockedStages></UserSaveData>");
+			}
+			ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Start.dll"));
+			start.RedirectStandardInput = true;
+			start.RedirectStandardOutput = true;
+			start.UseShellExecute = false;
+			start.Environment["GAME_DATA"] = data;
+			start.Environment["TMPDIR"] = folder;
+			process = Process.Start(start);
+		}
+
+		/// <summary>
+		/// Carries out the commands and returns what they printed.
+		/// </summary>
+		public string Do(string commands)
+		{
+			process.StandardInput.WriteLine(commands + "\n" + End);
+			StringBuilder output = new StringBuilder();
+			while (true)
+			{
+				Task<string> line = process.StandardOutput.ReadLineAsync();
+				if (!line.Wait(TimeSpan.FromSeconds(30)) || line.Result == null)
+				{
+					throw new TimeoutException("The start stopped answering after:\n" + output);
+				}
+				if (line.Result == "nothing active named ~end")
+				{
+					return output.ToString();
+				}
+				output.AppendLine(line.Result);
+			}
+		}
+
+		public void Dispose()
+		{
+			if (!process.HasExited)
+			{
+				process.Kill();
+				process.WaitForExit();
+			}
+		}
+	}
+}
