@@ -27,7 +27,7 @@ public static class GameSceneRegistry
 		Engine.RegisterPrefab("NewMonsterStatsPopup", NewMonsterStatsPopupPrefab.Build);
 		Engine.RegisterPrefab("MonsterStatsTooltip", MonsterStatsTooltipPrefab.Build);
 		Engine.RegisterPrefab("MapObjectsEffectsHandler", () => Holder<MapObjectsEffectsHandler>("MapObjectsEffectsHandler"));
-		Engine.RegisterPrefab("MonsterWavesHandler", MonsterWavesHandler);
+		Engine.RegisterPrefab("MonsterWavesHandler", WavesHandler);
 		Engine.RegisterPrefab("Wave", () => Holder<WaveScript>("Wave"));
 		Engine.RegisterPrefab("PlayerCurrency", () => Holder<PlayerCurrency>("PlayerCurrency"));
 
@@ -98,7 +98,7 @@ public static class GameSceneRegistry
 		return food;
 	}
 
-	private static GameObject MonsterWavesHandler()
+	private static GameObject WavesHandler()
 	{
 		MonsterWavesHandler handler = Build.Object<MonsterWavesHandler>("MonsterWavesHandler");
 		handler.waveGoPrefab = Build.Asset<GameObject>("Wave");

@@ -15,7 +15,6 @@ public class GameSceneTests
 	/// </summary>
 	public static Game AtStagePopup(int stage)
 	{
-		ForgetListeners();
 		Game game = new Game();
 		for (int cleared = 1; cleared < stage; cleared++)
 		{
@@ -26,32 +25,7 @@ public class GameSceneTests
 		PlayerPrefs.Save();
 		game.Launch();
 		game.Do("run 3\ntap TapToStartButton\nrun 5");
-		// The title waits for the config server, which answers in real time.
-		for (int wait = 0; wait < 60 && GameObject.Find("Battle") == null; wait++)
-		{
-			game.Do("run 0.5");
-		}
 		return game;
-	}
-
-	/// <summary>
-	/// A new process starts with no event listeners. Game.Launch runs the static constructors again,
-	/// but code the JIT has optimised keeps the tables of static readonly fields (Messenger's), so the
-	/// listeners of an earlier test's objects would hear this test's events: the tables are emptied.
-	/// </summary>
-	private static void ForgetListeners()
-	{
-		foreach (Type type in typeof(GameHandler).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-		{
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-			{
-				IDictionary table = field.IsInitOnly ? field.GetValue(null) as IDictionary : null;
-				if (table != null)
-				{
-					table.Clear();
-				}
-			}
-		}
 	}
 
 	public static Game InStage3()
@@ -208,6 +182,7 @@ public class GameSceneTests
 	{
 		Game game = InStage3();
 		GameHandler.Instance.CavemanConfig.ConfigXml.GetMonsterWithKey("capybara").Appetite = 2;
+		// Wave 1's five capybaras reach the altar by 35 s; wave 2's squirrels only after 40 s.
 		game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)\nrun 38");
 		Assert.Equal(10, UnityEngine.Object.FindObjectOfType<FoodAltarController>().CurrentFood);
 	}
