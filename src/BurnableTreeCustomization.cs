@@ -63,7 +63,7 @@ public class BurnableTreeCustomization : MapObjectCustomization
         burnable.fireResistance = burnableData.FireResistance;
         burnable.burnTime = burnableData.BurnTime;
         burnable.fireSpread = burnableData.FireSpread;
-        burnable.burnTimeAllowance = burnableData.RestoreTimeAllowance;
+        burnable.burnTimeAllowance = burnableData.BurnTimeAllowance;
         burnable.restoreTime = burnableData.RestoreTime;
         burnable.restoreTimeAllowance = burnableData.RestoreTimeAllowance;
         burnable.mapObjectEffectData = wildFireData;

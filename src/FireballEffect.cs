@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The fireball item: falls for fallTime seconds where it is cast, then hits every monster within
-/// its radius for its damage, and is done.
+/// its radius for its damage, sets fire to what can burn there, and is done.
 /// </summary>
 public class FireballEffect : MonoBehaviour, IItemAbility
 {
@@ -41,10 +41,35 @@ public class FireballEffect : MonoBehaviour, IItemAbility
 		{
 			MonsterArea.Hit(monster, data.Damage);
 		}
+		SetFire();
 
 		if (onCompleted != null)
 		{
 			onCompleted(gameObject);
+		}
+	}
+
+	/// <summary>
+	/// What can burn within the radius (trees, tar, monsters, cavemen) catches fire, as from a
+	/// burning neighbour: it burns for its own burn time and spreads the fire on.
+	/// </summary>
+	private void SetFire()
+	{
+		foreach (Burnable burnable in FindObjectsOfType<Burnable>())
+		{
+			if (burnable.CurrentState != Burnable.State.Normal || Vector2.Distance(burnable.transform.position, transform.position) > data.Radius)
+			{
+				continue;
+			}
+
+			FireEffect fire = burnable.gameObject.AddComponent<FireEffect>();
+			fire.detectTags = burnable.detectTags;
+			fire.fireSpread = burnable.fireSpread;
+			fire.damage = burnable.burnDamage;
+			fire.damageSource = burnable.DamageSource;
+			fire.Duration = burnable.BurnTimeWithAllowance();
+			burnable.GetComponent<EffectsController>().AddEffect(fire);
+			fire.PlayEffect(1f, burnable.expires);
 		}
 	}
 }

@@ -400,8 +400,10 @@ public class MapLoader:MonoBehaviour
 			// Network sync for specific objects that have changes during gameplay
 			if (Network.peerType != NetworkPeerType.Disconnected) {
 
-				foreach (GameObject treeObject in trees) {
-					networkMapObjectsHandler.AddNetworking(treeObject);
+				// Trees on a path were replaced by their prefabs (TreeCustomization): the trees that
+				// burn are the ones left under the holder.
+				foreach (Burnable treeObject in treeSpritesHolder.GetComponentsInChildren<Burnable>()) {
+					networkMapObjectsHandler.AddNetworking(treeObject.gameObject);
 				}
 				
 				foreach (GameObject tarObject in tars) {

@@ -52,6 +52,7 @@ public class TutorialStepSetTankCaveRally : TutorialStepBase
 	{
 		// Only ground monsters with prefab id 2 present at Start are tracked; ones spawned later
 		// are never added.
+		elks.Clear ();
 		GameObject[] allMonsters = GameObject.FindGameObjectsWithTag ("monsterGround");
 
 		foreach (GameObject monster in allMonsters) {
@@ -70,6 +71,12 @@ public class TutorialStepSetTankCaveRally : TutorialStepBase
 				tankCave = cave.gameObject;
 				break;
 			}
+		}
+
+		// The tank cave may still be under construction when the step starts: it looks again.
+		if (tankCave == null) {
+			Invoke ("Start", 0.5f);
+			return;
 		}
 
 		Vector3 p0 = TutorialPointConverter.ConvertToUIPosition (tankCave.transform.position, null, null);

@@ -60,6 +60,9 @@ public class TutorialStepSpawnCavePopup : TutorialStepBase
 
 	void OnPopupClose ()
 	{
+		// The build menu's clicks, locked by the step that opened it, come back once the cave is explained.
+		BuildCaveUIController buildCaveUI = FindObjectOfType(typeof(BuildCaveUIController)) as BuildCaveUIController;
+		if (buildCaveUI != null) buildCaveUI.EnableButtonClicks(true);
 		Stop ();
 	}
 }

@@ -78,8 +78,7 @@ public static class CavesRegistry
 
 		if (Debug.isDebugBuild)
 		{
-			GameObject hud = GameObject.Find("HUD") ?? Build.Object("HUD");
-			tk2dUIItem cheat = Build.Button("RallyAlgoCheat", hud, new Vector3(460, -330, 0));
+			tk2dUIItem cheat = Build.Button("RallyAlgoCheat", GameObject.Find("HUD"), new Vector3(460, -330, 0));
 			cheat.gameObject.AddComponent<RallyAlgoCheatController>();
 			Build.Text("RallyAlgoCheatLabel", cheat.gameObject, "Rally");
 		}

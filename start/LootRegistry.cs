@@ -10,7 +10,7 @@ public static class LootRegistry
 	/// Where the flower patches lie on the maps (all 1024 x 768), in the config's order
 	/// (flower_patch_1, 2, 3).
 	/// </summary>
-	public static readonly Vector3[] FlowerPatches = { new Vector3(250, 200, 0), new Vector3(600, 130, 0), new Vector3(820, 260, 0) };
+	private static readonly Vector3[] FlowerPatches = { new Vector3(250, 200, 0), new Vector3(600, 130, 0), new Vector3(820, 260, 0) };
 
 	public static void Register()
 	{

@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using UnityEngine;
 
@@ -18,12 +19,30 @@ public static class TutorialRegistry
 		Engine.RegisterPrefab("TutorialGrayOverlay", TutorialGrayOverlayPrefab.Build);
 		Engine.RegisterPrefab("TutorialCaveInfoPopup", TutorialCaveInfoPopupPrefab.Build);
 		Engine.RegisterPrefab("TutorialGodAbilityPopup", TutorialGodAbilityPopupPrefab.Build);
+		Engine.RegisterPrefab("TutorialHeroThrowPopup", TutorialHeroThrowPopupPrefab.Build);
+		Engine.RegisterPrefab("TutorialNewCaveAvailablePopup", TutorialNewCaveAvailablePopupPrefab.Build);
+		// The tutorials tell the elk by its monster number (the config's order, from 1) and find
+		// the cave slots by the Slots tag: the level's prefabs get both.
+		Engine.RegisterPrefab("Monsters/moose", () => Numbered(MonsterPrefab.Build("moose", false), 2));
+		Engine.RegisterPrefab("MapObjectsHolder", () => TaggedSlots(MapObjectsHolderPrefab.Build()));
 		Animation.RegisterClipEndEvent(HandPointerTap, "OnFingerTap");
 		Animation.RegisterClipEndEvent(TutorialGodAbilityPopupPrefab.IconsClip, "OnIconsDoneMoving");
 		Animation.RegisterClipEndEvent(TutorialGodAbilityPopupPrefab.IconsClip, "OnAnimationComplete");
 	}
 
 	public const string HandPointerTap = "HandPointerTap";
+
+	private static GameObject Numbered(GameObject monster, int id)
+	{
+		monster.GetComponent<MonsterPrefabId>().MonsterId = id;
+		return monster;
+	}
+
+	private static GameObject TaggedSlots(GameObject holder)
+	{
+		holder.transform.Find("Slots").gameObject.tag = "Slots";
+		return holder;
+	}
 
 	/// <summary>
 	/// Called by the level scene's builder once GameController's object is built: on stage 3 the
@@ -44,15 +63,20 @@ public static class TutorialRegistry
 	/// </summary>
 	public static T Step<T>(GameObject handler) where T : TutorialStepBase
 	{
-		GameObject holder = Build.Object(typeof(T).Name, handler);
+		return (T)Step(handler, typeof(T));
+	}
+
+	public static TutorialStepBase Step(GameObject handler, Type type)
+	{
+		GameObject holder = Build.Object(type.Name, handler);
 		holder.layer = LayerMask.NameToLayer("UIElements");
-		T step = holder.AddComponent<T>();
+		TutorialStepBase step = (TutorialStepBase)holder.AddComponent(type);
 		step.enabled = false;
 		step.restrictedUITag = new string[0];
 		TutorialTextboxController textbox = Textbox(holder);
 		foreach (string name in new[] { "textbox", "textBox", "textBoxController" })
 		{
-			FieldInfo field = typeof(T).GetField(name);
+			FieldInfo field = type.GetField(name);
 			if (field != null)
 			{
 				field.SetValue(step, field.FieldType == typeof(GameObject) ? (object)textbox.gameObject : textbox);

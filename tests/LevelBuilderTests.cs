@@ -22,6 +22,7 @@ public class LevelBuilderTests : IDisposable
 			Engine.DataPath = data;
 			PlayerPrefs.SetInt("tutorialLevelComplete", 1);
 			PlayerPrefs.SetInt("AllIntrosPlayed", 1);
+			PlayerPrefs.SetInt(TutorialHeroThrowPopUpController.HeroThrowPopUpShownKey, 1);
 			PlayerPrefs.Save();
 		});
 		game.Do("run 3\ntap TapToStartButton\nrun 5");

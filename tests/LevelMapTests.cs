@@ -18,6 +18,8 @@ public class LevelMapTests
 			PlayerPrefs.SetInt("tutorialLevelComplete", 1);
 			// A save of this version: its stars need no patching.
 			PlayerPrefs.SetInt("DidPatchRank", 1);
+			// Stage 3's rock-throw introduction was seen.
+			PlayerPrefs.SetInt(TutorialHeroThrowPopUpController.HeroThrowPopUpShownKey, 1);
 			if (cleared != null)
 			{
 				Directory.CreateDirectory(Path.Combine(data, SaveFolder));

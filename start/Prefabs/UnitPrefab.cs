@@ -37,7 +37,7 @@ public static class UnitPrefab
 
 		if (melee)
 		{
-			Melee(root);
+			Melee(root, animator);
 		}
 		else
 		{
@@ -46,8 +46,12 @@ public static class UnitPrefab
 		return root;
 	}
 
-	private static void Melee(GameObject root)
+	private static void Melee(GameObject root, tk2dSpriteAnimator animator)
 	{
+		// A fall that lasts, as the art's does: the attack cooldown started before it ends while
+		// the warrior lies there, before the spawner puts him back in its pool.
+		animator.Library = root.AddComponent<tk2dSpriteAnimation>();
+		animator.Library.clips = new[] { Death("Death"), Death("DeathRed"), Death("DeathGold") };
 		root.AddComponent<UnitRegeneration>();
 		root.AddComponent<UnitMeleeAnimationController>();
 		root.AddComponent<UnitMeleeCombat>();
@@ -121,6 +125,16 @@ public static class UnitPrefab
 				new tk2dSpriteAnimationFrame { triggerEvent = true, eventInfo = "AttackCompleted" },
 			},
 		};
+	}
+
+	private static tk2dSpriteAnimationClip Death(string name)
+	{
+		tk2dSpriteAnimationFrame[] frames = new tk2dSpriteAnimationFrame[15];
+		for (int i = 0; i < frames.Length; i++)
+		{
+			frames[i] = new tk2dSpriteAnimationFrame();
+		}
+		return new tk2dSpriteAnimationClip { name = name, fps = 10, wrapMode = tk2dSpriteAnimationClip.WrapMode.Once, frames = frames };
 	}
 
 	private static GameObject SpawnPoint(string name, UnitProjectileSpawnPointController spawn, float x, float y)

@@ -83,6 +83,7 @@ public static class GameScene
 		HeroRegistry.AddToGameScene(root);
 		LootRegistry.AddToGameScene(root);
 		MapObjectsRegistry.AddToGameScene(root);
+		TutorialRegistry.AddToGameScene(root);
 		StoreRegistry.AddToGameScene(root);
 	}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -16,6 +17,12 @@ public static class TutorialScene
 		{
 			case 1:
 				LevelOne();
+				break;
+			case 2:
+				LevelTwo();
+				break;
+			case 5:
+				LevelFive();
 				break;
 		}
 	}
@@ -53,36 +60,61 @@ public static class TutorialScene
 		handler.handPointerPrefab = global::Build.Asset<GameObject>("HandPointer");
 		handler.welcomeTutorialPrefab = global::Build.Asset<GameObject>("TutorialWelcomePopup");
 		handler.grayOverlayPrefab = global::Build.Asset<GameObject>("TutorialGrayOverlay");
-		GameObject hand = handler.handPointerPrefab;
-		TutorialStepSpawnCavePopup caveInfo = TutorialRegistry.Step<TutorialStepSpawnCavePopup>(root);
-		caveInfo.popupPrefab = global::Build.Asset<GameObject>("TutorialCaveInfoPopup");
-		TutorialStepSpawnCavePopup tankCaveInfo = TutorialRegistry.Step<TutorialStepSpawnCavePopup>(root);
-		tankCaveInfo.popupPrefab = caveInfo.popupPrefab;
-		TutorialStepShowGodAbilityButton godAbility = TutorialRegistry.Step<TutorialStepShowGodAbilityButton>(root);
-		godAbility.handPointerPrefab = hand;
-		godAbility.tutorialGodAbilityPopupPrefab = global::Build.Asset<GameObject>("TutorialGodAbilityPopup");
-		List<TutorialStepBase> steps = new List<TutorialStepBase>
+		handler.tutorialSteps = Steps(root, typeof(TutorialStepThisIsYou), typeof(TutorialStepProtectOurFood), typeof(TutorialStepMoveToBuildWildCave),
+			typeof(TutorialStepSpawnCavePopup), typeof(TutorialStepDoubleTapToBeginBattle), typeof(TutorialStepMonsterAlertAppears),
+			typeof(TutorialStepMonsterDescriptionClose), typeof(TutorialStepPrepareRallyPoint), typeof(TutorialStepSetRally), typeof(TutorialStepShrewDied),
+			typeof(TutorialStepElkAppears), typeof(TutorialStepNeedsStrongerWarrior), typeof(TutorialStepSpawnCavePopup), typeof(TutorialStepSetTankCaveRally),
+			typeof(TutorialStepInterceptMonsters), typeof(TutorialStepShowGodAbilityButton), typeof(TutorialStepHighlightRock));
+		foreach (TutorialStepSpawnCavePopup caveInfo in handler.tutorialSteps.OfType<TutorialStepSpawnCavePopup>())
 		{
-			TutorialRegistry.Step<TutorialStepThisIsYou>(root),
-			TutorialRegistry.Step<TutorialStepProtectOurFood>(root),
-			TutorialRegistry.Step<TutorialStepMoveToBuildWildCave>(root),
-			caveInfo,
-			TutorialRegistry.Step<TutorialStepDoubleTapToBeginBattle>(root),
-			TutorialRegistry.Step<TutorialStepMonsterAlertAppears>(root),
-			TutorialRegistry.Step<TutorialStepMonsterDescriptionClose>(root),
-			TutorialRegistry.Step<TutorialStepPrepareRallyPoint>(root),
-			TutorialRegistry.Step<TutorialStepSetRally>(root),
-			TutorialRegistry.Step<TutorialStepShrewDied>(root),
-			TutorialRegistry.Step<TutorialStepElkAppears>(root),
-			TutorialRegistry.Step<TutorialStepNeedsStrongerWarrior>(root),
-			tankCaveInfo,
-			TutorialRegistry.Step<TutorialStepSetTankCaveRally>(root),
-			TutorialRegistry.Step<TutorialStepInterceptMonsters>(root),
-			godAbility,
-			TutorialRegistry.Step<TutorialStepHighlightRock>(root),
-		};
-		// Built out of order above; the handler plays them in the list's order.
-		handler.tutorialSteps = steps;
+			caveInfo.popupPrefab = global::Build.Asset<GameObject>("TutorialCaveInfoPopup");
+		}
+		TutorialStepShowGodAbilityButton godAbility = handler.tutorialSteps.OfType<TutorialStepShowGodAbilityButton>().First();
+		godAbility.handPointerPrefab = handler.handPointerPrefab;
+		godAbility.tutorialGodAbilityPopupPrefab = global::Build.Asset<GameObject>("TutorialGodAbilityPopup");
+	}
+
+	/// <summary>
+	/// Level 2: four groups that run side by side, each skipped once its key is saved: flowers and
+	/// the store, items, selling a tower, the ranged attack.
+	/// </summary>
+	private static void LevelTwo()
+	{
+		GameObject root = global::Build.Object("Level2Tutorial");
+		root.AddComponent<TutorialObjectsHandler>();
+		TutorialLevelTwoHandler handler = root.AddComponent<TutorialLevelTwoHandler>();
+		handler.FlowerAndStoreTutorialSteps = Steps(root, typeof(TutorialWaitForFlowerToDrop), typeof(TutorialPickUpFlower), typeof(TutorialOpenTheStore), typeof(TutorialSelectFireball), typeof(TutorialBuyMoreFireballs));
+		handler.ItemTutorialSteps = Steps(root, typeof(TutorialHighlightStartWave), typeof(TutorialWaitForMonsters), typeof(TutorialUseFireballOnMonster), typeof(TutorialDeselectFireball));
+		handler.SellTowerTutorialSteps = Steps(root, typeof(TutorialSelectGruntCave), typeof(TutorialSellGruntCave), typeof(TutorialBuildMudCave));
+		handler.RangedAttackTutorialSteps = Steps(root, typeof(TutorialIntroduceSlinger), typeof(TutorialHighlightRock));
+
+		TutorialBuildMudCave mudCave = (TutorialBuildMudCave)handler.SellTowerTutorialSteps[2];
+		mudCave.theOtherTextBox = TutorialRegistry.Textbox(mudCave.gameObject);
+		TutorialIntroduceSlinger slinger = (TutorialIntroduceSlinger)handler.RangedAttackTutorialSteps[0];
+		slinger.slingerIntroductionPrefab = global::Build.Asset<GameObject>("TutorialNewCaveAvailablePopup");
+		slinger.handPointerController = Object.Instantiate(global::Build.Asset<GameObject>("HandPointer")).GetComponent<HandPointerController>();
+		slinger.handPointerController.transform.parent = slinger.transform;
+		slinger.handPointerController.gameObject.SetActive(false);
+		TutorialHighlightRock rock = (TutorialHighlightRock)handler.RangedAttackTutorialSteps[1];
+		rock.otherTextBoxController = TutorialRegistry.Textbox(rock.gameObject);
+	}
+
+	/// <summary>
+	/// Level 5: repairing the bone barricade (with the sale and the new item) and upgrading a
+	/// cave; the waves start again when both are done.
+	/// </summary>
+	private static void LevelFive()
+	{
+		GameObject root = global::Build.Object("Level5Tutorial");
+		root.AddComponent<TutorialObjectsHandler>();
+		TutorialLevelFiveHandler handler = root.AddComponent<TutorialLevelFiveHandler>();
+		handler.repairBarricadeSteps = Steps(root, typeof(TutorialHealTheBoneBarricade), typeof(TutorialShowSale), typeof(TutorialIntroduceNewItem));
+		handler.upgradeCaveSteps = Steps(root, typeof(TutorialStepCaveBuilt), typeof(TutorialStepUpgradeByDance), typeof(TutorialStepUpgradingTakesTime), typeof(TutorialStepTapAndHold), typeof(TutorialStepStrongerCave));
+	}
+
+	private static List<TutorialStepBase> Steps(GameObject handler, params System.Type[] types)
+	{
+		return types.Select(type => TutorialRegistry.Step(handler, type)).ToList();
 	}
 
 	/// <summary>
@@ -90,5 +122,10 @@ public static class TutorialScene
 	/// </summary>
 	public static void LevelThree()
 	{
+		TutorialLevelThreeHandler handler = global::Build.Object<TutorialLevelThreeHandler>("Level3Tutorial");
+		handler.objectsHandler = handler.gameObject.AddComponent<TutorialObjectsHandler>();
+		TutorialStepIntroduceRockThrow rockThrow = TutorialRegistry.Step<TutorialStepIntroduceRockThrow>(handler.gameObject);
+		rockThrow.tutorialHeroThrowPopupPrefab = global::Build.Asset<GameObject>("TutorialHeroThrowPopup");
+		handler.steps = new List<TutorialStep> { new TutorialStep { gameObject = rockThrow.gameObject } };
 	}
 }

@@ -92,6 +92,26 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 	public void SetSprite(int newSpriteId)
 	{
 		_spriteId = newSpriteId;
+		UpdateCollider();
+	}
+
+	/// <summary>
+	/// As tk2d does, a sprite whose definition has a box collider gets a BoxCollider of that size.
+	/// </summary>
+	private void UpdateCollider()
+	{
+		tk2dSpriteDefinition definition = CurrentSprite;
+		if (definition == null || definition.colliderType != tk2dSpriteDefinition.ColliderType.Box || definition.colliderVertices.Length < 2)
+		{
+			return;
+		}
+		BoxCollider box = GetComponent<BoxCollider>();
+		if (box == null)
+		{
+			box = gameObject.AddComponent<BoxCollider>();
+		}
+		box.center = definition.colliderVertices[0];
+		box.size = definition.colliderVertices[1] * 2f;
 	}
 
 	public bool SetSprite(string spriteName)
