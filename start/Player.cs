@@ -57,6 +57,12 @@ public static class Player
 			case "drag":
 				Input.QueueDrag(new Vector2(Number(words[1]), Number(words[2])), new Vector2(Number(words[3]), Number(words[4])));
 				break;
+			case "hold":
+				if (!CavesRegistry.Hold(words[1], Number(words[2])))
+				{
+					output.WriteLine("nothing active named " + words[1]);
+				}
+				break;
 			case "type":
 				Type(words[1], string.Join(" ", words.Skip(2)), output);
 				break;

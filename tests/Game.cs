@@ -37,7 +37,8 @@ public class Game
 		// current folder, which the new launch changes.
 		GameHandler last = UnityEngine.Object.FindObjectOfType<GameHandler>();
 		FieldInfo saving = typeof(UserSaveData).GetField("saving", BindingFlags.Instance | BindingFlags.NonPublic);
-		for (int i = 0; last != null && last.UserSaveData != null && (bool)saving.GetValue(last.UserSaveData) && i < 500; i++)
+		FieldInfo queued = typeof(UserSaveData).GetField("savingQueued", BindingFlags.Instance | BindingFlags.NonPublic);
+		for (int i = 0; last != null && last.UserSaveData != null && ((bool)saving.GetValue(last.UserSaveData) || (bool)queued.GetValue(last.UserSaveData)) && i < 500; i++)
 		{
 			System.Threading.Thread.Sleep(10);
 		}
