@@ -400,10 +400,8 @@ public class MapLoader:MonoBehaviour
 			// Network sync for specific objects that have changes during gameplay
 			if (Network.peerType != NetworkPeerType.Disconnected) {
 
-				// Trees on a path were replaced by their prefabs (TreeCustomization): the trees that
-				// burn are the ones left under the holder.
-				foreach (Burnable treeObject in treeSpritesHolder.GetComponentsInChildren<Burnable>()) {
-					networkMapObjectsHandler.AddNetworking(treeObject.gameObject);
+				foreach (GameObject treeObject in trees) {
+					networkMapObjectsHandler.AddNetworking(treeObject);
 				}
 				
 				foreach (GameObject tarObject in tars) {
