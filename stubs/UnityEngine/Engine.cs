@@ -99,6 +99,7 @@ namespace UnityEngine
 			Invokes.Clear();
 			Resources.Clear();
 			Time.Reset();
+			Random.InitState(Random.DefaultSeed);
 			Input.Reset();
 			Network.Shutdown();
 			holding = 0;
