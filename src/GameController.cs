@@ -367,6 +367,11 @@ public class GameController : MonoBehaviour {
 		heroList.AddRange(FindObjectsOfType<HeroStateController>().ToList().Select((heroAnimation) => {
 			return heroAnimation.gameObject;
 		}));
+
+		// The cave upgrade hints follow this hero: the flower walkthrough on the first cave upgrade.
+		caveUpgradeTutorialManager = (Instantiate(CaveUpgradeTutorialManagerPrefab) as GameObject).GetComponent<CaveUpgradeTutorialManager>();
+		caveUpgradeTutorialManager.Hero = hero;
+		caveUpgradeTutorialManager.WorldRect = LevelManager.CurrentMap.Layout.WorldBounds;
 		
 		// Broadcast last, so listeners see a fully set up level.
 		MessagingExtension.BroadcastGlobal<Stage>(gameObject, "EventGameStarted", CurrentStage);

@@ -21,6 +21,10 @@ public static class TutorialRegistry
 		Engine.RegisterPrefab("TutorialGodAbilityPopup", TutorialGodAbilityPopupPrefab.Build);
 		Engine.RegisterPrefab("TutorialHeroThrowPopup", TutorialHeroThrowPopupPrefab.Build);
 		Engine.RegisterPrefab("TutorialNewCaveAvailablePopup", TutorialNewCaveAvailablePopupPrefab.Build);
+		Engine.RegisterPrefab("CaveUpgradeTutorialManager", CaveUpgradeTutorialManagerPrefab.Build);
+		Engine.RegisterPrefab("CaveUpgradeAlertPopup", CaveUpgradeAlertPopupPrefab.Build);
+		Engine.RegisterPrefab(CaveUpgradeTutorialManagerPrefab.FlowerAlerts[0], () => CaveUpgradeFlowerAlertPrefab.Build(CaveUpgradeTutorialManagerPrefab.FlowerAlerts[0], "Tap and hold Upgrade to finish it at once with flowers.", "Next"));
+		Engine.RegisterPrefab(CaveUpgradeTutorialManagerPrefab.FlowerAlerts[1], () => CaveUpgradeFlowerAlertPrefab.Build(CaveUpgradeTutorialManagerPrefab.FlowerAlerts[1], "Here are some flowers for free: pick them up!", "Got it"));
 		// The tutorials tell the elk by its monster number (the config's order, from 1) and find
 		// the cave slots by the Slots tag: the level's prefabs get both.
 		Engine.RegisterPrefab("Monsters/moose", () => Numbered(MonsterPrefab.Build("moose", false), 2));

@@ -23,6 +23,8 @@ public class GameSceneTests
 		PlayerPrefs.SetInt("tutorialLevelComplete", 1);
 		PlayerPrefs.SetInt("AllIntrosPlayed", 1);
 		PlayerPrefs.SetInt(TutorialHeroThrowPopUpController.HeroThrowPopUpShownKey, 1);
+		// The first cave upgrade's flower walkthrough was seen.
+		PlayerPrefs.SetInt("CaveUpgradeFlowerTutorialShown", 1);
 		PlayerPrefs.Save();
 		game.Launch();
 		game.Do("run 3\ntap TapToStartButton\nrun 5");

@@ -20,6 +20,8 @@ public class LevelMapTests
 			PlayerPrefs.SetInt("DidPatchRank", 1);
 			// Stage 3's rock-throw introduction was seen.
 			PlayerPrefs.SetInt(TutorialHeroThrowPopUpController.HeroThrowPopUpShownKey, 1);
+			// The first cave upgrade's flower walkthrough was seen.
+			PlayerPrefs.SetInt("CaveUpgradeFlowerTutorialShown", 1);
 			if (cleared != null)
 			{
 				Directory.CreateDirectory(Path.Combine(data, SaveFolder));

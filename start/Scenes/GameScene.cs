@@ -22,6 +22,7 @@ public static class GameScene
 		controller.MonsterSoundsPrefab = controller.UnitSoundsPrefab;
 		controller.AltarSoundsPrefab = controller.UnitSoundsPrefab;
 		controller.NewMonsterManagerPrefab = global::Build.Asset<GameObject>("NewMonsterManager");
+		controller.CaveUpgradeTutorialManagerPrefab = global::Build.Asset<GameObject>("CaveUpgradeTutorialManager");
 		controller.ItemAbilityHandlerPrefab = global::Build.Asset<GameObject>("ItemAbilityHandler");
 		controller.mapLoaderPrefab = global::Build.Asset<GameObject>("MapLoader");
 		controller.foodSpawnerPrefab = global::Build.Asset<GameObject>("FoodSpawner");

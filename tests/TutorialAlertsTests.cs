@@ -1,0 +1,83 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The cave upgrade hints of a level (CaveUpgradeTutorialManager, made by GameController) and the
+/// god ability introductions.
+/// </summary>
+public class TutorialAlertsTests
+{
+	private const string FlowerKey = "CaveUpgradeFlowerTutorialShown";
+
+	/// <summary>
+	/// Stage 3: a grunt cave built on slot 2, which the hero dances at to level 2 and on.
+	/// </summary>
+	private const string DanceAtACave = "tap Battle\nrun 5\ntouch 470 200\nrun 3\ntap gruntCaveButton(Clone)\nrun 15\nlook";
+
+	/// <summary>
+	/// After the first upgrade, a quarter into the next one the game stops and two flower alerts
+	/// point at the cave; the second drops free flowers by the hero and the walkthrough is saved.
+	/// </summary>
+	[Fact]
+	public void FirstCaveUpgradeWalksThroughFlowersAndGivesSomeFree()
+	{
+		Game game = GameSceneTests.AtStagePopup(3);
+		PlayerPrefs.DeleteKey(FlowerKey);
+		Assert.Contains("Tap and hold Upgrade to finish it at once with flowers.", game.Do(DanceAtACave));
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Contains("Here are some flowers for free: pick them up!", game.Do("tap FlowerAlertButton\nrun 1\nlook"));
+
+		string dropped = game.Do("tap FlowerAlertButton\nrun 1\nlook");
+		Assert.Equal(10, GameSceneTests.Count(dropped, "FlowerLoot(Clone)"));
+		Assert.Contains("UpgradePrice (423, 200)", dropped);
+		Assert.DoesNotContain("FlowerAlertButton", dropped);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(1, PlayerPrefs.GetInt(FlowerKey));
+	}
+
+	[Fact]
+	public void FlowerWalkthroughSeenIsNotShownAgain()
+	{
+		Game game = GameSceneTests.AtStagePopup(3);
+		Assert.DoesNotContain("FlowerAlertButton", game.Do(DanceAtACave));
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	/// <summary>
+	/// Each OK shows the next upgrade level the stage allows and saves it as seen; the last one
+	/// closes the popup, and levels seen are not shown again.
+	/// </summary>
+	[Fact]
+	public void UpgradeAlertsShowEachNewLevelOnce()
+	{
+		Game game = GameSceneTests.InStage3();
+		CaveUpgradeTutorialManager manager = Object.FindObjectOfType<CaveUpgradeTutorialManager>();
+		manager.DisplayCaveUpgradeAlerts();
+		Assert.Contains("UpgradeAlertHeader (0, 170) text=\"Level 2 caves\"", game.Do("run 1\nlook"));
+		Assert.Equal(2, PlayerPrefs.GetInt("CaveUpgradeAlertLevelShown"));
+		Assert.Contains("UpgradeAlertHeader (0, 170) text=\"Level 3 caves\"", game.Do("tap UpgradeAlertOk\nrun 1\nlook"));
+		Assert.Equal(3, PlayerPrefs.GetInt("CaveUpgradeAlertLevelShown"));
+		Assert.DoesNotContain("UpgradeAlertOk", game.Do("tap UpgradeAlertOk\nrun 1\nlook"));
+		Assert.Equal(1f, Time.timeScale);
+
+		manager.DisplayCaveUpgradeAlerts();
+		Assert.DoesNotContain("UpgradeAlertOk", game.Do("run 1\nlook"));
+	}
+
+	/// <summary>
+	/// A god ability whose introduction was seen is skipped: only the other one is introduced.
+	/// </summary>
+	[Fact]
+	public void GodAbilityIntroSeenIsSkipped()
+	{
+		Game game = GameSceneTests.AtStagePopup(4);
+		PlayerPrefs.DeleteKey("AllIntrosPlayed");
+		PlayerPrefs.SetInt("rockSlide", 1);
+		string intro = game.Do("tap Battle\nrun 5\nlook");
+		Assert.Contains("GodAbilityName (0, 150) text=\"Quake\"", intro);
+		Assert.DoesNotContain("Rock Slide", intro);
+		Assert.DoesNotContain("GodIntroOk", game.Do("tap GodIntroOk\nrun 1\nlook"));
+		Assert.Equal(1, PlayerPrefs.GetInt("AllIntrosPlayed"));
+	}
+}
