@@ -23,6 +23,9 @@ public class NetworkFoodAltarController : MonoBehaviour
 		}
 		else
         {
+            // The disabled controller's Start, which finds the food spawner, never runs here; the
+            // level still hands this altar its initial food (EventFoodAltarInstantiated).
+            foodAltarController.foodSpawner = FindObjectOfType<FoodSpawner>();
             foodAltarController.enabled = false;
             foodCaveController.enabled = false;
         }

@@ -29,7 +29,7 @@ public static class GameSceneRegistry
 		Engine.RegisterPrefab("MapObjectsEffectsHandler", () => Holder<MapObjectsEffectsHandler>("MapObjectsEffectsHandler"));
 		Engine.RegisterPrefab("MonsterWavesHandler", WavesHandler);
 		Engine.RegisterPrefab("Wave", () => Holder<WaveScript>("Wave"));
-		Engine.RegisterPrefab("PlayerCurrency", () => Holder<PlayerCurrency>("PlayerCurrency"));
+		Engine.RegisterPrefab("PlayerCurrency", PlayerCurrencyPrefab.Build);
 
 		// The map: its holders, sprite collections by theme, the altar and its food, the paths.
 		Engine.RegisterPrefab("MapObjectsHolder", MapObjectsHolderPrefab.Build);

@@ -52,6 +52,33 @@ public static class LobbyRegistry
 	}
 
 	/// <summary>
+	/// Called by the level scene's builder once the other areas have added their parts: what keeps
+	/// a networked game in step. The server's monster spawns, its pebbles, each god ability's casts
+	/// and the item abilities go to the other players through these objects' views.
+	/// </summary>
+	public static void AddToGameScene(GameObject gameController)
+	{
+		GameController controller = gameController.GetComponent<GameController>();
+		MonsterSpawner spawner = UnityEngine.Object.FindObjectOfType<MonsterSpawner>();
+		spawner.gameObject.AddComponent<NetworkView>();
+		spawner.gameObject.AddComponent<NetworkMonsterSpawner>().monsterSpawner = spawner;
+
+		controller.playerCurrencyHandler.gameObject.AddComponent<NetworkPlayerCurrencyHandler>().playerCurrencyHandler = controller.playerCurrencyHandler;
+
+		foreach (GodAbilityController ability in controller.godAbilityManager.godAbilityControllers)
+		{
+			NetworkGodAbilityController network = ability.gameObject.AddComponent<NetworkGodAbilityController>();
+			network.godAbilityController = ability;
+			ability.gameObject.AddComponent<NetworkView>().observed = network;
+		}
+
+		AbilitiesRPC abilities = Build.Object<AbilitiesRPC>("AbilitiesMultiplayer");
+		abilities.gameObject.AddComponent<NetworkView>();
+		abilities.gameObject.AddComponent<AbilitiesMultiplayerHandler>().abilitiesRPC = abilities;
+		abilities.abilitiesMultiplayerHandler = abilities.GetComponent<AbilitiesMultiplayerHandler>();
+	}
+
+	/// <summary>
 	/// The Wi-Fi toggle, one of the slider's settings items, and the pop-up it shows when offline.
 	/// </summary>
 	public static void AddWifiButton(SettingsSliderController slider)

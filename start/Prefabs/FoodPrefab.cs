@@ -12,6 +12,9 @@ public static class FoodPrefab
 		food.expiration = food.gameObject.AddComponent<Expiration>();
 		// Eaten food floats up and fades out; until then it stays.
 		food.expiration.WillExpire = false;
+		// In a networked game the server's pieces show on the other peers.
+		food.gameObject.AddComponent<NetworkView>();
+		food.gameObject.AddComponent<NetworkFoodController>().foodController = food;
 		return food.gameObject;
 	}
 }

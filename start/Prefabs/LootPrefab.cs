@@ -21,6 +21,11 @@ public static class LootPrefab
 		loot.collectable = collectable;
 		loot.flickerExpiration = flicker;
 		loot.bezierCurve = root.GetComponent<BezierCurve>();
+		// In a networked game the server's loot flies on the other peers too.
+		NetworkLootsController network = root.AddComponent<NetworkLootsController>();
+		network.lootController = loot;
+		network.networkTransform = root.AddComponent<NetworkInterpolatedTransfrom>();
+		root.AddComponent<NetworkView>().observed = network.networkTransform;
 		return root;
 	}
 }

@@ -43,6 +43,21 @@ public static class MonsterPrefab
 			root.AddComponent<FlockingSystem>().battleRadius = 40;
 			animator.Library = Library(root, Clip("Attack", null, "MonsterAttacked", "AttackCompleted"));
 		}
+
+		// In a networked game the server's monster plays on the other peers: its moves stream
+		// through the view, its animations, health and sounds go as calls.
+		NetworkMonsterController network = root.AddComponent<NetworkMonsterController>();
+		network.networkTransform = root.AddComponent<NetworkInterpolatedTransfrom>();
+		root.AddComponent<NetworkView>().observed = network.networkTransform;
+		network.meleeStateController = root.GetComponent<MonsterMeleeStateController>();
+		network.rangeStateController = root.GetComponent<MonsterRangeStateController>();
+		network.lootDropper = root.GetComponent<LootDropper>();
+		network.monsterAnimationController = root.GetComponent<MonsterAnimationController>();
+		network.health = root.GetComponent<Health>();
+		network.healthbar = healthBar;
+		network.soundController = root.GetComponent<MonsterSoundController>();
+		network.debuffHandler = root.GetComponent<MonsterDebuffHandler>();
+		network.monsterPebbleDropPenalty = root.GetComponent<MonsterPebbleDropPenalty>();
 		return root;
 	}
 

@@ -85,6 +85,7 @@ public static class GameScene
 		MapObjectsRegistry.AddToGameScene(root);
 		TutorialRegistry.AddToGameScene(root);
 		StoreRegistry.AddToGameScene(root);
+		LobbyRegistry.AddToGameScene(root);
 	}
 
 	/// <summary>

@@ -42,6 +42,11 @@ namespace UnityEngine
 		private static List<NetworkConnection> clients = new List<NetworkConnection>();
 		private static List<Buffered> buffer = new List<Buffered>();
 		private static HashSet<int> sendingDisabled = new HashSet<int>();
+		// Calls and instantiations of a group whose sending is off wait here, in order, and go out
+		// when it is on again: the level load turns sending off while the server builds the level,
+		// and what it makes then (the altar, the food caves) still reaches the clients, whose paused
+		// queues keep it until they have loaded the level too.
+		private static List<KeyValuePair<int, Action>> held = new List<KeyValuePair<int, Action>>();
 		private static ConcurrentQueue<Action> inbox = new ConcurrentQueue<Action>();
 		private static float lastStateTime;
 		private static Action hook = Pump;
@@ -240,18 +245,17 @@ namespace UnityEngine
 			double now = time;
 			GameObject clone = Place((GameObject)prefab, position, rotation, group, me, first);
 			nextViewID += Math.Max(1, clone.GetComponentsInChildren<NetworkView>(true).Length);
-			if (!sendingDisabled.Contains(group))
-			{
-				BinaryWriter w = Begin(Spawn);
-				w.Write(Engine.PrefabPath((GameObject)prefab));
-				NetworkWire.Write(w, position);
-				NetworkWire.Write(w, rotation);
-				w.Write(group);
-				w.Write(me);
-				w.Write(first);
-				w.Write(now);
-				Deliver(End(w), me, (int)RPCMode.OthersBuffered, -1, new NetworkViewID(false, me, first), group);
-			}
+			BinaryWriter w = Begin(Spawn);
+			w.Write(Engine.PrefabPath((GameObject)prefab));
+			NetworkWire.Write(w, position);
+			NetworkWire.Write(w, rotation);
+			w.Write(group);
+			w.Write(me);
+			w.Write(first);
+			w.Write(now);
+			byte[] spawn = End(w);
+			int owner = me;
+			Send(group, () => Deliver(spawn, owner, (int)RPCMode.OthersBuffered, -1, new NetworkViewID(false, owner, first), group));
 			Announce(clone, me, now);
 			return clone;
 		}
@@ -318,6 +322,12 @@ namespace UnityEngine
 			if (enabled)
 			{
 				sendingDisabled.Remove(group);
+				List<KeyValuePair<int, Action>> waiting = held.FindAll(h => h.Key == group);
+				held.RemoveAll(h => h.Key == group);
+				foreach (KeyValuePair<int, Action> h in waiting)
+				{
+					h.Value();
+				}
 			}
 			else
 			{
@@ -337,7 +347,7 @@ namespace UnityEngine
 			args = args ?? new object[0];
 			NetworkViewID id = view.viewID;
 			double now = time;
-			if (target != me && !sendingDisabled.Contains(view.group))
+			if (target != me)
 			{
 				BinaryWriter w = Begin(Call);
 				NetworkWire.Write(w, id);
@@ -348,12 +358,26 @@ namespace UnityEngine
 				w.Write(view.group);
 				w.Write(now);
 				NetworkWire.Write(w, args);
-				Deliver(End(w), me, mode, target, id, view.group);
+				byte[] call = End(w);
+				int sender = me, group = view.group;
+				Send(group, () => Deliver(call, sender, mode, target, id, group));
 			}
 			if (mode == (int)RPCMode.All || mode == (int)RPCMode.AllBuffered || target == me
 				|| (mode == (int)RPCMode.Server && peer == NetworkPeerType.Server))
 			{
 				Invoke(view, name, args, new NetworkMessageInfo(player, now));
+			}
+		}
+
+		private static void Send(int group, Action deliver)
+		{
+			if (sendingDisabled.Contains(group))
+			{
+				held.Add(new KeyValuePair<int, Action>(group, deliver));
+			}
+			else
+			{
+				deliver();
 			}
 		}
 
@@ -491,6 +515,7 @@ namespace UnityEngine
 			peer = NetworkPeerType.Disconnected;
 			me = 0;
 			buffer.Clear();
+			held.Clear();
 		}
 
 		private static void Received(NetworkConnection c, byte[] message)
