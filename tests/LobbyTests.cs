@@ -67,7 +67,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void HostStartsStageAndGuestFollowsIntoGameScene()
+	public void HostStartsStageGuestFollowsAndTheLevelStaysInStep()
 	{
 		using (Peers peers = Joined())
 		{
@@ -81,12 +81,38 @@ public class LobbyTests
 
 			Assert.Equal("GameScene", peers.Until(peers.Guest, scene => scene.Trim() == "GameScene", "run 0.5\nscene").Trim());
 			Assert.DoesNotContain("LoadingText", peers.Until(peers.Host, look => !look.Contains("LoadingText")));
-			Assert.DoesNotContain("LoadingText", peers.Until(peers.Guest, look => !look.Contains("LoadingText")));
+			string guest = peers.Until(peers.Guest, look => !look.Contains("LoadingText"));
+			Assert.DoesNotContain("LoadingText", guest);
+			// The altar the host made while loading is on the guest's map too.
+			Assert.Contains("AltarSprite (900, 480)", guest);
 
-			// Both close their god ability introductions and call the first wave: the host's monsters come to both.
-			string call = "run 1\ntap GodIntroOk\ntap WaveIcon";
-			Assert.Contains("squirrel(Clone)", Poll(() => peers.Guest.Do(call) + peers.Host.Do(call + "\nlook"), look => look.Contains("squirrel(Clone)")));
-			Assert.Contains("squirrel(Clone)", peers.Until(peers.Guest, look => look.Contains("squirrel(Clone)")));
+			// The host builds a cave (70 pebbles): the guest's pebbles follow.
+			peers.Host.Do("run 1\ntap GodIntroOk\nrun 1\ntap GodIntroOk\ntouch 470 200\nrun 3\ntap gruntCaveButton(Clone)\nrun 1");
+			Assert.Contains("PebbleText (-440, 330) text=\"230\"", peers.Until(peers.Guest, look => look.Contains("text=\"230\"")));
+
+			// Both call the first wave: the host's monsters come to the guest and walk there.
+			string squirrel = FirstSquirrel(CallFirstWave(peers));
+			Assert.NotEqual(squirrel, FirstSquirrel(peers.Until(peers.Guest, look => FirstSquirrel(look) != squirrel)));
+
+			// A god ability the guest casts falls on the host's map.
+			peers.Guest.Do("tap rockSlide\ntouch 300 600");
+			Assert.Contains("RockSlideDebris(Clone) (300, 600)", peers.Until(peers.Host, look => look.Contains("RockSlideDebris")));
+		}
+	}
+
+	[Fact]
+	public void DefeatOnTheHostReachesTheGuest()
+	{
+		using (Peers peers = Joined())
+		{
+			peers.Until(peers.Host, look => look.Contains("Guest Cave"));
+			peers.Host.Do("touch 640 260\nrun 1\ntap Battle\nrun 8");
+			peers.Until(peers.Guest, look => look.Contains("AltarSprite") && !look.Contains("LoadingText"));
+			CallFirstWave(peers);
+
+			// Nobody defends the food: the monsters eat it all on the host, whose defeat shows on both.
+			Assert.Contains("DefeatText", peers.Until(peers.Host, look => look.Contains("DefeatText"), "run 10\nlook"));
+			Assert.Contains("DefeatText", peers.Until(peers.Guest, look => look.Contains("DefeatText")));
 		}
 	}
 
@@ -181,6 +207,25 @@ public class LobbyTests
 			output = step();
 		}
 		return output;
+	}
+
+	/// <summary>
+	/// Both players close their god ability introductions and call the first wave, until the host's
+	/// squirrels walk on the guest's map; returns the guest's screen.
+	/// </summary>
+	private static string CallFirstWave(Peers peers)
+	{
+		string call = "run 1\ntap GodIntroOk\ntap WaveIcon";
+		Poll(() => peers.Guest.Do(call) + peers.Host.Do(call + "\nlook"), look => look.Contains("squirrel(Clone)"));
+		return peers.Until(peers.Guest, look => look.Contains("squirrel(Clone)"));
+	}
+
+	/// <summary>
+	/// The first squirrel's line on the screen, with its place.
+	/// </summary>
+	private static string FirstSquirrel(string look)
+	{
+		return look.Split('\n').FirstOrDefault(line => line.StartsWith("squirrel(Clone)"));
 	}
 
 	/// <summary>
