@@ -60,9 +60,10 @@ public class TutorialStepCaveBuilt : TutorialStepBase
 
 	public override void Play ()
 	{
-		// The spotlight starts half a second after Play, then the box rises when the radius
-		// animation ends.
-		Invoke("DelayedPlay", 0.5f);
+		// The spotlight starts 2.5 seconds after Play, once the repair step that starts beside it
+		// has taken and let go of the spotlight's one radius-ended action; the box rises when the
+		// radius animation ends.
+		Invoke("DelayedPlay", 2.5f);
 		base.Play();		
 	}
 

@@ -78,7 +78,7 @@ public static class CavesRegistry
 
 		if (Debug.isDebugBuild)
 		{
-			tk2dUIItem cheat = Build.Button("RallyAlgoCheat", GameObject.Find("HUD"), new Vector3(460, -330, 0));
+			tk2dUIItem cheat = Build.Button("RallyAlgoCheat", GameObject.Find("WaveAndCurrencyHUD"), new Vector3(460, -330, 0));
 			cheat.gameObject.AddComponent<RallyAlgoCheatController>();
 			Build.Text("RallyAlgoCheatLabel", cheat.gameObject, "Rally");
 		}

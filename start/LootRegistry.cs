@@ -82,17 +82,18 @@ public static class LootRegistry
 
 	/// <summary>
 	/// item_shop: opens the item shop; its sale sign shows while the config's showSaleSign is on.
+	/// The handler sits on their parent, as it hides and shows the button (the tutorials do).
 	/// </summary>
 	private static void ShopButton(Vector3 position)
 	{
-		tk2dUIItem button = Build.Button("item_shop", null, Vector3.zero);
+		ItemShopHandler handler = Build.Object<ItemShopHandler>("ItemShopHandler");
+		tk2dUIItem button = Build.Button("item_shop", handler.gameObject, Vector3.zero);
 		Build.Sprite("ItemShopIcon", button.gameObject, "item_shop");
-		ItemShopHandler handler = button.gameObject.AddComponent<ItemShopHandler>();
 		handler.itemShopButton = button;
 		handler.itemShopSaleButton = Build.Button("item_shop_sale", button.gameObject, new Vector3(0, 50, 0));
 		Build.Sprite("SaleSign", handler.itemShopSaleButton.gameObject, "sale_sign");
 		handler.itemShopPrefab = Build.Asset<GameObject>("ItemShop").GetComponent<ItemShopController>();
-		button.transform.localPosition = position;
+		handler.transform.localPosition = position;
 	}
 
 	/// <summary>

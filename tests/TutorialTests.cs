@@ -74,17 +74,26 @@ public class TutorialTests
 	}
 
 	/// <summary>
-	/// Stage 2 from the stage map runs its groups side by side, each from its first step.
+	/// Stage 2 from the stage map: the hero walks into a flower patch, picks up its flowers as the
+	/// spotlight asks, opens the store, selects the fireball, buys one and closes the store; then
+	/// the item group lights up the first wave.
 	/// </summary>
 	[Fact]
-	public void StageTwoStartsItsTutorialGroups()
+	public void StageTwoPlaysItsFlowerAndStoreGroup()
 	{
 		Game game = GameSceneTests.AtStagePopup(2);
-		Assert.Equal("TutorialScene", game.Do("tap Battle\nrun 5\nscene").Trim());
-		TutorialStepBase[] running = Object.FindObjectsOfType<TutorialStepBase>().Where(step => step.enabled).ToArray();
-		Assert.Contains(running, step => step is TutorialWaitForFlowerToDrop);
-		Assert.Contains(running, step => step is TutorialSelectGruntCave);
-		Assert.Contains(running, step => step is TutorialIntroduceSlinger);
+		Assert.Contains("text=\"Flowers!\"", game.Do("tap Battle\nrun 5\ntouch 250 210\nrun 5\nlook"));
+		string store = game.Do("touch 302 170\nrun 1\ntap FlowerLoot(Clone)\ntap FlowerLoot(Clone)\nrun 6\nlook");
+		Assert.Contains("Use your flowers at the supply store!", store);
+		Assert.Contains("FlowerText (-300, 330) text=\"200\"", store);
+		Assert.Contains("text=\"TAP\"", game.Do("tap item_shop\nrun 2\nlook"));
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.ItemStoreTutorialFinishKey));
+		Assert.Contains("Get 5 more fireballs!", game.Do("tap ShopItem_fireball\nrun 2\nlook"));
+
+		string closed = game.Do("tap BuyButton\nrun 1\ntap CloseButton\nrun 3\nlook");
+		Assert.Contains("FlowerText (-300, 330) text=\"160\"", closed);
+		Assert.Contains("FakeSpotlight (50, 600)", closed);
+		Assert.Contains("WaveIcon (50, 600) sprite=wave_shrew", closed);
 	}
 
 	/// <summary>
@@ -106,15 +115,31 @@ public class TutorialTests
 	}
 
 	/// <summary>
-	/// Stage 5 from the stage map runs its repair group; once both groups are done it only starts
-	/// the waves.
+	/// Stage 5 from the stage map runs its two groups side by side: the hero mends the broken bone
+	/// wall and the store shows the new item; the upgrade texts go by as the player taps and
+	/// upgrades a cave. Then the handler is done and the waves go on.
 	/// </summary>
 	[Fact]
-	public void StageFiveRunsItsRepairTutorial()
+	public void StageFivePlaysItsRepairAndUpgradeGroups()
 	{
 		Game game = GameSceneTests.AtStagePopup(5);
-		Assert.Equal("TutorialScene", game.Do("tap Battle\nrun 5\nscene").Trim());
-		Assert.Contains(Object.FindObjectsOfType<TutorialStepBase>(), step => step is TutorialHealTheBoneBarricade && step.enabled);
+		string start = game.Do("tap Battle\nrun 5\nlook");
+		Assert.Contains("Stand next to this bone wall to repair it!", start);
+		Assert.Contains("In this level, you can upgrade caves.", start);
+		// The hero's walk to the wall is also the tap that the upgrade box waits for.
+		Assert.Contains("Upgrading takes time. This bar is the timer", game.Do("touch 640 410\nrun 20\nlook"));
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelFiveHandler.TutorialRepairFinishKey));
+
+		// A tap on the store's icon (a touch on the screen) also takes the timer text down.
+		Assert.Contains("text=\"NEW\"", game.Do("tap ItemShopIcon\nrun 2\nlook"));
+		Assert.Contains("Tap and hold to use flowers", game.Do("tap CloseButton\nrun 2\nlook"));
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelFiveHandler.TutorialBoneBarricadeFinishKey));
+
+		game.Do("touch 470 200\nrun 3\ntap gruntCaveButton(Clone)\nrun 7.5\nhold UpgradeButton 1.2\nrun 1");
+		Assert.Contains("Great! This cave is now much stronger!", game.Do("touch 100 700\nrun 2\nlook"));
+		game.Do("touch 100 700\nrun 2");
+		Assert.Null(Object.FindObjectOfType<TutorialLevelFiveHandler>());
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]

@@ -102,11 +102,12 @@ public static class GameScene
 	}
 
 	/// <summary>
-	/// The HUD on the UI camera: pause button, pebble and flower counters.
+	/// The HUD on the UI camera (WaveAndCurrencyHUD, which the item tutorial brings forward by
+	/// name): pause button, pebble and flower counters.
 	/// </summary>
 	private static void Hud()
 	{
-		GameObject hud = global::Build.Object("HUD");
+		GameObject hud = global::Build.Object("WaveAndCurrencyHUD");
 		hud.layer = LayerMask.NameToLayer("UIElements");
 
 		PauseButtonController pause = hud.AddComponent<PauseButtonController>();

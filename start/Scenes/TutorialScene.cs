@@ -34,7 +34,7 @@ public static class TutorialScene
 	private static void Shared()
 	{
 		TutorialUIHandler ui = global::Build.Object<TutorialUIHandler>("TutorialUIHandler");
-		ui.objectsToHide = new[] { GameObject.Find("HUD") };
+		ui.objectsToHide = new[] { GameObject.Find("WaveAndCurrencyHUD") };
 		ui.objectsToDestroy = new GameObject[0];
 
 		TutorialSpotlightController spotlight = global::Build.Object<TutorialSpotlightController>("TutorialSpotlight");
