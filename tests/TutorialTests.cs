@@ -74,12 +74,12 @@ public class TutorialTests
 	}
 
 	/// <summary>
-	/// Stage 2 from the stage map: the hero walks into a flower patch, picks up its flowers as the
-	/// spotlight asks, opens the store, selects the fireball, buys one and closes the store; then
-	/// the item group lights up the first wave.
+	/// Stage 2 from the stage map: the hero walks into a flower patch and picks up its flowers as
+	/// the spotlight asks, opens the store, selects the fireball, buys one and closes the store;
+	/// then the item group lights up the first wave and, as its shrew comes, the fireball.
 	/// </summary>
 	[Fact]
-	public void StageTwoPlaysItsFlowerAndStoreGroup()
+	public void StageTwoPlaysItsFlowerAndItemGroups()
 	{
 		Game game = GameSceneTests.AtStagePopup(2);
 		Assert.Contains("text=\"Flowers!\"", game.Do("tap Battle\nrun 5\ntouch 250 210\nrun 5\nlook"));
@@ -89,11 +89,40 @@ public class TutorialTests
 		Assert.Contains("text=\"TAP\"", game.Do("tap item_shop\nrun 2\nlook"));
 		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.ItemStoreTutorialFinishKey));
 		Assert.Contains("Get 5 more fireballs!", game.Do("tap ShopItem_fireball\nrun 2\nlook"));
+		Assert.Contains("FakeSpotlight (50, 600)", game.Do("tap BuyButton\nrun 1\ntap CloseButton\nrun 3\nlook"));
 
-		string closed = game.Do("tap BuyButton\nrun 1\ntap CloseButton\nrun 3\nlook");
-		Assert.Contains("FlowerText (-300, 330) text=\"160\"", closed);
-		Assert.Contains("FakeSpotlight (50, 600)", closed);
-		Assert.Contains("WaveIcon (50, 600) sprite=wave_shrew", closed);
+		Assert.Contains("Your purchased items are here!", game.Do("tap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 3\nlook"));
+		Assert.Contains("text=\"TAP!\"", game.Do("tap ItemHudButton\nrun 1\ntap fireballItem\nrun 2\nlook"));
+		game.Do("touch 74 611\nrun 3");
+		Assert.DoesNotContain(Object.FindObjectsOfType<TutorialStepBase>(), step => step.stepTag == "FlowerTutorial" || step.stepTag == "ItemTutorial");
+	}
+
+	/// <summary>
+	/// With the store seen, stage 2 shows its first wave at once; the sell group starts with the
+	/// second wave: the hero goes to the grunt cave, the player sells it and builds a mud cave.
+	/// The flyers of the third wave bring the slinger cave, built on the slot that it shows, and
+	/// the hero walks to the lit rock; then the tutorial is over.
+	/// </summary>
+	[Fact]
+	public void StageTwoPlaysItsSellTowerAndRangedAttackGroups()
+	{
+		Game game = GameSceneTests.AtStagePopup(2);
+		PlayerPrefs.SetInt(TutorialLevelTwoHandler.ItemStoreTutorialFinishKey, 1);
+		Assert.Contains("You can sell your towers", game.Do("tap Battle\nrun 5\ntap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 40\nlook"));
+		Assert.Contains("HOLD FINGER HERE", game.Do("tap FakeSpotlight\nrun 5\nlook"));
+		Assert.Contains("Mud cavemen!", game.Do("hold SellButton 1.2\nrun 3\nlook"));
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.SellTowerTutorialFinishKey));
+
+		Assert.Contains("NewCaveOkButton", game.Do("tap mudthrowerCaveButton(Clone)\nrun 35\nlook"));
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.SlingerTutorialFinishKey));
+		string rock = game.Do("tap NewCaveOkButton\nrun 1\ntouch 760 400\nrun 9\ntap slingerCaveButton(Clone)\nrun 12\nlook");
+		Assert.Contains("CaveRoof (760, 375) sprite=slingerCave_roof", rock);
+		Assert.Contains("Stand by this rock to throw stones!", rock);
+
+		game.Do("tap FakeSpotlight\nrun 6");
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.RockThrowTutorialFinishKey));
+		Assert.Empty(Object.FindObjectsOfType<TutorialStepBase>());
+		Assert.False(LootDropper.pauseLootExpiration);
 	}
 
 	/// <summary>

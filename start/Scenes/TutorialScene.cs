@@ -88,6 +88,9 @@ public static class TutorialScene
 		handler.SellTowerTutorialSteps = Steps(root, typeof(TutorialSelectGruntCave), typeof(TutorialSellGruntCave), typeof(TutorialBuildMudCave));
 		handler.RangedAttackTutorialSteps = Steps(root, typeof(TutorialIntroduceSlinger), typeof(TutorialHighlightRock));
 
+		// The sell step's hand shows the hold on the sell button; the slinger step's points at the
+		// slinger's build button.
+		HandPointer(((TutorialSellGruntCave)handler.SellTowerTutorialSteps[1]).textBoxController);
 		TutorialBuildMudCave mudCave = (TutorialBuildMudCave)handler.SellTowerTutorialSteps[2];
 		mudCave.theOtherTextBox = TutorialRegistry.Textbox(mudCave.gameObject);
 		TutorialIntroduceSlinger slinger = (TutorialIntroduceSlinger)handler.RangedAttackTutorialSteps[0];
@@ -95,6 +98,7 @@ public static class TutorialScene
 		slinger.handPointerController = Object.Instantiate(global::Build.Asset<GameObject>("HandPointer")).GetComponent<HandPointerController>();
 		slinger.handPointerController.transform.parent = slinger.transform;
 		slinger.handPointerController.gameObject.SetActive(false);
+		HandPointer(slinger.textBoxController);
 		TutorialHighlightRock rock = (TutorialHighlightRock)handler.RangedAttackTutorialSteps[1];
 		rock.otherTextBoxController = TutorialRegistry.Textbox(rock.gameObject);
 	}
@@ -110,6 +114,12 @@ public static class TutorialScene
 		TutorialLevelFiveHandler handler = root.AddComponent<TutorialLevelFiveHandler>();
 		handler.repairBarricadeSteps = Steps(root, typeof(TutorialHealTheBoneBarricade), typeof(TutorialShowSale), typeof(TutorialIntroduceNewItem));
 		handler.upgradeCaveSteps = Steps(root, typeof(TutorialStepCaveBuilt), typeof(TutorialStepUpgradeByDance), typeof(TutorialStepUpgradingTakesTime), typeof(TutorialStepTapAndHold), typeof(TutorialStepStrongerCave));
+	}
+
+	private static void HandPointer(TutorialTextboxController textbox)
+	{
+		textbox.handPointerController = Object.Instantiate(global::Build.Asset<GameObject>("HandPointer")).GetComponent<HandPointerController>();
+		textbox.handPointerController.transform.parent = textbox.bubble.transform;
 	}
 
 	private static List<TutorialStepBase> Steps(GameObject handler, params System.Type[] types)
