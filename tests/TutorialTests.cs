@@ -126,6 +126,20 @@ public class TutorialTests
 	}
 
 	/// <summary>
+	/// Leaving stage 2 before the store has been opened takes back the flowers the tutorial gave.
+	/// </summary>
+	[Fact]
+	public void LeavingStageTwoBeforeTheStoreTakesBackItsFlowers()
+	{
+		Game game = GameSceneTests.AtStagePopup(2);
+		game.Do("tap Battle\nrun 5\ntouch 250 210\nrun 5\ntouch 302 170\nrun 1\ntap FlowerLoot(Clone)\ntap FlowerLoot(Clone)\nrun 6");
+		Assert.Equal(200, Soomla.Store.StoreInventory.GetItemBalance(IAPManager.FLOWER_CURRENCY_ID));
+
+		Assert.Equal("LevelMap", game.Do("tap PauseButton\nrun 1\ntap Quit\nrun 5\nscene").Trim());
+		Assert.Equal(0, Soomla.Store.StoreInventory.GetItemBalance(IAPManager.FLOWER_CURRENCY_ID));
+	}
+
+	/// <summary>
 	/// A group already seen is skipped, and the pebbles its cave would have cost are given back.
 	/// </summary>
 	[Fact]
