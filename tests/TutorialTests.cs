@@ -74,17 +74,69 @@ public class TutorialTests
 	}
 
 	/// <summary>
-	/// Stage 2 from the stage map runs its groups side by side, each from its first step.
+	/// Stage 2 from the stage map: the hero walks into a flower patch and picks up its flowers as
+	/// the spotlight asks, opens the store, selects the fireball, buys one and closes the store;
+	/// then the item group lights up the first wave and, as its shrew comes, the fireball.
 	/// </summary>
 	[Fact]
-	public void StageTwoStartsItsTutorialGroups()
+	public void StageTwoPlaysItsFlowerAndItemGroups()
 	{
 		Game game = GameSceneTests.AtStagePopup(2);
-		Assert.Equal("TutorialScene", game.Do("tap Battle\nrun 5\nscene").Trim());
-		TutorialStepBase[] running = Object.FindObjectsOfType<TutorialStepBase>().Where(step => step.enabled).ToArray();
-		Assert.Contains(running, step => step is TutorialWaitForFlowerToDrop);
-		Assert.Contains(running, step => step is TutorialSelectGruntCave);
-		Assert.Contains(running, step => step is TutorialIntroduceSlinger);
+		Assert.Contains("text=\"Flowers!\"", game.Do("tap Battle\nrun 5\ntouch 250 210\nrun 5\nlook"));
+		string store = game.Do("touch 302 170\nrun 1\ntap FlowerLoot(Clone)\ntap FlowerLoot(Clone)\nrun 6\nlook");
+		Assert.Contains("Use your flowers at the supply store!", store);
+		Assert.Contains("FlowerText (-300, 330) text=\"200\"", store);
+		Assert.Contains("text=\"TAP\"", game.Do("tap item_shop\nrun 2\nlook"));
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.ItemStoreTutorialFinishKey));
+		Assert.Contains("Get 5 more fireballs!", game.Do("tap ShopItem_fireball\nrun 2\nlook"));
+		Assert.Contains("FakeSpotlight (50, 600)", game.Do("tap BuyButton\nrun 1\ntap CloseButton\nrun 3\nlook"));
+
+		Assert.Contains("Your purchased items are here!", game.Do("tap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 3\nlook"));
+		Assert.Contains("text=\"TAP!\"", game.Do("tap ItemHudButton\nrun 1\ntap fireballItem\nrun 2\nlook"));
+		game.Do("touch 74 611\nrun 3");
+		Assert.DoesNotContain(Object.FindObjectsOfType<TutorialStepBase>(), step => step.stepTag == "FlowerTutorial" || step.stepTag == "ItemTutorial");
+	}
+
+	/// <summary>
+	/// With the store seen, stage 2 shows its first wave at once; the sell group starts with the
+	/// second wave: the hero goes to the grunt cave, the player sells it and builds a mud cave.
+	/// The flyers of the third wave bring the slinger cave, built on the slot that it shows, and
+	/// the hero walks to the lit rock; then the tutorial is over.
+	/// </summary>
+	[Fact]
+	public void StageTwoPlaysItsSellTowerAndRangedAttackGroups()
+	{
+		Game game = GameSceneTests.AtStagePopup(2);
+		PlayerPrefs.SetInt(TutorialLevelTwoHandler.ItemStoreTutorialFinishKey, 1);
+		Assert.Contains("You can sell your towers", game.Do("tap Battle\nrun 5\ntap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 40\nlook"));
+		Assert.Contains("HOLD FINGER HERE", game.Do("tap FakeSpotlight\nrun 5\nlook"));
+		Assert.Contains("Mud cavemen!", game.Do("hold SellButton 1.2\nrun 3\nlook"));
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.SellTowerTutorialFinishKey));
+
+		Assert.Contains("NewCaveOkButton", game.Do("tap mudthrowerCaveButton(Clone)\nrun 35\nlook"));
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.SlingerTutorialFinishKey));
+		string rock = game.Do("tap NewCaveOkButton\nrun 1\ntouch 760 400\nrun 9\ntap slingerCaveButton(Clone)\nrun 12\nlook");
+		Assert.Contains("CaveRoof (760, 375) sprite=slingerCave_roof", rock);
+		Assert.Contains("Stand by this rock to throw stones!", rock);
+
+		game.Do("tap FakeSpotlight\nrun 6");
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.RockThrowTutorialFinishKey));
+		Assert.Empty(Object.FindObjectsOfType<TutorialStepBase>());
+		Assert.False(LootDropper.pauseLootExpiration);
+	}
+
+	/// <summary>
+	/// Leaving stage 2 before the store has been opened takes back the flowers the tutorial gave.
+	/// </summary>
+	[Fact]
+	public void LeavingStageTwoBeforeTheStoreTakesBackItsFlowers()
+	{
+		Game game = GameSceneTests.AtStagePopup(2);
+		game.Do("tap Battle\nrun 5\ntouch 250 210\nrun 5\ntouch 302 170\nrun 1\ntap FlowerLoot(Clone)\ntap FlowerLoot(Clone)\nrun 6");
+		Assert.Equal(200, Soomla.Store.StoreInventory.GetItemBalance(IAPManager.FLOWER_CURRENCY_ID));
+
+		Assert.Equal("LevelMap", game.Do("tap PauseButton\nrun 1\ntap Quit\nrun 5\nscene").Trim());
+		Assert.Equal(0, Soomla.Store.StoreInventory.GetItemBalance(IAPManager.FLOWER_CURRENCY_ID));
 	}
 
 	/// <summary>
@@ -106,15 +158,31 @@ public class TutorialTests
 	}
 
 	/// <summary>
-	/// Stage 5 from the stage map runs its repair group; once both groups are done it only starts
-	/// the waves.
+	/// Stage 5 from the stage map runs its two groups side by side: the hero mends the broken bone
+	/// wall and the store shows the new item; the upgrade texts go by as the player taps and
+	/// upgrades a cave. Then the handler is done and the waves go on.
 	/// </summary>
 	[Fact]
-	public void StageFiveRunsItsRepairTutorial()
+	public void StageFivePlaysItsRepairAndUpgradeGroups()
 	{
 		Game game = GameSceneTests.AtStagePopup(5);
-		Assert.Equal("TutorialScene", game.Do("tap Battle\nrun 5\nscene").Trim());
-		Assert.Contains(Object.FindObjectsOfType<TutorialStepBase>(), step => step is TutorialHealTheBoneBarricade && step.enabled);
+		string start = game.Do("tap Battle\nrun 5\nlook");
+		Assert.Contains("Stand next to this bone wall to repair it!", start);
+		Assert.Contains("In this level, you can upgrade caves.", start);
+		// The hero's walk to the wall is also the tap that the upgrade box waits for.
+		Assert.Contains("Upgrading takes time. This bar is the timer", game.Do("touch 640 410\nrun 20\nlook"));
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelFiveHandler.TutorialRepairFinishKey));
+
+		// A tap on the store's icon (a touch on the screen) also takes the timer text down.
+		Assert.Contains("text=\"NEW\"", game.Do("tap ItemShopIcon\nrun 2\nlook"));
+		Assert.Contains("Tap and hold to use flowers", game.Do("tap CloseButton\nrun 2\nlook"));
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelFiveHandler.TutorialBoneBarricadeFinishKey));
+
+		game.Do("touch 470 200\nrun 3\ntap gruntCaveButton(Clone)\nrun 7.5\nhold UpgradeButton 1.2\nrun 1");
+		Assert.Contains("Great! This cave is now much stronger!", game.Do("touch 100 700\nrun 2\nlook"));
+		game.Do("touch 100 700\nrun 2");
+		Assert.Null(Object.FindObjectOfType<TutorialLevelFiveHandler>());
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
