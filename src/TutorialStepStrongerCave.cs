@@ -20,6 +20,8 @@ public class TutorialStepStrongerCave : TutorialStepBase
 		{
 			callback.OnAnimationDownComplete(this);
 		}
+		// The last upgrade step: the group is done and not shown again.
+		PlayerPrefs.SetInt(TutorialLevelFiveHandler.TutorialUpgradeIntroFinishKey, 1);
 		// The step advances only after the box finishes moving down.
 		AdvanceProgress();
 	}

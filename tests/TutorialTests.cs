@@ -182,6 +182,7 @@ public class TutorialTests
 		Assert.Contains("Great! This cave is now much stronger!", game.Do("touch 100 700\nrun 2\nlook"));
 		game.Do("touch 100 700\nrun 2");
 		Assert.Null(Object.FindObjectOfType<TutorialLevelFiveHandler>());
+		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelFiveHandler.TutorialUpgradeIntroFinishKey));
 		Assert.Empty(Engine.Errors);
 	}
 
