@@ -8,11 +8,9 @@ public class RockController:MonoBehaviour
 	tk2dSprite rockSprite;
 	tk2dSprite rockShadowSprite;
 	
+	// The sprites are found on Awake: the level-1 tutorial hides the map's rocks in its own Start,
+	// which comes before the Start of the rocks the map loader makes.
 	void Awake() {
-		
-	}
-	
-	void Start() {
 		rockSprite = GetComponent<tk2dSprite>();
 		
 		// The shadow is taken to be the first child. With no child, the shadow stays null and

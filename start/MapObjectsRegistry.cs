@@ -10,8 +10,8 @@ public static class MapObjectsRegistry
 {
 	/// <summary>
 	/// The map sprites that have a box collider in their collection: center and half size. The map
-	/// objects they stand for are triggers (water, tar, trees, cacti, barricades, scorched earth)
-	/// or found by a ray (path tiles under a tree, the volcano).
+	/// objects they stand for are triggers (water, tar, trees, cacti, barricades, scorched earth,
+	/// rocks) or found by a ray (path tiles under a tree, the volcano).
 	/// </summary>
 	public static readonly Dictionary<string, Vector3[]> SpriteColliders = new Dictionary<string, Vector3[]>
 	{
@@ -24,6 +24,7 @@ public static class MapObjectsRegistry
 		{ "tree b", Box(0, 20, 25, 40) },
 		{ "volcano 1", Box(0, 30, 60, 60) },
 		{ "path_tile", Box(0, 0, 50, 25) },
+		{ "rock_01", Box(0, 0, 20, 15) },
 	};
 
 	public static void Register()

@@ -3,10 +3,13 @@ using UnityEngine;
 /// <summary>
 /// Monsters/&lt;key&gt;: a monster that walks its path, fights what blocks it and eats at the altar
 /// (MonsterSpawner loads them by key). Ground monsters fight in melee, flying ones at range; their
-/// attack clips carry the frame events the combat waits for.
+/// attack clips carry the frame events the combat waits for. Each carries its monster number, the
+/// config's order from 1 (the tutorials tell the elk by it).
 /// </summary>
 public static class MonsterPrefab
 {
+	private static readonly string[] Numbers = { "capybara", "moose", "squirrel", "dodo", "icthyronis", "jeholornis", "pterodactyl", "mammoth", "shrew", "tiger", "armadillo" };
+
 	public static GameObject Build(string key, bool flying)
 	{
 		GameObject root = global::Build.Sprite(key, null, key).gameObject;
@@ -15,7 +18,9 @@ public static class MonsterPrefab
 		root.AddComponent<BoxCollider>().size = new Vector3(40, 40, 100);
 		root.AddComponent<Rigidbody>().isKinematic = true;
 		root.AddComponent<SoundPlayer>();
-		root.AddComponent<MonsterPrefabId>().MonsterKey = key;
+		MonsterPrefabId id = root.AddComponent<MonsterPrefabId>();
+		id.MonsterKey = key;
+		id.MonsterId = System.Array.IndexOf(Numbers, key) + 1;
 		root.AddComponent<MonsterTypeData>().Type = flying ? MonsterTypeData.MonsterType.Flying : MonsterTypeData.MonsterType.Ground;
 		root.AddComponent<EffectiveStatsHandler>();
 		root.AddComponent<LootDropper>();
