@@ -48,6 +48,8 @@ public class TutorialStepMonsterDescriptionClose : TutorialStepBase {
     // Monster waves stay paused while the popup is open. They resume in
     // OnNewMonsterStatsPopupClosed.
     tutorialObjectsHandler.PauseMonsterWaves (true);
+    // Nothing else plays this step: its textbox comes up as it loads, as the other steps' do.
+    Play ();
   }
 
   public override void Play ()

@@ -142,6 +142,9 @@ public class TutorialStepSetRally : TutorialStepBase {
 
   void OnSetRallyPointCompleted (int caveSlotId, GameObject cave, Vector2 rallyMarkerPosition)
   {
+    // A drop is announced twice in one frame (the rally handler, then the cave): only the first
+    // advances, or the step after this one is skipped.
+    if (didSetRallyPoint) return;
     Messenger.Broadcast ("EventTutorialGameResume", MessengerMode.DONT_REQUIRE_LISTENER);
     Messenger.Broadcast ("EventMonsterMovementResume", MessengerMode.DONT_REQUIRE_LISTENER);
     tutorialObjectsHandler.PauseMonsterWaves (false);

@@ -88,6 +88,11 @@ public class TutorialStepSetTankCaveRally : TutorialStepBase
 		textbox.GetComponent<TutorialTextboxController> ().OnAnimationUpComplete = HandleAnimationUpComplete;
 		textbox.GetComponent<TutorialTextboxController> ().OnAnimationDownComplete = HandleAnimationDownComplete;
 		textbox.GetComponent<TutorialTextboxController> ().ChangeText ("Rally your tank cavemen here!");
+		// The elk step left the game, the monsters and the waves paused: they go on once the tank
+		// cave stands, so the elks walk on (the nag, the altar) while the player rallies.
+		Messenger.Broadcast ("EventTutorialGameResume", MessengerMode.DONT_REQUIRE_LISTENER);
+		Messenger.Broadcast ("EventMonsterMovementResume", MessengerMode.DONT_REQUIRE_LISTENER);
+		tutorialObjectsHandler.PauseMonsterWaves (false);
 		// Start calls Play as well as Load does; canPlay in the base is what keeps a second call
 		// from replaying.
 		Play ();

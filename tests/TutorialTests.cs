@@ -5,42 +5,44 @@ using Xunit;
 public class TutorialTests
 {
 	/// <summary>
-	/// The first launch's level-1 tutorial up to the tank cave's rally: each textbox asks, the
-	/// player does it, and the next one shows.
+	/// The first launch's level-1 tutorial from the welcome to its end: each textbox asks, the
+	/// player does it, and the next one shows; once over, the next launch opens the level map.
 	/// </summary>
 	[Fact]
-	public void FirstLaunchTutorialTapsThroughItsTextboxes()
+	public void FirstLaunchTutorialRunsToItsEndAndTheNextLaunchOpensTheLevelMap()
 	{
 		Game game = new Game();
-		Assert.Contains("Let's Rock!", game.Do("run 3\ntap TapToStartButton\nrun 5\nlook"));
-		Assert.Contains("This is you!", game.Do("tap LetsRockButton\nrun 3\nlook"));
-		Assert.Contains("This is your Cave!", game.Do("touch 100 100\nrun 2\nlook"));
-		// The hero walks to the lit slot; its build menu opens and the cave popup explains it.
-		Assert.Contains("CaveInfoCloseButton", game.Do("tap FakeAltar\nrun 2\ntap FakeSpotlight\nrun 6\nlook"));
-		Assert.Contains("Tap to see next wave info", game.Do("tap CaveInfoCloseButton\nrun 2\ntap gruntCaveButton(Clone)\nrun 3\nlook"));
-		Assert.Contains("Monster info!", game.Do("tap WaveIndicator(Clone)\nrun 1\ntap FakeButton\nrun 8\nlook"));
-		Assert.Contains("Rally Flag", game.Do("tap NewMonsterAlertButton\nrun 2\ntap Close\nrun 2\nlook"));
-		Assert.Contains("Rally your caveman here!", game.Do("tap RallyButton\nrun 1\nlook"));
-		// The rally sends the warriors, who kill the first shrew; it drops a pebble for the hero.
-		game.Do("touch 300 440\nrun 3\ntouch 185 594\nrun 4");
-		Assert.Contains("The Elk is stronger than those puny snouts!", game.Do("tap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 45\nlook"));
-		Assert.Contains("We need a stronger warrior!", game.Do("touch 500 700\nrun 2\nlook"));
-		Assert.Contains("Rally your tank cavemen here!", game.Do("touch 470 440\nrun 6\ntap CaveInfoCloseButton\nrun 1\ntap tankCaveButton(Clone)\nrun 8\nlook"));
+		// What the player does, then what the screen shows.
+		string[,] steps =
+		{
+			{ "run 3\ntap TapToStartButton\nrun 5", "Let's Rock!" },
+			{ "tap LetsRockButton\nrun 3", "This is you!" },
+			{ "touch 100 100\nrun 2", "This is your Cave!" },
+			{ "tap FakeAltar\nrun 4", "TAP to move here." },
+			// The hero walks to the lit slot; its build menu opens and the cave popup explains it.
+			{ "tap FakeSpotlight\nrun 6", "CaveInfoCloseButton" },
+			{ "tap CaveInfoCloseButton\nrun 2\ntap gruntCaveButton(Clone)\nrun 3", "Tap to see next wave info" },
+			{ "tap WaveIndicator(Clone)\nrun 1\ntap FakeButton\nrun 8", "Monster info!" },
+			{ "tap NewMonsterAlertButton\nrun 2", "Tap here to close." },
+			{ "tap Close\nrun 2", "Rally Flag" },
+			{ "tap RallyButton\nrun 1", "Rally your caveman here!" },
+			// The warriors kill a shrew, which drops a pebble for the hero to pick up.
+			{ "touch 300 440\nrun 14", "Look! Pebbles!" },
+			{ "touch 361 522\nrun 4\ntouch 470 360\nrun 4\ntap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 40", "The Elk is stronger than those puny snouts!" },
+			{ "touch 500 700\nrun 2", "We need a stronger warrior!" },
+			{ "touch 470 440\nrun 6\ntap CaveInfoCloseButton\nrun 1\ntap tankCaveButton(Clone)\nrun 8", "Rally your tank cavemen here!" },
+			{ "tap RallyButton\nrun 1\ntouch 480 330\nrun 14", "Move to your cave! Hurry!" },
+			{ "touch 180 470\nrun 4", "Rally Flag" },
+			{ "tap RallyButton\nrun 1", "Rally your caveman here!" },
+			// The last wave: its mammoth walks on, and the rocks show up for the hero.
+			{ "touch 310 400\nrun 63", "Stand by rocks to throw stones!" },
+		};
+		for (int i = 0; i < steps.GetLength(0); i++)
+		{
+			Assert.Contains(steps[i, 1], game.Do(steps[i, 0] + "\nlook"));
+		}
 		Assert.Equal(0, PlayerPrefs.GetInt("tutorialLevelComplete"));
-	}
-
-	/// <summary>
-	/// When the last step reports, the tutorial is over: the next launch opens the level map.
-	/// </summary>
-	[Fact]
-	public void LastStepEndsTheTutorialAndTheNextLaunchOpensTheLevelMap()
-	{
-		Game game = new Game();
-		game.Do("run 3\ntap TapToStartButton\nrun 5\ntap LetsRockButton\nrun 3");
-		TutorialLevelOneHandlerNew handler = Object.FindObjectOfType<TutorialLevelOneHandlerNew>();
-		// The rock step, the last, reports as the player reaches the rock.
-		handler.tutorialSteps.RemoveRange(0, handler.tutorialSteps.Count - 1);
-		handler.AdvanceProgress(handler.tutorialSteps[0], "");
+		game.Do("touch 560 440\nrun 4");
 		Assert.Equal(1, PlayerPrefs.GetInt("tutorialLevelComplete"));
 
 		game.Launch();

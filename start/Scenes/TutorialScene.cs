@@ -48,8 +48,8 @@ public static class TutorialScene
 
 	/// <summary>
 	/// Level 1: the welcome popup, then this is you, the altar, the first cave, the first wave,
-	/// the monster alert, the rally, the pebble, the elk and the tank cave, intercepting, the god
-	/// abilities and the rocks.
+	/// the monster alert, the rally, the pebble, the elk and the tank cave, intercepting (the hero
+	/// at the first cave, whose rally sets the game going again), the god abilities and the rocks.
 	/// </summary>
 	private static void LevelOne()
 	{
@@ -64,7 +64,8 @@ public static class TutorialScene
 			typeof(TutorialStepSpawnCavePopup), typeof(TutorialStepDoubleTapToBeginBattle), typeof(TutorialStepMonsterAlertAppears),
 			typeof(TutorialStepMonsterDescriptionClose), typeof(TutorialStepPrepareRallyPoint), typeof(TutorialStepSetRally), typeof(TutorialStepShrewDied),
 			typeof(TutorialStepElkAppears), typeof(TutorialStepNeedsStrongerWarrior), typeof(TutorialStepSpawnCavePopup), typeof(TutorialStepSetTankCaveRally),
-			typeof(TutorialStepInterceptMonsters), typeof(TutorialStepShowGodAbilityButton), typeof(TutorialStepHighlightRock));
+			typeof(TutorialStepInterceptMonsters), typeof(TutorialStepPrepareRallyPoint), typeof(TutorialStepSetRally), typeof(TutorialStepShowGodAbilityButton),
+			typeof(TutorialStepHighlightRock));
 		foreach (TutorialStepSpawnCavePopup caveInfo in handler.tutorialSteps.OfType<TutorialStepSpawnCavePopup>())
 		{
 			caveInfo.popupPrefab = global::Build.Asset<GameObject>("TutorialCaveInfoPopup");
