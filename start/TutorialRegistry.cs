@@ -25,28 +25,12 @@ public static class TutorialRegistry
 		Engine.RegisterPrefab("CaveUpgradeAlertPopup", CaveUpgradeAlertPopupPrefab.Build);
 		Engine.RegisterPrefab(CaveUpgradeTutorialManagerPrefab.FlowerAlerts[0], () => CaveUpgradeFlowerAlertPrefab.Build(CaveUpgradeTutorialManagerPrefab.FlowerAlerts[0], "Tap and hold Upgrade to finish it at once with flowers.", "Next"));
 		Engine.RegisterPrefab(CaveUpgradeTutorialManagerPrefab.FlowerAlerts[1], () => CaveUpgradeFlowerAlertPrefab.Build(CaveUpgradeTutorialManagerPrefab.FlowerAlerts[1], "Here are some flowers for free: pick them up!", "Got it"));
-		// The tutorials tell the elk by its monster number (the config's order, from 1) and find
-		// the cave slots by the Slots tag: the level's prefabs get both.
-		Engine.RegisterPrefab("Monsters/moose", () => Numbered(MonsterPrefab.Build("moose", false), 2));
-		Engine.RegisterPrefab("MapObjectsHolder", () => TaggedSlots(MapObjectsHolderPrefab.Build()));
 		Animation.RegisterClipEndEvent(HandPointerTap, "OnFingerTap");
 		Animation.RegisterClipEndEvent(TutorialGodAbilityPopupPrefab.IconsClip, "OnIconsDoneMoving");
 		Animation.RegisterClipEndEvent(TutorialGodAbilityPopupPrefab.IconsClip, "OnAnimationComplete");
 	}
 
 	public const string HandPointerTap = "HandPointerTap";
-
-	private static GameObject Numbered(GameObject monster, int id)
-	{
-		monster.GetComponent<MonsterPrefabId>().MonsterId = id;
-		return monster;
-	}
-
-	private static GameObject TaggedSlots(GameObject holder)
-	{
-		holder.transform.Find("Slots").gameObject.tag = "Slots";
-		return holder;
-	}
 
 	/// <summary>
 	/// Called by the level scene's builder once GameController's object is built: on stage 3 the
