@@ -372,6 +372,7 @@ public class GameController : MonoBehaviour {
 		caveUpgradeTutorialManager = (Instantiate(CaveUpgradeTutorialManagerPrefab) as GameObject).GetComponent<CaveUpgradeTutorialManager>();
 		caveUpgradeTutorialManager.Hero = hero;
 		caveUpgradeTutorialManager.WorldRect = LevelManager.CurrentMap.Layout.WorldBounds;
+		caveUpgradeTutorialManager.DisplayCaveUpgradeAlerts();
 		
 		// Broadcast last, so listeners see a fully set up level.
 		MessagingExtension.BroadcastGlobal<Stage>(gameObject, "EventGameStarted", CurrentStage);

@@ -25,6 +25,7 @@ public class GameSceneTests
 		PlayerPrefs.SetInt(TutorialHeroThrowPopUpController.HeroThrowPopUpShownKey, 1);
 		// The first cave upgrade's flower walkthrough was seen.
 		PlayerPrefs.SetInt("CaveUpgradeFlowerTutorialShown", 1);
+		PlayerPrefs.SetInt("CaveUpgradeAlertLevelShown", 3);
 		PlayerPrefs.Save();
 		game.Launch();
 		game.Do("run 3\ntap TapToStartButton\nrun 5");

@@ -22,6 +22,7 @@ public class LevelBuilderTests : IDisposable
 			Engine.DataPath = data;
 			PlayerPrefs.SetInt("tutorialLevelComplete", 1);
 			PlayerPrefs.SetInt("AllIntrosPlayed", 1);
+			PlayerPrefs.SetInt("CaveUpgradeAlertLevelShown", 3);
 			PlayerPrefs.SetInt(TutorialHeroThrowPopUpController.HeroThrowPopUpShownKey, 1);
 			PlayerPrefs.Save();
 		});

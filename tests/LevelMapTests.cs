@@ -22,6 +22,7 @@ public class LevelMapTests
 			PlayerPrefs.SetInt(TutorialHeroThrowPopUpController.HeroThrowPopUpShownKey, 1);
 			// The first cave upgrade's flower walkthrough was seen.
 			PlayerPrefs.SetInt("CaveUpgradeFlowerTutorialShown", 1);
+			PlayerPrefs.SetInt("CaveUpgradeAlertLevelShown", 3);
 			if (cleared != null)
 			{
 				Directory.CreateDirectory(Path.Combine(data, SaveFolder));

@@ -180,7 +180,7 @@ public class LobbyTests
 	/// </summary>
 	private static void Prefs(string data, string lobbyName)
 	{
-		string prefs = "\"tutorialLevelComplete\": [\"int\", \"1\"], \"DidPatchRank\": [\"int\", \"1\"]";
+		string prefs = "\"tutorialLevelComplete\": [\"int\", \"1\"], \"DidPatchRank\": [\"int\", \"1\"], \"CaveUpgradeAlertLevelShown\": [\"int\", \"3\"]";
 		if (lobbyName != null)
 		{
 			prefs += ", \"USER_LOBBY_NAME\": [\"string\", \"" + lobbyName + "\"]";

@@ -45,24 +45,22 @@ public class TutorialAlertsTests
 	}
 
 	/// <summary>
-	/// Each OK shows the next upgrade level the stage allows and saves it as seen; the last one
-	/// closes the popup, and levels seen are not shown again.
+	/// A level's start shows each upgrade level the stage allows and saves it as seen, one an OK;
+	/// the last OK closes the popup, and the next level start shows none.
 	/// </summary>
 	[Fact]
-	public void UpgradeAlertsShowEachNewLevelOnce()
+	public void UpgradeAlertsShowEachNewLevelOnceAtTheLevelStart()
 	{
-		Game game = GameSceneTests.InStage3();
-		CaveUpgradeTutorialManager manager = Object.FindObjectOfType<CaveUpgradeTutorialManager>();
-		manager.DisplayCaveUpgradeAlerts();
-		Assert.Contains("UpgradeAlertHeader (0, 170) text=\"Level 2 caves\"", game.Do("run 1\nlook"));
+		Game game = GameSceneTests.AtStagePopup(3);
+		PlayerPrefs.DeleteKey("CaveUpgradeAlertLevelShown");
+		Assert.Contains("UpgradeAlertHeader (0, 170) text=\"Level 2 caves\"", game.Do("tap Battle\nrun 5\nlook"));
 		Assert.Equal(2, PlayerPrefs.GetInt("CaveUpgradeAlertLevelShown"));
 		Assert.Contains("UpgradeAlertHeader (0, 170) text=\"Level 3 caves\"", game.Do("tap UpgradeAlertOk\nrun 1\nlook"));
 		Assert.Equal(3, PlayerPrefs.GetInt("CaveUpgradeAlertLevelShown"));
 		Assert.DoesNotContain("UpgradeAlertOk", game.Do("tap UpgradeAlertOk\nrun 1\nlook"));
 		Assert.Equal(1f, Time.timeScale);
 
-		manager.DisplayCaveUpgradeAlerts();
-		Assert.DoesNotContain("UpgradeAlertOk", game.Do("run 1\nlook"));
+		Assert.DoesNotContain("UpgradeAlertOk", game.Do("tap PauseButton\nrun 1\ntap Restart\nrun 5\nlook"));
 	}
 
 	/// <summary>
