@@ -91,12 +91,24 @@ public class LobbyTests
 			Assert.Contains("PebbleText (-440, 330) text=\"230\"", peers.Until(peers.Guest, look => look.Contains("text=\"230\"")));
 
 			// Both call the first wave: the host's monsters come to the guest and walk there.
-			string squirrel = FirstSquirrel(CallFirstWave(peers));
-			Assert.NotEqual(squirrel, FirstSquirrel(peers.Until(peers.Guest, look => FirstSquirrel(look) != squirrel)));
+			string squirrel = First(CallFirstWave(peers), "squirrel(Clone)");
+			Assert.NotEqual(squirrel, First(peers.Until(peers.Guest, look => First(look, "squirrel(Clone)") != squirrel), "squirrel(Clone)"));
 
 			// A god ability the guest casts falls on the host's map.
 			peers.Guest.Do("tap rockSlide\ntouch 300 600");
 			Assert.Contains("RockSlideDebris(Clone) (300, 600)", peers.Until(peers.Host, look => look.Contains("RockSlideDebris")));
+
+			// The monsters it kills drop their pebbles on the host, and they land on the guest's map too.
+			peers.Until(peers.Guest, look => look.Contains("PebbleLoot(Clone)"));
+			string pebble = First(peers.Host.Do("run 1\nlook"), "PebbleLoot(Clone)");
+			Assert.Contains(pebble, peers.Until(peers.Guest, look => look.Contains(pebble)));
+			// The host picks it up (only the owner's copy collects): it is gone on both, and the guest's count follows.
+			string host = peers.Host.Do("tap PebbleLoot(Clone)\nrun 1\nlook");
+			Assert.DoesNotContain(pebble, host);
+			string pebbles = First(host, "PebbleText");
+			guest = peers.Until(peers.Guest, look => !look.Contains(pebble) && look.Contains(pebbles));
+			Assert.DoesNotContain(pebble, guest);
+			Assert.Contains(pebbles, guest);
 		}
 	}
 
@@ -221,11 +233,11 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// The first squirrel's line on the screen, with its place.
+	/// The first line on the screen of the object named name, with its place.
 	/// </summary>
-	private static string FirstSquirrel(string look)
+	private static string First(string look, string name)
 	{
-		return look.Split('\n').FirstOrDefault(line => line.StartsWith("squirrel(Clone)"));
+		return look.Split('\n').FirstOrDefault(line => line.StartsWith(name + " ("));
 	}
 
 	/// <summary>
