@@ -23,6 +23,15 @@ public static class CavesRegistry
 		("artilleryCave", "artilleryWarrior", false),
 	};
 
+	/// <summary>
+	/// A cave's build button prefab: its key with a capital, as the tutorial finds it
+	/// (SlingerCaveButton).
+	/// </summary>
+	public static string ButtonPrefab(string caveKey)
+	{
+		return char.ToUpperInvariant(caveKey[0]) + caveKey.Substring(1) + "Button";
+	}
+
 	public static void Register()
 	{
 		foreach ((string cave, string warrior, bool melee) in Caves)
@@ -30,7 +39,7 @@ public static class CavesRegistry
 			string caveKey = cave, warriorKey = warrior;
 			bool isMelee = melee;
 			Engine.RegisterPrefab(caveKey, () => CavePrefab.Build(caveKey, isMelee));
-			Engine.RegisterPrefab(caveKey + "Button", () => BuildCaveOptionPrefab.Build(caveKey));
+			Engine.RegisterPrefab(ButtonPrefab(caveKey), () => BuildCaveOptionPrefab.Build(caveKey));
 			Engine.RegisterPrefab(warriorKey, () => UnitPrefab.Build(warriorKey, isMelee));
 			if (!isMelee)
 			{

@@ -24,7 +24,7 @@ public class CavesTests
 	/// </summary>
 	private static string Build(Game game, string touchSlot, string caveKey)
 	{
-		return game.Do(touchSlot + "tap " + caveKey + "Button(Clone)\nrun 7.5\nlook");
+		return game.Do(touchSlot + "tap " + CavesRegistry.ButtonPrefab(caveKey) + "(Clone)\nrun 7.5\nlook");
 	}
 
 	[Fact]
@@ -51,7 +51,7 @@ public class CavesTests
 		Build(game, "touch 470 440\nrun 4\n", "tankCave");
 		Assert.Contains("text=\"40\"", Pebbles(game));
 
-		string refused = game.Do("touch 760 400\nrun 4\ntap gruntCaveButton(Clone)\nrun 4\nlook");
+		string refused = game.Do("touch 760 400\nrun 4\ntap GruntCaveButton(Clone)\nrun 4\nlook");
 		Assert.Contains("CaveIcon (760, 470) sprite=gruntCave_icon_disabled", refused);
 		Assert.Contains("PebbleText (-440, 330) text=\"40\"", refused);
 		Assert.DoesNotContain("gruntCave_roof", refused);

@@ -59,7 +59,7 @@ public class HeroTests
 	public void HeroDancingAtACaveUpgradesItForFree()
 	{
 		Game game = Level();
-		game.Do("touch 470 200\nrun 3\ntap gruntCaveButton(Clone)\nrun 7");
+		game.Do("touch 470 200\nrun 3\ntap GruntCaveButton(Clone)\nrun 7");
 		string built = game.Do("look");
 		Assert.Contains("UpgradePrice (423, 200) text=\"100\"", built);
 		Assert.Contains("PebbleText (-440, 330) text=\"210\"", built);

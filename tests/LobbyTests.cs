@@ -87,7 +87,7 @@ public class LobbyTests
 			Assert.Contains("AltarSprite (900, 480)", guest);
 
 			// The host builds a cave (70 pebbles): the guest's pebbles follow.
-			peers.Host.Do("run 1\ntap GodIntroOk\nrun 1\ntap GodIntroOk\ntouch 470 200\nrun 3\ntap gruntCaveButton(Clone)\nrun 1");
+			peers.Host.Do("run 1\ntap GodIntroOk\nrun 1\ntap GodIntroOk\ntouch 470 200\nrun 3\ntap GruntCaveButton(Clone)\nrun 1");
 			Assert.Contains("PebbleText (-440, 330) text=\"230\"", peers.Until(peers.Guest, look => look.Contains("text=\"230\"")));
 
 			// Both call the first wave: the host's monsters come to the guest and walk there.

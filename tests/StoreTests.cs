@@ -80,7 +80,7 @@ public class StoreTests : IDisposable
 		Game game = LevelMapTests.OpenMap(Cleared, LevelMapTests.Stage(3, 1, "Unlocked"));
 		// A debug build, as GAME_DEBUG=1 makes the start's.
 		Engine.IsDebugBuild = true;
-		game.Do("touch 470 180\nrun 1\ntap Battle\nrun 5\ntap GodIntroOk\nrun 1\ntouch 470 200\nrun 3\ntap gruntCaveButton(Clone)\nrun 8");
+		game.Do("touch 470 180\nrun 1\ntap Battle\nrun 5\ntap GodIntroOk\nrun 1\ntouch 470 200\nrun 3\ntap GruntCaveButton(Clone)\nrun 8");
 		Assert.False(Singleton<GameHandler>.Instance.LevelManager.IsCaveUnlock("artilleryCave"));
 		string cheats = game.Do("tap CheatsButton\nrun 1\ntap UnlockAllCaves\ntap MaxLevelCaves\ntap SpawnIcebox\ntap InfiniteItems\nrun 1\nlook");
 		Assert.Contains("IceboxEffect(Clone)", cheats);

@@ -13,7 +13,7 @@ public class TutorialAlertsTests
 	/// <summary>
 	/// Stage 3: a grunt cave built on slot 2, which the hero dances at to level 2 and on.
 	/// </summary>
-	private const string DanceAtACave = "tap Battle\nrun 5\ntouch 470 200\nrun 3\ntap gruntCaveButton(Clone)\nrun 15\nlook";
+	private const string DanceAtACave = "tap Battle\nrun 5\ntouch 470 200\nrun 3\ntap GruntCaveButton(Clone)\nrun 15\nlook";
 
 	/// <summary>
 	/// After the first upgrade, a quarter into the next one the game stops and two flower alerts

@@ -21,7 +21,7 @@ public class TutorialTests
 			{ "tap FakeAltar\nrun 4", "TAP to move here." },
 			// The hero walks to the lit slot; its build menu opens and the cave popup explains it.
 			{ "tap FakeSpotlight\nrun 6", "CaveInfoCloseButton" },
-			{ "tap CaveInfoCloseButton\nrun 2\ntap gruntCaveButton(Clone)\nrun 3", "Tap to see next wave info" },
+			{ "tap CaveInfoCloseButton\nrun 2\ntap GruntCaveButton(Clone)\nrun 3", "Tap to see next wave info" },
 			{ "tap WaveIndicator(Clone)\nrun 1\ntap FakeButton\nrun 8", "Monster info!" },
 			{ "tap NewMonsterAlertButton\nrun 2", "Tap here to close." },
 			{ "tap Close\nrun 2", "Rally Flag" },
@@ -30,7 +30,7 @@ public class TutorialTests
 			{ "touch 300 440\nrun 14", "Look! Pebbles!" },
 			{ "touch 361 522\nrun 4\ntouch 470 360\nrun 4\ntap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 40", "The Elk is stronger than those puny snouts!" },
 			{ "touch 500 700\nrun 2", "We need a stronger warrior!" },
-			{ "touch 470 440\nrun 6\ntap CaveInfoCloseButton\nrun 1\ntap tankCaveButton(Clone)\nrun 8", "Rally your tank cavemen here!" },
+			{ "touch 470 440\nrun 6\ntap CaveInfoCloseButton\nrun 1\ntap TankCaveButton(Clone)\nrun 8", "Rally your tank cavemen here!" },
 			{ "tap RallyButton\nrun 1\ntouch 480 330\nrun 14", "Move to your cave! Hurry!" },
 			{ "touch 180 470\nrun 4", "Rally Flag" },
 			{ "tap RallyButton\nrun 1", "Rally your caveman here!" },
@@ -44,6 +44,7 @@ public class TutorialTests
 		Assert.Equal(0, PlayerPrefs.GetInt("tutorialLevelComplete"));
 		game.Do("touch 560 440\nrun 4");
 		Assert.Equal(1, PlayerPrefs.GetInt("tutorialLevelComplete"));
+		Assert.Empty(Engine.Errors);
 
 		game.Launch();
 		Assert.Equal("LevelMap", game.Do("run 3\ntap TapToStartButton\nrun 3\nscene").Trim());
@@ -97,6 +98,7 @@ public class TutorialTests
 		Assert.Contains("text=\"TAP!\"", game.Do("tap ItemHudButton\nrun 1\ntap fireballItem\nrun 2\nlook"));
 		game.Do("touch 74 611\nrun 3");
 		Assert.DoesNotContain(Object.FindObjectsOfType<TutorialStepBase>(), step => step.stepTag == "FlowerTutorial" || step.stepTag == "ItemTutorial");
+		Assert.Empty(Engine.Errors);
 	}
 
 	/// <summary>
@@ -115,9 +117,9 @@ public class TutorialTests
 		Assert.Contains("Mud cavemen!", game.Do("hold SellButton 1.2\nrun 3\nlook"));
 		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.SellTowerTutorialFinishKey));
 
-		Assert.Contains("NewCaveOkButton", game.Do("tap mudthrowerCaveButton(Clone)\nrun 35\nlook"));
+		Assert.Contains("NewCaveOkButton", game.Do("tap MudthrowerCaveButton(Clone)\nrun 35\nlook"));
 		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.SlingerTutorialFinishKey));
-		string rock = game.Do("tap NewCaveOkButton\nrun 1\ntouch 760 400\nrun 9\ntap slingerCaveButton(Clone)\nrun 12\nlook");
+		string rock = game.Do("tap NewCaveOkButton\nrun 1\ntouch 760 400\nrun 9\ntap SlingerCaveButton(Clone)\nrun 12\nlook");
 		Assert.Contains("CaveRoof (760, 375) sprite=slingerCave_roof", rock);
 		Assert.Contains("Stand by this rock to throw stones!", rock);
 
@@ -125,6 +127,7 @@ public class TutorialTests
 		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.RockThrowTutorialFinishKey));
 		Assert.Empty(Object.FindObjectsOfType<TutorialStepBase>());
 		Assert.False(LootDropper.pauseLootExpiration);
+		Assert.Empty(Engine.Errors);
 	}
 
 	/// <summary>
@@ -180,7 +183,7 @@ public class TutorialTests
 		Assert.Contains("Tap and hold to use flowers", game.Do("tap CloseButton\nrun 2\nlook"));
 		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelFiveHandler.TutorialBoneBarricadeFinishKey));
 
-		game.Do("touch 470 200\nrun 3\ntap gruntCaveButton(Clone)\nrun 7.5\nhold UpgradeButton 1.2\nrun 1");
+		game.Do("touch 470 200\nrun 3\ntap GruntCaveButton(Clone)\nrun 7.5\nhold UpgradeButton 1.2\nrun 1");
 		Assert.Contains("Great! This cave is now much stronger!", game.Do("touch 100 700\nrun 2\nlook"));
 		game.Do("touch 100 700\nrun 2");
 		Assert.Null(Object.FindObjectOfType<TutorialLevelFiveHandler>());

@@ -1,14 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// gruntCaveButton, ... (BuildCaveUIController.buildCaveButtonPrefabs): one cave's button in the
+/// GruntCaveButton, ... (BuildCaveUIController.buildCaveButtonPrefabs): one cave's button in the
 /// build menu, its icon and price, grayed while the player can't pay.
 /// </summary>
 public static class BuildCaveOptionPrefab
 {
 	public static GameObject Build(string caveKey)
 	{
-		BuildCaveButtonController option = global::Build.Object<BuildCaveButtonController>(caveKey + "Button");
+		BuildCaveButtonController option = global::Build.Object<BuildCaveButtonController>(CavesRegistry.ButtonPrefab(caveKey));
 		GameObject root = option.gameObject;
 		option.caveKey = caveKey;
 		root.AddComponent<TweenController>();

@@ -17,7 +17,7 @@ public static class BuildCaveUIPrefab
 		menu.buildCaveButtonPrefabs = CavesRegistry.Caves.Select(cave => new BuildCaveButtonPrefab
 		{
 			caveKey = cave.cave,
-			prefab = global::Build.Asset<GameObject>(cave.cave + "Button"),
+			prefab = global::Build.Asset<GameObject>(CavesRegistry.ButtonPrefab(cave.cave)),
 		}).ToArray();
 		menu.transform.position = new Vector3(0, 0, -5);
 		return menu.gameObject;

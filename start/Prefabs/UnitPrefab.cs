@@ -34,6 +34,9 @@ public static class UnitPrefab
 		sound.HitSoundKeys = new[] { "unit_hit" };
 		sound.HurtSoundKeys = new[] { "unit_hurt" };
 		root.AddComponent<UnitMovementController>();
+		// A hosting game sends the unit's burning (NetworkBurnable) and launches its projectiles
+		// through the network, from the unit's own view.
+		root.AddComponent<NetworkView>();
 
 		if (melee)
 		{
@@ -75,8 +78,6 @@ public static class UnitPrefab
 
 	private static void Ranged(GameObject root, string warriorKey, tk2dSpriteAnimator animator)
 	{
-		// A hosting game launches its projectiles through the network, from the unit's own view.
-		root.AddComponent<NetworkView>();
 		animator.Library = root.AddComponent<tk2dSpriteAnimation>();
 		animator.Library.clips = new[]
 		{

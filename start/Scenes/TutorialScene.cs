@@ -120,7 +120,7 @@ public static class TutorialScene
 	private static void HandPointer(TutorialTextboxController textbox)
 	{
 		textbox.handPointerController = Object.Instantiate(global::Build.Asset<GameObject>("HandPointer")).GetComponent<HandPointerController>();
-		textbox.handPointerController.transform.parent = textbox.bubble.transform;
+		textbox.handPointerController.transform.parent = textbox.transform;
 	}
 
 	private static List<TutorialStepBase> Steps(GameObject handler, params System.Type[] types)
