@@ -86,9 +86,15 @@ public class LobbyTests
 			// The altar the host made while loading is on the guest's map too.
 			Assert.Contains("AltarSprite (900, 480)", guest);
 
-			// The host builds a cave (70 pebbles): the guest's pebbles follow.
+			// The guest walks its hero: its copy on the host walks there too.
+			peers.Guest.Do("touch 600 400\nrun 3");
+			Assert.Contains("HeroMain(Clone) (600, 400)", peers.Until(peers.Host, look => look.Contains("HeroMain(Clone) (600, 400)")));
+
+			// The host's hero walks to a cave slot and builds a cave (70 pebbles): the guest's pebbles and copy of the hero follow.
 			peers.Host.Do("run 1\ntap GodIntroOk\nrun 1\ntap GodIntroOk\ntouch 470 200\nrun 3\ntap GruntCaveButton(Clone)\nrun 1");
-			Assert.Contains("PebbleText (-440, 330) text=\"230\"", peers.Until(peers.Guest, look => look.Contains("text=\"230\"")));
+			guest = peers.Until(peers.Guest, look => look.Contains("text=\"230\"") && look.Contains("HeroMain(Clone) (470, 200)"));
+			Assert.Contains("PebbleText (-440, 330) text=\"230\"", guest);
+			Assert.Contains("HeroMain(Clone) (470, 200)", guest);
 
 			// Both call the first wave: the host's monsters come to the guest and walk there.
 			string squirrel = First(CallFirstWave(peers), "squirrel(Clone)");

@@ -17,10 +17,12 @@ public static class HeroPrefab
 		body.isTrigger = true;
 		root.AddComponent<Rigidbody>().isKinematic = true;
 		root.AddComponent<ZOrdering>();
-		// A game hosting a lobby spawns the hero through the network and launches its rocks from its view.
-		root.AddComponent<NetworkView>();
 
 		HeroStateController hero = root.AddComponent<HeroStateController>();
+		// A game hosting a lobby spawns the hero through the network and launches its rocks from its
+		// view; the view streams the owner's moves, which the other peers' copies play back.
+		hero.transformInterpolation = root.AddComponent<NetworkInterpolatedTransfrom>();
+		root.AddComponent<NetworkView>().observed = hero.transformInterpolation;
 		hero.animationController = root.GetComponent<HeroAnimationController>();
 		hero.movementController = root.GetComponent<HeroMovementController>();
 		hero.heroHurtHandler = root.GetComponent<HeroHurtHandler>();
