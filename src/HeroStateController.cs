@@ -340,6 +340,13 @@ public class HeroStateController : FiniteStateMachineBase
         {
             heroMonsterCollisionHandler.CanGetHurt = canGetHurt;
         }
+
+        // Another player's hero arrives after the GameController filled its hero list at Start.
+        GameController gameController = FindObjectOfType<GameController>();
+        if(gameController != null && !gameController.heroList.Contains(gameObject))
+        {
+            gameController.heroList.Add(gameObject);
+        }
     }
 
     void OnCollidedWithMonster(GameObject monster)

@@ -173,6 +173,22 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void LootFliesToAHeroThatCameAfterTheLevelStarted()
+	{
+		Game game = LootTests.InStage4();
+		// Under this seed the squirrel hit first drops a pebble.
+		UnityEngine.Random.InitState(3);
+		game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)\nrun 7");
+		Vector3 squirrel = Camera.main.WorldToScreenPoint(GameObject.FindGameObjectsWithTag(MonsterTags.monsterGround).First(monster => monster.activeInHierarchy).transform.position);
+		game.Do(FormattableString.Invariant($"tap rockSlide\ntouch {squirrel.x} {squirrel.y}\nrun 0.5"));
+
+		// This player's hero is far off; another player's hero comes in where the pebble lies, and the pebble goes to it.
+		UnityEngine.Object.FindObjectOfType<GameController>().hero.transform.position = new Vector3(900, 100, 0);
+		UnityEngine.Object.Instantiate(Resources.Load("HeroMain"), GameObject.Find("PebbleLoot(Clone)").transform.position, Quaternion.identity);
+		Assert.Contains("PebbleText (-440, 330) text=\"301\"", game.Do("run 1\nlook"));
+	}
+
+	[Fact]
 	public void PacketReadsBackWhatWasWrittenInOrder()
 	{
 		PacketWriter.BuildPacket(5);
