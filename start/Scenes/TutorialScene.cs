@@ -73,6 +73,8 @@ public static class TutorialScene
 		TutorialStepShowGodAbilityButton godAbility = handler.tutorialSteps.OfType<TutorialStepShowGodAbilityButton>().First();
 		godAbility.handPointerPrefab = handler.handPointerPrefab;
 		godAbility.tutorialGodAbilityPopupPrefab = global::Build.Asset<GameObject>("TutorialGodAbilityPopup");
+		// The god ability step teaches the rock slide, so its intro popup is left out (and marked seen).
+		Object.FindObjectOfType<GameController>().excludeGodAbilityIntros.Add("rockSlide");
 	}
 
 	/// <summary>
