@@ -34,8 +34,11 @@ public class TutorialTests
 			{ "tap RallyButton\nrun 1\ntouch 480 330\nrun 14", "Move to your cave! Hurry!" },
 			{ "touch 180 470\nrun 4", "Rally Flag" },
 			{ "tap RallyButton\nrun 1", "Rally your caveman here!" },
-			// The last wave: its mammoth walks on, and the rocks show up for the hero.
-			{ "touch 310 400\nrun 63", "Stand by rocks to throw stones!" },
+			// The last wave: the tanks hold its mammoth while its shrews run on; the gods send help.
+			{ "touch 310 440\nrun 88", "The gods are with you!" },
+			{ "tap GodAbilityLetsRockButton\nrun 2", "HandPointer(Clone) (-56, -333)" },
+			{ "tap rockSlide\nrun 1", "text=\"TAP!\"" },
+			{ "touch 490 320\nrun 2", "Stand by rocks to throw stones!" },
 		};
 		for (int i = 0; i < steps.GetLength(0); i++)
 		{

@@ -22,7 +22,8 @@ public static class TutorialGodAbilityPopupPrefab
 		popup.background = global::Build.Sprite("Background", root, "popup_background").gameObject;
 		popup.header = global::Build.Text("Header", root, "The gods are with you!").gameObject;
 		popup.header.transform.localPosition = new Vector3(0, 200, 0);
-		popup.godAbilityItems = new List<GameObject> { Item(root, "rockSlide", "Rock Slide", 80), Item(root, "quake", "Quake", -20) };
+		// Stage 1, the only level that shows it, allows the rock slide alone.
+		popup.godAbilityItems = new List<GameObject> { Item(root, "rockSlide", "Rock Slide", 40) };
 		popup.letsRockButton = LevelMapRegistry.LabelButton("GodAbilityLetsRockButton", root, new Vector3(0, -200, 0), "Let's Rock!");
 		popup.letsRockButtonText = popup.letsRockButton.GetComponent<tk2dTextMesh>();
 		popup.letsRockButtonBackground = global::Build.Sprite("LetsRockBackground", popup.letsRockButton.gameObject, "button_background");
