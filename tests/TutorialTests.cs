@@ -45,7 +45,8 @@ public class TutorialTests
 			Assert.Contains(steps[i, 1], game.Do(steps[i, 0] + "\nlook"));
 		}
 		Assert.Equal(0, PlayerPrefs.GetInt("tutorialLevelComplete"));
-		game.Do("touch 560 440\nrun 4");
+		// The helpers build their caves and the crafter goes round them.
+		game.Do("touch 560 440\nrun 15");
 		Assert.Equal(1, PlayerPrefs.GetInt("tutorialLevelComplete"));
 		Assert.Empty(Engine.Errors);
 
