@@ -93,15 +93,15 @@ public static class TutorialScene
 
 		// The sell step's hand shows the hold on the sell button; the slinger step's points at the
 		// slinger's build button.
-		HandPointer(((TutorialSellGruntCave)handler.SellTowerTutorialSteps[1]).textBoxController);
+		TutorialTextboxController sell = ((TutorialSellGruntCave)handler.SellTowerTutorialSteps[1]).textBoxController;
+		sell.handPointerController = HandPointer(sell.transform);
 		TutorialBuildMudCave mudCave = (TutorialBuildMudCave)handler.SellTowerTutorialSteps[2];
 		mudCave.theOtherTextBox = TutorialRegistry.Textbox(mudCave.gameObject);
 		TutorialIntroduceSlinger slinger = (TutorialIntroduceSlinger)handler.RangedAttackTutorialSteps[0];
 		slinger.slingerIntroductionPrefab = global::Build.Asset<GameObject>("TutorialNewCaveAvailablePopup");
-		slinger.handPointerController = Object.Instantiate(global::Build.Asset<GameObject>("HandPointer")).GetComponent<HandPointerController>();
-		slinger.handPointerController.transform.parent = slinger.transform;
+		slinger.handPointerController = HandPointer(slinger.transform);
 		slinger.handPointerController.gameObject.SetActive(false);
-		HandPointer(slinger.textBoxController);
+		slinger.textBoxController.handPointerController = HandPointer(slinger.textBoxController.transform);
 		TutorialHighlightRock rock = (TutorialHighlightRock)handler.RangedAttackTutorialSteps[1];
 		rock.otherTextBoxController = TutorialRegistry.Textbox(rock.gameObject);
 	}
@@ -119,10 +119,11 @@ public static class TutorialScene
 		handler.upgradeCaveSteps = Steps(root, typeof(TutorialStepCaveBuilt), typeof(TutorialStepUpgradeByDance), typeof(TutorialStepUpgradingTakesTime), typeof(TutorialStepTapAndHold), typeof(TutorialStepStrongerCave));
 	}
 
-	private static void HandPointer(TutorialTextboxController textbox)
+	private static HandPointerController HandPointer(Transform parent)
 	{
-		textbox.handPointerController = Object.Instantiate(global::Build.Asset<GameObject>("HandPointer")).GetComponent<HandPointerController>();
-		textbox.handPointerController.transform.parent = textbox.transform;
+		HandPointerController hand = Object.Instantiate(global::Build.Asset<GameObject>("HandPointer")).GetComponent<HandPointerController>();
+		hand.transform.parent = parent;
+		return hand;
 	}
 
 	private static List<TutorialStepBase> Steps(GameObject handler, params System.Type[] types)
