@@ -8,8 +8,6 @@ using UnityEngine;
 /// </summary>
 public static class MonsterPrefab
 {
-	private static readonly string[] Numbers = { "capybara", "moose", "squirrel", "dodo", "icthyronis", "jeholornis", "pterodactyl", "mammoth", "shrew", "tiger", "armadillo" };
-
 	public static GameObject Build(string key, bool flying)
 	{
 		GameObject root = global::Build.Sprite(key, null, key).gameObject;
@@ -20,7 +18,7 @@ public static class MonsterPrefab
 		root.AddComponent<SoundPlayer>();
 		MonsterPrefabId id = root.AddComponent<MonsterPrefabId>();
 		id.MonsterKey = key;
-		id.MonsterId = System.Array.IndexOf(Numbers, key) + 1;
+		id.MonsterId = System.Array.FindIndex(GameHandler.Instance.CavemanConfig.ConfigXml.Monsters, monster => monster.Key == key) + 1;
 		root.AddComponent<MonsterTypeData>().Type = flying ? MonsterTypeData.MonsterType.Flying : MonsterTypeData.MonsterType.Ground;
 		root.AddComponent<EffectiveStatsHandler>();
 		root.AddComponent<LootDropper>();
