@@ -23,7 +23,8 @@ public static class Build
 	}
 
 	/// <summary>
-	/// The scene's cameras: the main camera and the UI camera that draws the UIElements layer.
+	/// The scene's cameras: the main camera and the UI camera that draws the UIElements layer, with
+	/// the gray it puts behind popups.
 	/// </summary>
 	public static void Cameras()
 	{
@@ -45,6 +46,13 @@ public static class Build
 		uiCamera.depth = 1;
 		ui.AddComponent<tk2dCamera>();
 		ui.transform.position = new Vector3(0, 0, -10);
+
+		// The gray behind popups: over the HUD, under the popups (z -6 and nearer).
+		GrayOutCameraController grayOut = ui.AddComponent<GrayOutCameraController>();
+		grayOut.grayOverlay = GrayOverlayPrefab.Build().GetComponent<GrayOverlayController>();
+		grayOut.grayOverlay.transform.parent = ui.transform;
+		grayOut.grayOverlay.transform.localPosition = new Vector3(0, 0, 5);
+		grayOut.grayOverlay.gameObject.SetActive(false);
 	}
 
 	/// <summary>

@@ -31,12 +31,14 @@ public static class LevelMapRegistry
 	}
 
 	/// <summary>
-	/// A popup's root on the UI layer, opened and closed by its AnimatePopUp.
+	/// A popup's root on the UI layer, in front of the gray behind popups (z -5), opened and closed
+	/// by its AnimatePopUp.
 	/// </summary>
 	public static T Popup<T>(string name) where T : Component
 	{
 		T popup = Build.Object<T>(name);
 		popup.gameObject.layer = LayerMask.NameToLayer("UIElements");
+		popup.transform.position = new Vector3(0, 0, -6);
 		if (popup.GetComponent<AnimatePopUp>() == null)
 		{
 			popup.gameObject.AddComponent<AnimatePopUp>();

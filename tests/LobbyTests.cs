@@ -86,8 +86,8 @@ public class LobbyTests
 			// The altar the host made while loading is on the guest's map too.
 			Assert.Contains("AltarSprite (900, 480)", guest);
 
-			// The guest walks its hero: its copy on the host walks there too.
-			peers.Guest.Do("touch 600 400\nrun 3");
+			// The guest closes its god ability intros and walks its hero: its copy on the host walks there too.
+			peers.Guest.Do("tap GodIntroOk\nrun 1\ntap GodIntroOk\nrun 1\ntouch 600 400\nrun 3");
 			Assert.Contains("HeroMain(Clone) (600, 400)", peers.Until(peers.Host, look => look.Contains("HeroMain(Clone) (600, 400)")));
 
 			// The host's hero walks to a cave slot and builds a cave (70 pebbles): the guest's pebbles and copy of the hero follow.

@@ -47,7 +47,7 @@ public class ServicesTests : IDisposable
 		}
 		save.AddUnlockedStage(new StageInfo(stageId, RankStar.Unranked, StageState.Unlocked));
 		save.Save();
-		Player.Start(game.DataPath);
+		game.Launch();
 		game.Do("run 3\ntap TapToStartButton\nrun 5");
 		return game;
 	}

@@ -11,6 +11,7 @@ public static class DefeatScreenPrefab
 		DefeatScreenController screen = global::Build.Object<DefeatScreenController>("DefeatScreen");
 		GameObject root = screen.gameObject;
 		root.layer = LayerMask.NameToLayer("UIElements");
+		root.transform.position = new Vector3(0, 0, -6);
 		root.AddComponent<AudioSource>().clip = global::Build.Asset<AudioClip>("defeat");
 		screen.defeatScreenAnimation = root.AddComponent<Animation>();
 		screen.pauseController = root.AddComponent<PauseController>();

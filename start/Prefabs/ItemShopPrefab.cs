@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// ItemShop (ItemShopHandler's itemShopPrefab): a button per item with its count and price, the
-/// chosen item's preview with Buy, and Close.
+/// chosen item's preview with Buy, and Close; in front of the HUD, which the item tutorial brings
+/// before the gray (z -6).
 /// </summary>
 public static class ItemShopPrefab
 {
@@ -11,6 +12,7 @@ public static class ItemShopPrefab
 		ItemShopController shop = global::Build.Object<ItemShopController>("ItemShop");
 		GameObject root = shop.gameObject;
 		root.layer = LayerMask.NameToLayer("UIElements");
+		root.transform.position = new Vector3(0, 0, -8);
 		global::Build.Sprite("Background", root, "item_shop_background");
 
 		ItemShopItemsController items = global::Build.Object<ItemShopItemsController>("Items", root);

@@ -11,6 +11,7 @@ public static class VictoryScreenPrefab
 		VictoryScreenController screen = global::Build.Object<VictoryScreenController>("VictoryScreen");
 		GameObject root = screen.gameObject;
 		root.layer = LayerMask.NameToLayer("UIElements");
+		root.transform.position = new Vector3(0, 0, -6);
 		screen.victorySound = root.AddComponent<AudioSource>();
 		screen.victorySound.clip = global::Build.Asset<AudioClip>("victory");
 
