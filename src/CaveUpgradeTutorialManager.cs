@@ -160,7 +160,7 @@ public class CaveUpgradeTutorialManager : MonoBehaviour
         flowerAlert.OnAlertMoveDownComplete += OnAlertMoveDownComplete;
         flowerAlert.OnAlertButtonPressed += OnButtonPressed;        
         
-        flowerAlert.AttachAlertBox(heroCaveUpgrader.CaveToUpgrade.gameObject, WorldRect);
+        flowerAlert.AttachAlertBox(targetCave.gameObject, WorldRect);
         flowerAlert.Hide();
         flowerAlert.ShowAlert();
         var target = targetCave.caveControlsUI;			
@@ -275,7 +275,7 @@ public class CaveUpgradeTutorialManager : MonoBehaviour
             flowerAlert.OnAlertMoveDownComplete += OnAlertMoveDownComplete;
             flowerAlert.OnAlertButtonPressed += OnButtonPressed;        
 
-            flowerAlert.AttachAlertBox(heroCaveUpgrader.CaveToUpgrade.gameObject, WorldRect);
+            flowerAlert.AttachAlertBox(targetCave.gameObject, WorldRect);
             flowerAlert.Hide();
             flowerAlert.ShowAlert();
             counter++;

@@ -228,8 +228,9 @@ public class TutorialSelectGruntCave : TutorialStepBase
         if(!clicked)
             return;
             
-        // The cave UI opens once the hero arrives, unless it is already open.
-        if(!targetCave.GetComponent<CaveController>().caveControlsUI.IsOpen)
+        // The cave UI opens once the hero arrives, unless it is already open; the cave makes it on
+        // its first open.
+        if(targetCave.GetComponent<CaveController>().caveControlsUI == null || !targetCave.GetComponent<CaveController>().caveControlsUI.IsOpen)
             targetCave.GetComponent<CaveController>().OpenUI();
     }    
 }

@@ -17,15 +17,20 @@ public class TutorialAlertsTests
 
 	/// <summary>
 	/// After the first upgrade, a quarter into the next one the game stops and two flower alerts
-	/// point at the cave; the second drops free flowers by the hero and the walkthrough is saved.
+	/// point at the cave, over the gray: a touch on the map behind them leaves the hero dancing.
+	/// The second drops free flowers by the hero and the walkthrough is saved.
 	/// </summary>
 	[Fact]
 	public void FirstCaveUpgradeWalksThroughFlowersAndGivesSomeFree()
 	{
 		Game game = GameSceneTests.AtStagePopup(3);
 		PlayerPrefs.DeleteKey(FlowerKey);
-		Assert.Contains("Tap and hold Upgrade to finish it at once with flowers.", game.Do(DanceAtACave));
+		string alert = game.Do(DanceAtACave);
+		Assert.Contains("Tap and hold Upgrade to finish it at once with flowers.", alert);
+		Assert.Contains("GrayOverlay (0, 0) sprite=gray_overlay", alert);
 		Assert.Equal(0f, Time.timeScale);
+		game.Do("touch 700 500\nrun 1");
+		Assert.Equal(HeroStateController.HeroState.Dance, Object.FindObjectOfType<HeroStateController>().CurrentState);
 		Assert.Contains("Here are some flowers for free: pick them up!", game.Do("tap FlowerAlertButton\nrun 1\nlook"));
 
 		string dropped = game.Do("tap FlowerAlertButton\nrun 1\nlook");
@@ -34,6 +39,7 @@ public class TutorialAlertsTests
 		Assert.DoesNotContain("FlowerAlertButton", dropped);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(1, PlayerPrefs.GetInt(FlowerKey));
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]

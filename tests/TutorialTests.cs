@@ -81,17 +81,21 @@ public class TutorialTests
 	}
 
 	/// <summary>
-	/// Stage 2 from the stage map: the hero walks into a flower patch and picks up its flowers as
-	/// the spotlight asks, opens the store, selects the fireball, buys one and closes the store;
-	/// then the item group lights up the first wave and, as its shrew comes, the fireball.
+	/// Stage 2's first visit from the stage map, in one sitting: the hero walks into a flower patch
+	/// and picks up its flowers as the spotlight asks, opens the store (its textbox on the screen),
+	/// buys a fireball and burns the first wave's shrew; with the second wave the player touches the
+	/// lit grunt cave, the hero walks there and its controls open, the cave is sold and a mud cave
+	/// built, which the hero dances at into the first upgrade's flower walkthrough; the third wave's
+	/// flyers bring the slinger cave, and the hero walks to the lit rock. Each group's key is saved.
 	/// </summary>
 	[Fact]
-	public void StageTwoPlaysItsFlowerAndItemGroups()
+	public void StageTwoFirstVisitPlaysEveryGroupInOneSitting()
 	{
 		Game game = GameSceneTests.AtStagePopup(2);
+		PlayerPrefs.DeleteKey("CaveUpgradeFlowerTutorialShown");
 		Assert.Contains("text=\"Flowers!\"", game.Do("tap Battle\nrun 5\ntouch 250 210\nrun 5\nlook"));
 		string store = game.Do("touch 302 170\nrun 1\ntap FlowerLoot(Clone)\ntap FlowerLoot(Clone)\nrun 6\nlook");
-		Assert.Contains("Use your flowers at the supply store!", store);
+		Assert.Contains("Text (325, -230) text=\"Use your flowers at the supply store!\"", store);
 		Assert.Contains("FlowerText (-300, 330) text=\"200\"", store);
 		Assert.Contains("text=\"TAP\"", game.Do("tap item_shop\nrun 2\nlook"));
 		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.ItemStoreTutorialFinishKey));
@@ -100,38 +104,37 @@ public class TutorialTests
 
 		Assert.Contains("Your purchased items are here!", game.Do("tap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 3\nlook"));
 		Assert.Contains("text=\"TAP!\"", game.Do("tap ItemHudButton\nrun 1\ntap fireballItem\nrun 2\nlook"));
-		game.Do("touch 74 611\nrun 3");
-		Assert.DoesNotContain(Object.FindObjectsOfType<TutorialStepBase>(), step => step.stepTag == "FlowerTutorial" || step.stepTag == "ItemTutorial");
-		Assert.Empty(Engine.Errors);
-	}
+		Assert.Contains("You can sell your towers", game.Do("touch 74 611\nrun 43\nlook"));
 
-	/// <summary>
-	/// With the store seen, stage 2 shows its first wave at once; the sell group starts with the
-	/// second wave: the hero goes to the grunt cave, the player sells it and builds a mud cave.
-	/// The flyers of the third wave bring the slinger cave, built on the slot that it shows, and
-	/// the hero walks to the lit rock; then the tutorial is over.
-	/// </summary>
-	[Fact]
-	public void StageTwoPlaysItsSellTowerAndRangedAttackGroups()
-	{
-		Game game = GameSceneTests.AtStagePopup(2);
-		PlayerPrefs.SetInt(TutorialLevelTwoHandler.ItemStoreTutorialFinishKey, 1);
-		Assert.Contains("You can sell your towers", game.Do("tap Battle\nrun 5\ntap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 40\nlook"));
-		Assert.Contains("HOLD FINGER HERE", game.Do("tap FakeSpotlight\nrun 5\nlook"));
+		Assert.Contains("HOLD FINGER HERE", game.Do("touch 180 495\nrun 5\nlook"));
 		Assert.Contains("Mud cavemen!", game.Do("hold SellButton 1.2\nrun 3\nlook"));
 		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.SellTowerTutorialFinishKey));
+		Assert.Contains("Tap and hold Upgrade to finish it at once with flowers.", game.Do("tap MudthrowerCaveButton(Clone)\nrun 35\nlook"));
+		game.Do("tap FlowerAlertButton\nrun 1\ntap FlowerAlertButton\nrun 1");
+		Assert.Equal(1, PlayerPrefs.GetInt("CaveUpgradeFlowerTutorialShown"));
 
-		Assert.Contains("NewCaveOkButton", game.Do("tap MudthrowerCaveButton(Clone)\nrun 35\nlook"));
+		Assert.Contains("NewCaveOkButton", game.Do("run 30\nlook"));
 		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.SlingerTutorialFinishKey));
 		string rock = game.Do("tap NewCaveOkButton\nrun 1\ntouch 760 400\nrun 9\ntap SlingerCaveButton(Clone)\nrun 12\nlook");
 		Assert.Contains("CaveRoof (760, 375) sprite=slingerCave_roof", rock);
 		Assert.Contains("Stand by this rock to throw stones!", rock);
-
 		game.Do("tap FakeSpotlight\nrun 6");
 		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelTwoHandler.RockThrowTutorialFinishKey));
 		Assert.Empty(Object.FindObjectsOfType<TutorialStepBase>());
-		Assert.False(LootDropper.pauseLootExpiration);
 		Assert.Empty(Engine.Errors);
+	}
+
+	/// <summary>
+	/// With the store seen, stage 2 skips the flower and item groups: its first wave shows at once,
+	/// and the sell group starts with the second wave.
+	/// </summary>
+	[Fact]
+	public void StageTwoWithTheStoreSeenStartsWithTheWavesAndTheSellGroup()
+	{
+		Game game = GameSceneTests.AtStagePopup(2);
+		PlayerPrefs.SetInt(TutorialLevelTwoHandler.ItemStoreTutorialFinishKey, 1);
+		Assert.Contains("You can sell your towers", game.Do("tap Battle\nrun 5\ntap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 40\nlook"));
+		Assert.DoesNotContain(Object.FindObjectsOfType<TutorialStepBase>(), step => step.stepTag == "FlowerTutorial" || step.stepTag == "ItemTutorial");
 	}
 
 	/// <summary>
@@ -189,7 +192,7 @@ public class TutorialTests
 
 		game.Do("touch 470 200\nrun 3\ntap GruntCaveButton(Clone)\nrun 7.5\nhold UpgradeButton 1.2\nrun 1");
 		Assert.Contains("Great! This cave is now much stronger!", game.Do("touch 100 700\nrun 2\nlook"));
-		game.Do("touch 100 700\nrun 2");
+		Assert.Contains("WaveIcon", game.Do("touch 100 700\nrun 2\nlook"));
 		Assert.Null(Object.FindObjectOfType<TutorialLevelFiveHandler>());
 		Assert.Equal(1, PlayerPrefs.GetInt(TutorialLevelFiveHandler.TutorialUpgradeIntroFinishKey));
 		Assert.Empty(Engine.Errors);

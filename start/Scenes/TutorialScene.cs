@@ -91,8 +91,10 @@ public static class TutorialScene
 		handler.SellTowerTutorialSteps = Steps(root, typeof(TutorialSelectGruntCave), typeof(TutorialSellGruntCave), typeof(TutorialBuildMudCave));
 		handler.RangedAttackTutorialSteps = Steps(root, typeof(TutorialIntroduceSlinger), typeof(TutorialHighlightRock));
 
-		// The sell step's hand shows the hold on the sell button; the slinger step's points at the
-		// slinger's build button.
+		// The store step stands below and left of the store (bottom right): its textbox stands above
+		// it, its arrow by the store. The sell step's hand shows the hold on the sell button; the
+		// slinger step's points at the slinger's build button.
+		((TutorialOpenTheStore)handler.FlowerAndStoreTutorialSteps[2]).textBoxController.transform.localPosition = new Vector3(0, 190, 0);
 		TutorialTextboxController sell = ((TutorialSellGruntCave)handler.SellTowerTutorialSteps[1]).textBoxController;
 		sell.handPointerController = HandPointer(sell.transform);
 		TutorialBuildMudCave mudCave = (TutorialBuildMudCave)handler.SellTowerTutorialSteps[2];
