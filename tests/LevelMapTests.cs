@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -34,7 +35,8 @@ public class LevelMapTests
 		return game;
 	}
 
-	public const string SaveFolder = "data/data/com.elvarix.savethecave/files/Saves";
+	// The game's own save folder on the phone, under the data folder that stands for its root.
+	public static readonly string SaveFolder = Path.Combine((string)typeof(UserSaveData).GetField("androidPersistentDataPath", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null), "Saves");
 
 	public static string Stage(int id, int stars, string state)
 	{

@@ -202,8 +202,8 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void RequestHashIsMd5OfTheKeysMd5AndTheValues()
 	{
-		string[] values = { "com.elvarix.savethecave", "live", "test-udid", "1.0" };
-		Assert.Equal("d20dc91101e98cede92c204926a7bee2", kaServerUtils.GetHash(values, "test-udid"));
+		string[] values = { "com.example.game", "live", "test-udid", "1.0" };
+		Assert.Equal("53b72d2cdb655797a0348049d6f24191", kaServerUtils.GetHash(values, "test-udid"));
 	}
 
 	[Fact]

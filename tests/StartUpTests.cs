@@ -29,7 +29,7 @@ public class StartUpTests
 
 public class StartUpRuleTests
 {
-	private const string ConfigFolder = "data/data/com.elvarix.savethecave/files/";
+	private static readonly string ConfigFolder = Path.GetDirectoryName(LevelMapTests.SaveFolder);
 
 	[Fact]
 	public void CachedConfigIsReadBeforeTheBundledOne()
@@ -49,7 +49,7 @@ public class StartUpRuleTests
 	{
 		Game game = new Game(data =>
 		{
-			string saves = Path.Combine(data, "data/data/com.elvarix.savethecave/files/Saves");
+			string saves = Path.Combine(data, LevelMapTests.SaveFolder);
 			Directory.CreateDirectory(saves);
 			File.WriteAllText(Path.Combine(saves, "User.xml"), "<UserSaveData><broken");
 		});

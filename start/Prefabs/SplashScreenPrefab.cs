@@ -15,7 +15,7 @@ public static class SplashScreenPrefab
 		splash.loadingScreenAnim = screen.AddComponent<Animation>();
 		global::Build.Sprite("Background", screen, "loading_background");
 
-		GameObject title = global::Build.Sprite("SaveTheCaveText", screen, "save_the_cave_title").gameObject;
+		GameObject title = global::Build.Sprite("TitleText", screen, "title_text").gameObject;
 		splash.saveTheCaveTextAnim = title.AddComponent<Animation>();
 
 		GameObject tapText = global::Build.Sprite("TapToStartText", screen, "tap_to_start").gameObject;
