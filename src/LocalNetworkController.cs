@@ -1,36 +1,46 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using UnityEngine;
 
-// Hosts and finds game lobbies on the local network. A host runs the game's server and advertises its
-// lobby (game, lobby name, port, stage data, player limit, players) in a small file in a folder that
-// the games of this machine share; a searching game reads that folder once a second and reports the
-// lobbies of its own game through OnServerListUpdated. Every address is this machine's (127.0.0.1).
+// Hosts and finds game lobbies on the local network. A host runs the game's server and, while it
+// broadcasts, announces its lobby (game, lobby name, port, stage data, player limit, players) by UDP
+// broadcast once a second; a searching game listens on the broadcast port and reports through
+// OnServerListUpdated the lobbies of its own game, each at the address its announcement came from.
+// A lobby not heard for lobbyTimeout seconds drops out of the list.
 public class LocalNetworkController : MonoBehaviour
 {
-	// The folder of the advertisements; a test may point it at a folder of its own.
-	public static string DiscoveryFolder = Path.Combine(Path.GetTempPath(), "local-lobbies");
+	// Where the announcements go: the local network's broadcast address. The start may point it at
+	// this machine (127.255.255.255), where every game bound to the port hears them.
+	public static string BroadcastAddress = IPAddress.Broadcast.ToString();
 
 	// A device hosts one game, but the games of one machine can't share a port: a host whose port is
-	// taken takes the next free one of this many, and advertises the one it got.
+	// taken takes the next free one of this many, and announces the one it got.
 	public int portRange = 16;
-	public float searchInterval = 1f;
+	public int broadcastPort = 47777;
+	public float broadcastInterval = 1f;
+	public float lobbyTimeout = 3f;
 
 	public Action<List<HostData>> OnServerListUpdated;
 
+	// Tells this game's announcements from the others'; the lobby's guid.
+	private string id;
 	private string gameName = string.Empty;
 	private string lobbyName = string.Empty;
 	private string stageData = string.Empty;
 	private int playerLimit;
 	private int port;
 	private bool broadcasting;
-	private string advertisement;
+	private float nextBroadcastTime;
+	private UdpClient sender;
 
 	private bool searching;
 	private string searchedGameName;
-	private float nextSearchTime;
+	private UdpClient listener;
+	private List<HostData> hosts = new List<HostData>();
+	private Dictionary<string, float> heard = new Dictionary<string, float>();
 	private string lastFound;
 
 	public NetworkConnectionError StartServer(string gameName, string lobbyName, int playerLimit, int port)
@@ -43,6 +53,7 @@ public class LocalNetworkController : MonoBehaviour
 		}
 		if (error == NetworkConnectionError.NoError)
 		{
+			id = Guid.NewGuid().ToString("N");
 			this.gameName = gameName;
 			this.lobbyName = lobbyName;
 			this.playerLimit = playerLimit;
@@ -74,11 +85,6 @@ public class LocalNetworkController : MonoBehaviour
 	public void StopBroadcast()
 	{
 		broadcasting = false;
-		if (advertisement != null)
-		{
-			TryDelete(advertisement);
-			advertisement = null;
-		}
 	}
 
 	public void RenameServer(string newName)
@@ -104,11 +110,17 @@ public class LocalNetworkController : MonoBehaviour
 		Advertise();
 	}
 
+	// Listens for announcements afresh; the first look reports the list even when it is empty.
 	public void StartClient(string gameName)
 	{
+		Close(listener);
+		listener = new UdpClient();
+		listener.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+		listener.Client.Bind(new IPEndPoint(IPAddress.Any, broadcastPort));
 		searchedGameName = gameName;
 		searching = true;
-		nextSearchTime = 0f;
+		hosts.Clear();
+		heard.Clear();
 		lastFound = null;
 	}
 
@@ -120,6 +132,10 @@ public class LocalNetworkController : MonoBehaviour
 			return;
 		}
 		searching = false;
+		Close(listener);
+		listener = null;
+		hosts.Clear();
+		heard.Clear();
 		lastFound = null;
 		if (OnServerListUpdated != null)
 		{
@@ -129,9 +145,12 @@ public class LocalNetworkController : MonoBehaviour
 
 	private void Update()
 	{
-		if (searching && Time.realtimeSinceStartup >= nextSearchTime)
+		if (broadcasting && Time.realtimeSinceStartup >= nextBroadcastTime)
 		{
-			nextSearchTime = Time.realtimeSinceStartup + searchInterval;
+			Advertise();
+		}
+		if (searching)
+		{
 			Search();
 		}
 	}
@@ -157,22 +176,23 @@ public class LocalNetworkController : MonoBehaviour
 	private void OnDestroy()
 	{
 		StopBroadcast();
+		Close(sender);
+		Close(listener);
 	}
 
-	// Writes this host's advertisement whole, so a reader never sees half of it.
+	// Announces this host's lobby now, and again a broadcast interval later.
 	private void Advertise()
 	{
 		if (!broadcasting || !Network.isServer)
 		{
 			return;
 		}
-		string path = Path.Combine(DiscoveryFolder, Environment.ProcessId + "-" + port + ".lobby");
-		if (advertisement != null && advertisement != path)
+		nextBroadcastTime = Time.realtimeSinceStartup + broadcastInterval;
+		if (sender == null)
 		{
-			TryDelete(advertisement);
+			sender = new UdpClient();
+			sender.EnableBroadcast = true;
 		}
-		advertisement = path;
-		Directory.CreateDirectory(DiscoveryFolder);
 		string[] lines =
 		{
 			"game=" + OneLine(gameName),
@@ -181,80 +201,58 @@ public class LocalNetworkController : MonoBehaviour
 			"stage=" + OneLine(stageData),
 			"limit=" + playerLimit,
 			"players=" + (Network.connections.Length + 1),
-			"pid=" + Environment.ProcessId
+			"id=" + id
 		};
-		File.WriteAllLines(path + ".tmp", lines);
-		File.Move(path + ".tmp", path, true);
+		byte[] announcement = Encoding.UTF8.GetBytes(string.Join("\n", lines));
+		sender.Send(announcement, announcement.Length, new IPEndPoint(IPAddress.Parse(BroadcastAddress), broadcastPort));
 	}
 
-	// Reads the advertisements of the other running games of this game, and reports them when they
-	// changed (or on the first read of a search).
+	// Takes in the announcements that came, drops the lobbies gone quiet, and reports the lobbies of
+	// this game when they changed (or on the first look of a search).
 	private void Search()
 	{
-		List<HostData> hosts = new List<HostData>();
-		StringBuilder found = new StringBuilder();
-		string[] files = Directory.Exists(DiscoveryFolder) ? Directory.GetFiles(DiscoveryFolder, "*.lobby") : new string[0];
-		Array.Sort(files, StringComparer.Ordinal);
-		foreach (string file in files)
+		while (listener.Available > 0)
 		{
-			if (file == advertisement)
+			IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+			HostData host = ReadAnnouncement(listener.Receive(ref from));
+			if (host == null || host.guid == id || host.gameType != searchedGameName)
 			{
 				continue;
 			}
-			Dictionary<string, string> values = ReadAdvertisement(file);
-			if (values == null)
+			host.ip = new string[] { from.Address.ToString() };
+			int known = hosts.FindIndex(h => h.guid == host.guid);
+			if (known < 0)
 			{
-				continue;
+				hosts.Add(host);
 			}
-			int pid, hostPort, limit, players;
-			if (!int.TryParse(values["pid"], out pid) || !IsRunning(pid))
+			else
 			{
-				TryDelete(file);
-				continue;
+				hosts[known] = host;
 			}
-			if (values["game"] != searchedGameName || !int.TryParse(values["port"], out hostPort))
-			{
-				continue;
-			}
-			int.TryParse(values["limit"], out limit);
-			int.TryParse(values["players"], out players);
+			heard[host.guid] = Time.realtimeSinceStartup;
+		}
+		hosts.RemoveAll(h => Time.realtimeSinceStartup - heard[h.guid] > lobbyTimeout);
 
-			HostData host = new HostData();
-			host.gameType = values["game"];
-			host.gameName = values["name"];
-			host.comment = values["stage"];
-			host.ip = new string[] { "127.0.0.1" };
-			host.port = hostPort;
-			host.playerLimit = limit;
-			host.connectedPlayers = players;
-			host.guid = pid + "-" + hostPort;
-			hosts.Add(host);
-			found.Append(string.Join("|", host.guid, host.gameName, host.comment, limit, players)).Append('\n');
+		StringBuilder found = new StringBuilder();
+		foreach (HostData host in hosts)
+		{
+			found.Append(string.Join("|", host.guid, host.ip[0], host.port, host.gameName, host.comment, host.playerLimit, host.connectedPlayers)).Append('\n');
 		}
 		if (found.ToString() != lastFound)
 		{
 			lastFound = found.ToString();
 			if (OnServerListUpdated != null)
 			{
-				OnServerListUpdated(hosts);
+				OnServerListUpdated(new List<HostData>(hosts));
 			}
 		}
 	}
 
-	// Null when the file went away or lacks a key.
-	private static Dictionary<string, string> ReadAdvertisement(string file)
+	// Null when the announcement lacks a key.
+	private static HostData ReadAnnouncement(byte[] announcement)
 	{
-		string[] lines;
-		try
-		{
-			lines = File.ReadAllLines(file);
-		}
-		catch (IOException)
-		{
-			return null;
-		}
 		Dictionary<string, string> values = new Dictionary<string, string>();
-		foreach (string line in lines)
+		foreach (string line in Encoding.UTF8.GetString(announcement).Split('\n'))
 		{
 			int split = line.IndexOf('=');
 			if (split > 0)
@@ -262,43 +260,29 @@ public class LocalNetworkController : MonoBehaviour
 				values[line.Substring(0, split)] = line.Substring(split + 1);
 			}
 		}
-		foreach (string key in new string[] { "game", "name", "port", "stage", "limit", "players", "pid" })
+		foreach (string key in new string[] { "game", "name", "port", "stage", "limit", "players", "id" })
 		{
 			if (!values.ContainsKey(key))
 			{
 				return null;
 			}
 		}
-		return values;
+		HostData host = new HostData();
+		host.gameType = values["game"];
+		host.gameName = values["name"];
+		host.comment = values["stage"];
+		int.TryParse(values["port"], out host.port);
+		int.TryParse(values["limit"], out host.playerLimit);
+		int.TryParse(values["players"], out host.connectedPlayers);
+		host.guid = values["id"];
+		return host;
 	}
 
-	private static bool IsRunning(int pid)
+	private static void Close(UdpClient client)
 	{
-		try
+		if (client != null)
 		{
-			using (System.Diagnostics.Process process = System.Diagnostics.Process.GetProcessById(pid))
-			{
-				return !process.HasExited;
-			}
-		}
-		catch (ArgumentException)
-		{
-			return false;
-		}
-		catch (InvalidOperationException)
-		{
-			return false;
-		}
-	}
-
-	private static void TryDelete(string file)
-	{
-		try
-		{
-			File.Delete(file);
-		}
-		catch (IOException)
-		{
+			client.Close();
 		}
 	}
 

@@ -9,6 +9,9 @@ public static class LobbyRegistry
 {
 	public static void Register()
 	{
+		// The lobbies' announcements go to this machine, where every game hears them, unless
+		// GAME_BROADCAST names another broadcast address (a local network's, to play between devices).
+		LocalNetworkController.BroadcastAddress = Environment.GetEnvironmentVariable("GAME_BROADCAST") ?? "127.255.255.255";
 		Engine.RegisterPrefab("LobbyScreen", LobbyScreenPrefab.Build);
 		Engine.RegisterPrefab("KickPlayerPopUp", LobbyKickPopUpPrefab.Build);
 		Engine.RegisterPrefab("KickPlayerConfirmation", LobbyKickConfirmationPrefab.Build);

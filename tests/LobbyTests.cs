@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -13,19 +15,27 @@ public class LobbyTests
 	private const string ToLevelMap = "run 3\ntap TapToStartButton\nrun 5";
 
 	[Fact]
-	public void HostCreatesLobbyNamedAndAdvertised()
+	public void HostCreatesLobbyNamedAndAnnounced()
 	{
 		Game game = new Game(data => Prefs(data, null));
-		LocalNetworkController.DiscoveryFolder = Path.Combine(game.DataPath, "local-lobbies");
 		string look = game.Do(ToLevelMap + "\nlook");
 
 		string name = PlayerPrefs.GetString("USER_LOBBY_NAME");
 		Assert.NotEmpty(name);
 		Assert.Contains("RedPlayerName (220, 460) text=\"" + name + "\"", look);
-		string advertisement = File.ReadAllText(Directory.GetFiles(LocalNetworkController.DiscoveryFolder, "*.lobby").Single());
-		Assert.Contains("name=" + name + "\n", advertisement);
-		Assert.Contains("stage=*Campfire*$0\n", advertisement);
-		Assert.Contains("limit=4\n", advertisement);
+		using (UdpClient listener = Listener())
+		{
+			game.Do("run 2");
+			IPEndPoint from = null;
+			string announcement;
+			do
+			{
+				announcement = Encoding.UTF8.GetString(listener.Receive(ref from));
+			}
+			while (!announcement.Contains("name=" + name + "\n"));
+			Assert.Contains("stage=*Campfire*$0\n", announcement);
+			Assert.Contains("limit=4\n", announcement);
+		}
 	}
 
 	[Fact]
@@ -141,9 +151,8 @@ public class LobbyTests
 		{
 			peers.Host.Do(ToLevelMap);
 			Game game = new Game(data => Prefs(data, "Guest Cave"));
-			LocalNetworkController.DiscoveryFolder = Path.Combine(peers.Folder, "local-lobbies");
 			game.Do(ToLevelMap + "\ntap LobbyButton");
-			Assert.Contains("Host Cave  1/4", Poll(() => game.Do("run 1\nlook"), look => look.Contains("Host Cave")));
+			Assert.Contains("Host Cave  1/4", Poll(() => peers.Host.Do("run 0.5") + game.Do("run 0.5\nlook"), look => look.Contains("Host Cave")));
 
 			peers.Host.Dispose();
 			NetworkConnectionError error = NetworkConnectionError.NoError;
@@ -152,6 +161,8 @@ public class LobbyTests
 			Poll(() => game.Do("run 0.2"), output => error != NetworkConnectionError.NoError);
 			Assert.Equal(NetworkConnectionError.ConnectionFailed, error);
 			Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+			// Its announcements stopped with it: it drops out of the list.
+			Assert.DoesNotContain("Host Cave", Poll(() => game.Do("run 1\nlook"), look => !look.Contains("Host Cave")));
 		}
 	}
 
@@ -159,15 +170,17 @@ public class LobbyTests
 	public void FullLobbyIsListedButNotJoined()
 	{
 		Game game = new Game(data => Prefs(data, "Guest Cave"));
-		LocalNetworkController.DiscoveryFolder = Path.Combine(game.DataPath, "local-lobbies");
-		Directory.CreateDirectory(LocalNetworkController.DiscoveryFolder);
-		File.WriteAllLines(Path.Combine(LocalNetworkController.DiscoveryFolder, "full.lobby"), new[]
+		game.Do(ToLevelMap + "\ntap LobbyButton");
+		// A full lobby of this game announces itself, as its host would.
+		byte[] announcement = Encoding.UTF8.GetBytes("game=" + Singleton<GameHandler>.Instance.LobbyController.gameName
+			+ "\nname=Full Cave\nport=1\nstage=*Campfire*$0\nlimit=4\nplayers=4\nid=full");
+		using (UdpClient host = new UdpClient())
 		{
-			"game=com.elvarix.savethecave", "name=Full Cave", "port=1", "stage=*Campfire*$0", "limit=4", "players=4",
-			"pid=" + Environment.ProcessId
-		});
+			host.EnableBroadcast = true;
+			host.Send(announcement, announcement.Length, new IPEndPoint(IPAddress.Parse(LocalNetworkController.BroadcastAddress), Port()));
+		}
 
-		string look = game.Do(ToLevelMap + "\ntap LobbyButton\nrun 2\nlook\ntap JoinButton\nrun 1\nlook");
+		string look = game.Do("run 2\nlook\ntap JoinButton\nrun 1\nlook");
 		Assert.Contains("text=\"Full Cave  4/4\nCampfire\"", look);
 		Assert.Equal(NetworkPeerType.Server, Network.peerType);
 	}
@@ -228,6 +241,26 @@ public class LobbyTests
 	}
 
 	/// <summary>
+	/// The port that the in-process game's lobby announcements go to.
+	/// </summary>
+	private static int Port()
+	{
+		return UnityEngine.Object.FindObjectOfType<LocalNetworkController>().broadcastPort;
+	}
+
+	/// <summary>
+	/// Hears the lobby announcements on this machine beside the games, as another game would.
+	/// </summary>
+	private static UdpClient Listener()
+	{
+		UdpClient listener = new UdpClient();
+		listener.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+		listener.Client.Bind(new IPEndPoint(IPAddress.Any, Port()));
+		listener.Client.ReceiveTimeout = 5000;
+		return listener;
+	}
+
+	/// <summary>
 	/// Runs step until its output satisfies done, for up to 20 seconds of real time (the peers talk
 	/// in real time).
 	/// </summary>
@@ -263,7 +296,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// Two start processes on the stage map, sharing a discovery folder: the guest has joined the
+	/// Two start processes on the stage map, hearing each other's lobbies: the guest has joined the
 	/// host's lobby from its lobby screen.
 	/// </summary>
 	private static Peers Joined()
@@ -277,7 +310,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// Start processes sharing a discovery folder: a host, and a guest unless the test is the guest.
+	/// Start processes with data folders under one folder: a host, and a guest unless the test is the guest.
 	/// </summary>
 	private sealed class Peers : IDisposable
 	{
@@ -318,7 +351,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// The start in a process of its own (its own data folder; the discovery folder under folder),
+	/// The start in a process of its own (its own data folder under folder; its lobbies announced on this machine),
 	/// fed commands on its standard input.
 	/// </summary>
 	private sealed class Peer : IDisposable
@@ -333,7 +366,7 @@ public class LobbyTests
 			Prefs(data, lobbyName);
 			if (cleared != null)
 			{
-				string saves = Path.Combine(data, "data/data/com.elvarix.savethecave/files/Saves");
+				string saves = Path.Combine(data, LevelMapTests.SaveFolder);
 				Directory.CreateDirectory(saves);
 				File.WriteAllText(Path.Combine(saves, "User.xml"), "<UserSaveData><ClearedStages>" + cleared
 					+ "</ClearedStages><UnlockedStages>" + unlocked + "</UnlockedStages></UserSaveData>");
@@ -343,7 +376,7 @@ public class LobbyTests
 			start.RedirectStandardOutput = true;
 			start.UseShellExecute = false;
 			start.Environment["GAME_DATA"] = data;
-			start.Environment["TMPDIR"] = folder;
+			start.Environment["GAME_BROADCAST"] = "127.255.255.255";
 			process = Process.Start(start);
 		}
 

@@ -1,5 +1,5 @@
 // Stands in for Unity's legacy networking: this process's peer, carrying RPCs, Network.Instantiate,
-// view ids, buffered calls and observed state to the other game processes over TCP on 127.0.0.1.
+// view ids, buffered calls and observed state to the other game processes over TCP.
 // The sockets are read and written on background threads; every message received is queued and
 // handled on the main thread in an engine frame hook, so the game's code runs there.
 using System;
@@ -106,7 +106,7 @@ namespace UnityEngine
 			{
 				return NetworkConnectionError.AlreadyConnectedToAnotherServer;
 			}
-			TcpListener l = new TcpListener(IPAddress.Loopback, listenPort);
+			TcpListener l = new TcpListener(IPAddress.Any, listenPort);
 			try
 			{
 				l.Start();
@@ -127,8 +127,6 @@ namespace UnityEngine
 
 		public static NetworkConnectionError Connect(string IP, int remotePort)
 		{
-			// No run calls an address that the code names: every peer is a process on this machine,
-			// so whatever IP the code gives, this connects to 127.0.0.1.
 			if (peer != NetworkPeerType.Disconnected)
 			{
 				return NetworkConnectionError.AlreadyConnectedToAnotherServer;
@@ -142,7 +140,7 @@ namespace UnityEngine
 				TcpClient client = new TcpClient();
 				try
 				{
-					client.Connect(IPAddress.Loopback, remotePort);
+					client.Connect(IP, remotePort);
 				}
 				catch (SocketException)
 				{
