@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Turns a tap on the map into didTap with the screen point to walk to. A finger that drags
-/// (pans the camera) or lands on a UI control is no tap. The point is kept inside WorldRect and,
+/// (pans the camera) or lands on a UI control is no tap, nor is one that goes down while a god
+/// ability or an item is selected (it aims the ability). The point is kept inside WorldRect and,
 /// while a movement restriction is set, inside its circle.
 /// </summary>
 public class HeroTouchHandler : MonoBehaviour
@@ -27,6 +28,9 @@ public class HeroTouchHandler : MonoBehaviour
 	public float tapTolerance = 20f;
 
 	private ScreenInputDispatcher screenInputDispatcher;
+
+	private bool godAbilitySelected;
+	private bool itemAbilitySelected;
 
 	private bool pressed;
 	private bool dragged;
@@ -71,12 +75,47 @@ public class HeroTouchHandler : MonoBehaviour
 	void OnEnable()
 	{
 		Subscribe();
+		Messenger<string>.AddListener("EventGodAbilitySelected", OnGodAbilitySelected);
+		Messenger<string>.AddListener("EventGodAbilityCancelled", OnGodAbilityCancelled);
+		Messenger<string, Vector3, GodAbilityUpgrade>.AddListener("EventGodAbilityCast", OnGodAbilityCast);
+		Messenger.AddListener("savethecave.event.item.ability.prepared", OnItemAbilitySelected);
+		Messenger.AddListener("savethecave.event.item.ability.cancelled", OnItemAbilityCancelled);
 	}
 
 	void OnDisable()
 	{
 		Unsubscribe();
+		Messenger<string>.RemoveListener("EventGodAbilitySelected", OnGodAbilitySelected);
+		Messenger<string>.RemoveListener("EventGodAbilityCancelled", OnGodAbilityCancelled);
+		Messenger<string, Vector3, GodAbilityUpgrade>.RemoveListener("EventGodAbilityCast", OnGodAbilityCast);
+		Messenger.RemoveListener("savethecave.event.item.ability.prepared", OnItemAbilitySelected);
+		Messenger.RemoveListener("savethecave.event.item.ability.cancelled", OnItemAbilityCancelled);
 		pressed = false;
+	}
+
+	private void OnGodAbilitySelected(string godAbilityKey)
+	{
+		godAbilitySelected = true;
+	}
+
+	private void OnGodAbilityCancelled(string godAbilityKey)
+	{
+		godAbilitySelected = false;
+	}
+
+	private void OnGodAbilityCast(string godAbilityKey, Vector3 location, GodAbilityUpgrade abilityData)
+	{
+		godAbilitySelected = false;
+	}
+
+	private void OnItemAbilitySelected()
+	{
+		itemAbilitySelected = true;
+	}
+
+	private void OnItemAbilityCancelled()
+	{
+		itemAbilitySelected = false;
 	}
 
 	private void Subscribe()
@@ -133,7 +172,7 @@ public class HeroTouchHandler : MonoBehaviour
 
 	private void Press(Vector3 position)
 	{
-		pressed = true;
+		pressed = !godAbilitySelected && !itemAbilitySelected;
 		dragged = false;
 		pressPosition = position;
 	}

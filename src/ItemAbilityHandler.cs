@@ -8,7 +8,8 @@ using UnityEngine;
 /// an effect in itemEffects and it isn't cooling down. A cast makes the item's effect (CastItem),
 /// tells the other players, puts the item on its cooldown (ItemAbilityUpgrade.Cooldown;
 /// itemCooldownDictionary holds the seconds left by key) and tells OnItemActivated, where the HUD
-/// takes one from the saved count. Cancel disarms it. With EnableCheat nothing cools down.
+/// takes one from the saved count. Cancel disarms it. Arming and disarming are announced (the item's
+/// prepared and cancelled events). With EnableCheat nothing cools down.
 /// </summary>
 public class ItemAbilityHandler : MonoBehaviour
 {
@@ -51,6 +52,7 @@ public class ItemAbilityHandler : MonoBehaviour
 	{
 		preparedItem = itemKey;
 		ListenToTaps(true);
+		Messenger.Broadcast("savethecave.event.item.ability.prepared", MessengerMode.DONT_REQUIRE_LISTENER);
 	}
 
 	public void Cancel(string itemKey)
@@ -59,6 +61,7 @@ public class ItemAbilityHandler : MonoBehaviour
 		{
 			preparedItem = null;
 			ListenToTaps(false);
+			Messenger.Broadcast("savethecave.event.item.ability.cancelled", MessengerMode.DONT_REQUIRE_LISTENER);
 		}
 	}
 

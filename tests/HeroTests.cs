@@ -42,6 +42,29 @@ public class HeroTests
 	}
 
 	[Fact]
+	public void TouchThatCastsTheRockSlideLeavesTheHeroWhereHeStood()
+	{
+		Game game = Level();
+		game.Do("tap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)\nrun 2\ntap rockSlide\nrun 0.5");
+		string cast = game.Do("touch 340 320\nrun 3\nlook");
+		Assert.Contains("RockSlideDebris(Clone) (340, 320)", cast);
+		Assert.Contains("HeroMain(Clone) (500, 350)", cast);
+
+		Assert.Contains("HeroMain(Clone) (600, 250)", game.Do("touch 600 250\nrun 3\nlook"));
+	}
+
+	[Fact]
+	public void MonsterWalkingIntoTheHeroHurtsHim()
+	{
+		Game game = Level();
+		game.Do("touch 480 320\nrun 3\ntap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)");
+		Assert.DoesNotContain("healthbar_back", game.Do("run 12\nlook"));
+		string hurt = game.Do("run 6\nlook");
+		Assert.Contains("HeroMain(Clone) (480, 320)", hurt);
+		Assert.Contains("Bar (480, 320) sprite=healthbar_back", hurt);
+	}
+
+	[Fact]
 	public void ChosenBasherSpawnsWithItsStatsAndKillsAMonsterOfTheFirstWave()
 	{
 		Game game = Level(true);

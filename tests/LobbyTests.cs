@@ -177,7 +177,7 @@ public class LobbyTests
 	{
 		Game game = LootTests.InStage4();
 		// Under this seed the squirrel hit first drops a pebble.
-		UnityEngine.Random.InitState(3);
+		UnityEngine.Random.InitState(11);
 		game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)\nrun 7");
 		Vector3 squirrel = Camera.main.WorldToScreenPoint(GameObject.FindGameObjectsWithTag(MonsterTags.monsterGround).First(monster => monster.activeInHierarchy).transform.position);
 		game.Do(FormattableString.Invariant($"tap rockSlide\ntouch {squirrel.x} {squirrel.y}\nrun 0.5"));

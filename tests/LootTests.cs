@@ -62,7 +62,7 @@ public class LootTests
 	{
 		Game game = InStage4();
 		// Under this seed the squirrel hit first drops a pebble and a flower.
-		UnityEngine.Random.InitState(3);
+		UnityEngine.Random.InitState(11);
 		game.Do(CallWave + "\nrun 7");
 
 		string screen = game.Do("tap rockSlide\n" + TouchOn(FirstMonster()) + "\nrun 0.5\nlook");

@@ -15,6 +15,7 @@ public static class MonsterPrefab
 		tk2dSpriteAnimator animator = root.AddComponent<tk2dSpriteAnimator>();
 		root.AddComponent<BoxCollider>().size = new Vector3(40, 40, 100);
 		root.AddComponent<Rigidbody>().isKinematic = true;
+		root.AddComponent<ZOrdering>();
 		root.AddComponent<SoundPlayer>();
 		MonsterPrefabId id = root.AddComponent<MonsterPrefabId>();
 		id.MonsterKey = key;
