@@ -90,12 +90,21 @@ public class MapObjectsTests
 		Game game = InStage6();
 		string burning = game.Do("tap ItemHudButton\nrun 1\ntap fireballItem\nrun 0.5\ntouch 200 320\nrun 1\nlook");
 		Assert.Contains("Flames (200, 337) sprite=fire_tree_small_", burning);
+		// The touch that aims the fireball leaves the hero where he stood.
+		Assert.Contains("HeroMain(Clone) (450, 350)", burning);
 
 		// It burns 8 ± 2 s, then grows back 20 ± 4 s later.
 		string burned = game.Do("run 10\nlook");
 		Assert.Contains("tree a (200, 300) sprite=burnt_tree_small", burned);
 		Assert.DoesNotContain("Flames", burned);
-		Assert.Contains("tree a (200, 300) sprite=tree a", game.Do("run 25\nlook"));
+
+		// So does the tree on path 2, whose burning the hosting game sends through its view.
+		Assert.Contains("Flames (400.6, 217.5)", game.Do("tap ItemHudButton\nrun 1\ntap fireballItem\nrun 0.5\ntouch 400 200\nrun 1\nlook"));
+		Assert.Contains("tree_b_trunk (400.6, 170.5) sprite=burnt_tree_small", game.Do("run 10\nlook"));
+		string grown = game.Do("run 25\nlook");
+		Assert.Contains("tree a (200, 300) sprite=tree a", grown);
+		Assert.Contains("tree_b_trunk (400.6, 177.5) sprite=tree_b_trunk", grown);
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]

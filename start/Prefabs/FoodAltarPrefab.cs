@@ -22,7 +22,12 @@ public static class FoodAltarPrefab
 		arrival.isTrigger = true;
 		arrival.size = new Vector3(60, 60, 100);
 		altar.altarArrivalController = arrival.gameObject.AddComponent<FoodAltarArrivalController>();
-		root.AddComponent<NetworkFoodAltarController>().foodAltarController = altar;
+		NetworkFoodAltarController network = root.AddComponent<NetworkFoodAltarController>();
+		network.foodAltarController = altar;
+		// A food cave's part, which the network controller switches off on the other peers as it
+		// does a cave's; a plain altar keeps it off.
+		network.foodCaveController = root.AddComponent<FoodCaveController>();
+		network.foodCaveController.enabled = false;
 		return root;
 	}
 }

@@ -17,6 +17,8 @@ public static class TreePrefab
 		crown.center = new Vector3(0, 40, 0);
 		crown.size = new Vector3(60, 80, 100);
 		root.AddComponent<Animation>().clip = global::Build.Asset<AnimationClip>("TreeShake");
+		// A hosting game sends the tree's burning (NetworkBurnable) through its own view.
+		root.AddComponent<NetworkView>();
 
 		global::Build.Sprite(trunk, root, trunk).transform.localPosition = new Vector3(0, 20, 0);
 		global::Build.Sprite(leaves, root, leaves).transform.localPosition = new Vector3(0, 60, -0.01f);
