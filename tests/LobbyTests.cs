@@ -95,6 +95,10 @@ public class LobbyTests
 			Assert.DoesNotContain("LoadingText", guest);
 			// The altar the host made while loading is on the guest's map too.
 			Assert.Contains("AltarSprite (900, 480)", guest);
+			lock (peers.Guest.Errors)
+			{
+				Assert.DoesNotContain("Exception", peers.Guest.Errors.ToString());
+			}
 
 			// The guest walks its hero: its copy on the host walks there too.
 			peers.Guest.Do("touch 600 400\nrun 3");
@@ -358,6 +362,8 @@ public class LobbyTests
 	{
 		private const string End = "tap ~end";
 		private readonly Process process;
+		// What the start logged as errors (its standard error).
+		public readonly StringBuilder Errors = new StringBuilder();
 
 		public Peer(string lobbyName, string folder, string cleared = null, string unlocked = null)
 		{
@@ -374,10 +380,13 @@ public class LobbyTests
 			ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Start.dll"));
 			start.RedirectStandardInput = true;
 			start.RedirectStandardOutput = true;
+			start.RedirectStandardError = true;
 			start.UseShellExecute = false;
 			start.Environment["GAME_DATA"] = data;
 			start.Environment["GAME_BROADCAST"] = "127.255.255.255";
 			process = Process.Start(start);
+			process.ErrorDataReceived += (sender, e) => { lock (Errors) { Errors.AppendLine(e.Data); } };
+			process.BeginErrorReadLine();
 		}
 
 		/// <summary>
