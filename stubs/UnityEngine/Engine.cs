@@ -226,12 +226,13 @@ namespace UnityEngine
 			}
 		}
 
-		// To enabled behaviours of active objects that have had Start.
+		// To enabled behaviours of active objects that have had Start. As in Unity, one enabled during
+		// the pass (by a touch's release, say) gets the message from the next frame on.
 		static void SendToLive(string message)
 		{
-			foreach (MonoBehaviour b in behaviours.ToArray())
+			foreach (MonoBehaviour b in behaviours.FindAll(m => m.live && m.started && !m.destroyed))
 			{
-				if (b.live && b.started && !b.destroyed)
+				if (b.live && !b.destroyed)
 				{
 					Messages.Send(b, message);
 				}
