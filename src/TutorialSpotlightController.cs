@@ -5,8 +5,10 @@ using UnityEngine;
 /// The tutorial's spotlight: a dark overlay with a lit circle, FakeSpotlight, whose world position
 /// and radius (its scale) can be set at once or animated at a speed in units a second of real
 /// time. An animated move or radius change calls its ended action in a later frame, so a handler
-/// assigned right after the call is still reached; a tap on FakeSpotlight's tk2dUIItem raises
-/// OnSpotlightClicked. On shows or hides the overlay and the circle without stopping animations.
+/// assigned right after the call is still reached. While a step listens to OnSpotlightClicked, a
+/// tap on FakeSpotlight's tk2dUIItem raises it; otherwise FakeSpotlight's collider is off and the
+/// lit target takes the tap where it shows. On shows or hides the overlay and the circle without
+/// stopping animations.
 /// </summary>
 public class TutorialSpotlightController : MonoBehaviour
 {
@@ -46,6 +48,7 @@ public class TutorialSpotlightController : MonoBehaviour
 
 	void Update()
 	{
+		FakeSpotlight.GetComponent<Collider>().enabled = OnSpotlightClicked != null;
 		if (moving)
 		{
 			Vector3 position = Vector3.MoveTowards(FakeSpotlight.transform.position, moveTarget, Step(moveSpeed));
