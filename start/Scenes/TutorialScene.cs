@@ -73,6 +73,11 @@ public static class TutorialScene
 		TutorialStepShowGodAbilityButton godAbility = handler.tutorialSteps.OfType<TutorialStepShowGodAbilityButton>().First();
 		godAbility.handPointerPrefab = handler.handPointerPrefab;
 		godAbility.tutorialGodAbilityPopupPrefab = global::Build.Asset<GameObject>("TutorialGodAbilityPopup");
+		// The monster description step sets its own local place (-1735, 957): its parent stands so
+		// that its textbox points down at the stats popup's close button (220, 200).
+		Transform descriptionClose = handler.tutorialSteps.OfType<TutorialStepMonsterDescriptionClose>().First().transform;
+		descriptionClose.parent = global::Build.Object("MonsterDescriptionPlace", root).transform;
+		descriptionClose.parent.localPosition = new Vector3(1955, -667, 0);
 		// The god ability step teaches the rock slide, so its intro popup is left out (and marked seen).
 		Object.FindObjectOfType<GameController>().excludeGodAbilityIntros.Add("rockSlide");
 	}
