@@ -119,6 +119,9 @@ public class TutorialStepSetRally : TutorialStepBase {
 
   void OnRallyPointReached ()
   {
+    // Units back at a point set before this step (announced in the frame it is enabled, before
+    // its Start finds the rally handler) do not count.
+    if (didSetRallyPoint || rallyHandler == null) return;
     Messenger.Broadcast ("EventTutorialGameResume", MessengerMode.DONT_REQUIRE_LISTENER);
     Messenger.Broadcast ("EventMonsterMovementResume", MessengerMode.DONT_REQUIRE_LISTENER);
     tutorialObjectsHandler.PauseMonsterWaves (false);
@@ -142,8 +145,9 @@ public class TutorialStepSetRally : TutorialStepBase {
 
   void OnSetRallyPointCompleted (int caveSlotId, GameObject cave, Vector2 rallyMarkerPosition)
   {
-    // A drop is announced twice in one frame (the rally handler, then the cave): only the first
-    // advances, or the step after this one is skipped.
+    // A drop is announced twice in one frame (the rally handler, then the cave), and the units
+    // may reach the point in that frame too: only the first advances, or the step after this one
+    // is skipped.
     if (didSetRallyPoint) return;
     Messenger.Broadcast ("EventTutorialGameResume", MessengerMode.DONT_REQUIRE_LISTENER);
     Messenger.Broadcast ("EventMonsterMovementResume", MessengerMode.DONT_REQUIRE_LISTENER);
