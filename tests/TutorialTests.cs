@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -5,53 +6,86 @@ using Xunit;
 public class TutorialTests
 {
 	/// <summary>
-	/// The first launch's level-1 tutorial from the welcome to its end: each textbox asks, the
-	/// player does it, and the next one shows; once over, the next launch opens the level map.
+	/// The first launch's level-1 tutorial from the welcome to its end, played where the screen
+	/// shows things: each textbox asks, the player touches what it points at (or the icon, the
+	/// hand) and the next one shows; once over, the next launch opens the level map.
 	/// </summary>
 	[Fact]
 	public void FirstLaunchTutorialRunsToItsEndAndTheNextLaunchOpensTheLevelMap()
 	{
 		Game game = new Game();
-		// What the player does, then what the screen shows.
-		string[,] steps =
+		game.Do("run 3\n" + Touch("TapToStartButton") + "\nrun 5");
+		// What the player does, read from the screen at that moment, then what the screen shows.
+		(System.Func<string> does, string shows)[] steps =
 		{
-			{ "run 3\ntap TapToStartButton\nrun 5", "Let's Rock!" },
-			{ "tap LetsRockButton\nrun 3", "This is you!" },
-			{ "touch 100 100\nrun 2", "This is your Cave!" },
-			{ "tap FakeAltar\nrun 4", "TAP to move here." },
+			(() => Touch("LetsRockButton") + "\nrun 3", "This is you!"),
+			(() => Touch("HeroMain(Clone)") + "\nrun 2", "This is your Cave!"),
+			(() => Touch("AltarSprite") + "\nrun 4", "TAP to move here."),
 			// The hero walks to the lit slot; its build menu opens and the cave popup explains it.
-			{ "tap FakeSpotlight\nrun 6", "CaveInfoCloseButton" },
-			{ "tap CaveInfoCloseButton\nrun 2\ntap GruntCaveButton(Clone)\nrun 3", "Tap to see next wave info" },
-			{ "tap WaveIndicator(Clone)\nrun 1\ntap FakeButton\nrun 8", "Monster info!" },
-			{ "tap NewMonsterAlertButton\nrun 2", "Tap here to close." },
-			{ "tap Close\nrun 2", "Rally Flag" },
-			{ "tap RallyButton\nrun 1", "Rally your caveman here!" },
+			(() => Touch("FakeSpotlight") + "\nrun 6", "CaveInfoCloseButton"),
+			(() => Touch("CaveInfoCloseButton") + "\nrun 1", "sprite=gruntCave_icon"),
+			(() => Touch("GruntCaveButton(Clone)") + "\nrun 3", "Tap to see next wave info"),
+			(() => Touch("WaveIcon") + "\nrun 1", "Tap again to call it early"),
+			(() => Touch("WaveInfoPopup(Clone)") + "\nrun 8", "Monster info!"),
+			(() => Touch("NewMonsterIcon") + "\nrun 2", "Text (220, 290) text=\"Tap here to close.\""),
+			(() => Touch("Close") + "\nrun 2", "Rally Flag"),
+			(() => Touch("RallyIcon") + "\nrun 1", "Rally your caveman here!"),
 			// The warriors kill a shrew, which drops a pebble for the hero to pick up.
-			{ "touch 300 440\nrun 14", "Look! Pebbles!" },
-			{ "touch 361 522\nrun 4\ntouch 470 360\nrun 4\ntap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 40", "The Elk is stronger than those puny snouts!" },
-			{ "touch 500 700\nrun 2", "We need a stronger warrior!" },
-			{ "touch 470 440\nrun 6\ntap CaveInfoCloseButton\nrun 1\ntap TankCaveButton(Clone)\nrun 8", "Rally your tank cavemen here!" },
-			{ "tap RallyButton\nrun 1\ntouch 480 330\nrun 14", "Move to your cave! Hurry!" },
-			{ "touch 180 470\nrun 4", "Rally Flag" },
-			{ "tap RallyButton\nrun 1", "Rally your caveman here!" },
-			// The last wave: the tanks hold its mammoth while its shrews run on; the gods send help.
-			{ "touch 310 440\nrun 88", "The gods are with you!" },
-			{ "tap GodAbilityLetsRockButton\nrun 2", "HandPointer(Clone) (-56, -333)" },
-			{ "tap rockSlide\nrun 1", "text=\"TAP!\"" },
-			{ "touch 490 320\nrun 2", "Stand by rocks to throw stones!" },
+			(() => Pointed("Rally your caveman here!", 0, -60) + "\nrun 14", "Look! Pebbles!"),
+			(() => Pointed("Look! Pebbles!", -40, -60) + "\nrun 27", "HandPointer(Clone)"),
+			// The hand points at the next wave: a touch shows its info, a second calls it.
+			(() => Touch("HandPointer(Clone)") + "\nrun 1\n" + Touch("HandPointer(Clone)") + "\nrun 40", "The Elk is stronger than those puny snouts!"),
+			(() => Pointed("The Elk is stronger", 0, 60) + "\nrun 2", "We need a stronger warrior!"),
+			(() => Touch("CaveSlot(Clone)") + "\nrun 6", "CaveInfoCloseButton"),
+			(() => Touch("CaveInfoCloseButton") + "\nrun 1\n" + Touch("TankCaveButton(Clone)") + "\nrun 8", "Rally your tank cavemen here!"),
+			(() => Touch("RallyIcon") + "\nrun 1\n" + Pointed("Rally your tank cavemen here!", 0, -60) + "\nrun 20", "Move to your cave! Hurry!"),
+			(() => Pointed("Move to your cave!", -100, -40) + "\nrun 4", "Rally Flag"),
+			(() => Touch("RallyIcon") + "\nrun 1", "Rally your caveman here!"),
+			// The last wave: its elks keep the warriors busy while its shrews and the mammoth run
+			// on; the gods send help.
+			(() => Pointed("Rally your caveman here!", 0, -60) + "\nrun 60", "Drops a boulder on the monsters below."),
+			(() => Touch("GodAbilityLetsRockButton") + "\nrun 2", "HandPointer(Clone)"),
+			(() => Touch("rockSlide") + "\nrun 1", "text=\"TAP!\""),
+			(() => Pointed("TAP!", -120, -40) + "\nrun 5", "Stand by rocks to throw stones!"),
 		};
-		for (int i = 0; i < steps.GetLength(0); i++)
+		foreach ((System.Func<string> does, string shows) in steps)
 		{
-			Assert.Contains(steps[i, 1], game.Do(steps[i, 0] + "\nlook"));
+			Assert.Contains(shows, game.Do(does() + "\nlook"));
 		}
 		Assert.Equal(0, PlayerPrefs.GetInt("tutorialLevelComplete"));
-		// The helpers build their caves and the crafter goes round them.
-		game.Do("touch 560 440\nrun 15");
+		// The hero stands by the flashing rock; the helpers build their caves and the crafter goes
+		// round them.
+		game.Do(Pointed("Stand by rocks", 85, -40) + "\nrun 15");
 		Assert.Equal(1, PlayerPrefs.GetInt("tutorialLevelComplete"));
 		Assert.Empty(Engine.Errors);
 
 		game.Launch();
-		Assert.Equal("LevelMap", game.Do("run 3\ntap TapToStartButton\nrun 3\nscene").Trim());
+		Assert.Equal("LevelMap", game.Do("run 3\n" + Touch("TapToStartButton") + "\nrun 3\nscene").Trim());
+	}
+
+	/// <summary>
+	/// A touch where the active object named name shows, through the camera that draws its
+	/// layer.
+	/// </summary>
+	private static string Touch(string name)
+	{
+		return TouchAt(Engine.AllObjects.Last(go => go.activeInHierarchy && go.name == name), 0, 0);
+	}
+
+	/// <summary>
+	/// A touch where the textbox that reads text points: at its arrow, moved by dx, dy.
+	/// </summary>
+	private static string Pointed(string text, float dx, float dy)
+	{
+		tk2dTextMesh shown = Object.FindObjectsOfType<tk2dTextMesh>().Last(mesh => mesh.text.StartsWith(text) && mesh.transform.parent.name == "Bubble");
+		return TouchAt(shown.transform.parent.Find("Arrow").gameObject, dx, dy);
+	}
+
+	private static string TouchAt(GameObject shown, float dx, float dy)
+	{
+		Camera camera = Camera.allCameras.First(c => (c.cullingMask & (1 << shown.layer)) != 0);
+		Vector3 screen = camera.WorldToScreenPoint(shown.transform.position);
+		return string.Format(CultureInfo.InvariantCulture, "touch {0:0} {1:0}", screen.x + dx, screen.y + dy);
 	}
 
 	/// <summary>
