@@ -42,7 +42,11 @@ public static class TutorialScene
 		spotlight.overlay.GetComponent<Renderer>().sortingLayerName = "UILayer";
 		spotlight.FakeSpotlight = global::Build.Sprite("FakeSpotlight", spotlight.gameObject, "tutorial_spotlight").gameObject;
 		spotlight.FakeSpotlight.transform.position = new Vector3(0, 0, -550);
-		spotlight.FakeSpotlight.AddComponent<SphereCollider>().radius = 1;
+		// A flat disc just behind the circle's place: a target lit where it stands is nearer and
+		// takes the tap.
+		BoxCollider disc = spotlight.FakeSpotlight.AddComponent<BoxCollider>();
+		disc.size = new Vector3(2, 2, 0);
+		disc.center = new Vector3(0, 0, 0.5f);
 		spotlight.FakeSpotlight.AddComponent<tk2dUIItem>();
 	}
 
