@@ -42,7 +42,11 @@ public static class TutorialScene
 		spotlight.overlay.GetComponent<Renderer>().sortingLayerName = "UILayer";
 		spotlight.FakeSpotlight = global::Build.Sprite("FakeSpotlight", spotlight.gameObject, "tutorial_spotlight").gameObject;
 		spotlight.FakeSpotlight.transform.position = new Vector3(0, 0, -550);
-		spotlight.FakeSpotlight.AddComponent<SphereCollider>().radius = 1;
+		// A flat disc just behind the circle's place: a target lit where it stands is nearer and
+		// takes the tap.
+		BoxCollider disc = spotlight.FakeSpotlight.AddComponent<BoxCollider>();
+		disc.size = new Vector3(2, 2, 0);
+		disc.center = new Vector3(0, 0, 0.5f);
 		spotlight.FakeSpotlight.AddComponent<tk2dUIItem>();
 	}
 
@@ -73,6 +77,11 @@ public static class TutorialScene
 		TutorialStepShowGodAbilityButton godAbility = handler.tutorialSteps.OfType<TutorialStepShowGodAbilityButton>().First();
 		godAbility.handPointerPrefab = handler.handPointerPrefab;
 		godAbility.tutorialGodAbilityPopupPrefab = global::Build.Asset<GameObject>("TutorialGodAbilityPopup");
+		// The monster description step sets its own local place (-1735, 957): its parent stands so
+		// that its textbox points down at the stats popup's close button (220, 200).
+		Transform descriptionClose = handler.tutorialSteps.OfType<TutorialStepMonsterDescriptionClose>().First().transform;
+		descriptionClose.parent = global::Build.Object("MonsterDescriptionPlace", root).transform;
+		descriptionClose.parent.localPosition = new Vector3(1955, -667, 0);
 		// The god ability step teaches the rock slide, so its intro popup is left out (and marked seen).
 		Object.FindObjectOfType<GameController>().excludeGodAbilityIntros.Add("rockSlide");
 	}
