@@ -217,45 +217,4 @@ public class CavesTests
 		game.Do("run 7");
 		Assert.Equal(80, health.CurrentHP);
 	}
-
-	/// <summary>
-	/// The hero dancing at a cave raises it a level for free (100 then 150 experience at 20 a
-	/// second), and a cave sells for its level's amount: a grunt cave bought for 70 and danced to
-	/// level 3 sells for 186. The player does that twice before calling the waves, then holds both
-	/// paths with grunts (slots 1 and 2) and their ends and path 1's start with slingers.
-	/// </summary>
-	[Fact]
-	public void CavesDefendStageThreeToVictory()
-	{
-		Game game = GameSceneTests.InStage3();
-		Assert.Contains("text=\"210\"", Build(game, Slot2, "gruntCave"));
-		CavesRegistry.Hold("UpgradeButton", 1.2f);
-		Assert.Contains("text=\"110\"", Pebbles(game));
-		for (int farm = 0; farm < 2; farm++)
-		{
-			if (farm > 0)
-			{
-				Build(game, Slot2, "gruntCave");
-			}
-			game.Do("run 20\ntouch 470 175\nrun 2");
-			CavesRegistry.Hold("SellButton", 1.2f);
-		}
-		Assert.Contains("text=\"412\"", Pebbles(game));
-
-		// The hero dances the grunt caves up to level 3.
-		Build(game, "touch 180 480\nrun 6\n", "slingerCave");
-		Build(game, "touch 470 440\nrun 4\n", "gruntCave");
-		game.Do("run 15");
-		Build(game, Slot2, "gruntCave");
-		game.Do("run 15");
-		Build(game, "touch 760 400\nrun 4\n", "slingerCave");
-		game.Do("run 5\ntouch 520 370\nrun 3\ntap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");
-
-		string screen = "";
-		for (int second = 0; second < 400 && !screen.Contains("VictoryText"); second += 10)
-		{
-			screen = game.Do("run 10\nlook");
-		}
-		Assert.Contains("VictoryText", screen);
-	}
 }

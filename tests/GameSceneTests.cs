@@ -83,33 +83,42 @@ public class GameSceneTests
 	}
 
 	/// <summary>
-	/// Starts the first wave and strikes down every monster on the map each second until the
-	/// victory screen shows.
+	/// Plays on until the victory or defeat screen shows (at most 400 s), and returns the screen.
 	/// </summary>
-	public static string DefendAllWaves(Game game)
+	public static string PlayAllWaves(Game game)
 	{
-		game.Do("tap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");
-		for (int second = 0; second < 400 && UnityEngine.Object.FindObjectOfType<VictoryScreenController>() == null; second++)
+		string screen = "";
+		for (int second = 0; second < 400 && !screen.Contains("VictoryText") && !screen.Contains("DefeatText"); second += 10)
 		{
-			foreach (IDamageReceiver monster in UnityEngine.Object.FindObjectsOfType<MonsterDamageReceiver>())
-			{
-				monster.TakeDamage(10000, null);
-			}
-			game.Do("run 1");
+			screen = game.Do("run 10\nlook");
 		}
-		return game.Do("run 15\nlook");
+		return screen;
 	}
 
+	/// <summary>
+	/// Grunt caves by both paths (slots 2 and 3) and a slinger cave at their ends (slot 4), each
+	/// danced up by the hero, who then throws stones from the rock by path 1's last bend. The food
+	/// left (10 to 17) gives two stars: the victory screen and the save hold them, and stage 4
+	/// opens on the map.
+	/// </summary>
 	[Fact]
 	public void BeatingAllWavesShowsVictorySavesTheStarsAndUnlocksTheNextStage()
 	{
 		Game game = InStage3();
-		Assert.Contains("VictoryText", DefendAllWaves(game));
-		Assert.Equal("LevelMap", game.Do("tap Continue\nrun 5\nscene").Trim());
+		game.Do("touch 470 440\nrun 4\ntap GruntCaveButton(Clone)\nrun 22\ntouch 470 200\nrun 4\ntap GruntCaveButton(Clone)\nrun 22"
+			+ "\ntouch 760 400\nrun 4\ntap SlingerCaveButton(Clone)\nrun 15\ntouch 600 520\nrun 4\ntap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");
+		Assert.Contains("VictoryText", PlayAllWaves(game));
+		Assert.InRange(UnityEngine.Object.FindObjectOfType<FoodAltarController>().CurrentFood, 10, 17);
+		Assert.Equal(RankStar.Two, UnityEngine.Object.FindObjectOfType<VictoryScreenController>().starRating);
+		string map = game.Do("tap Continue\nrun 5\nscene\nlook");
+		Assert.StartsWith("LevelMap", map);
+		Assert.Contains("StageName (0, 200) text=\"Stage 4\"", map);
+		Assert.Contains("Star2 (470, 130) sprite=star_earned", map);
+		Assert.Contains("Star3 (500, 130) sprite=star_not_earned", map);
 
 		game.Launch();
 		UserSaveData save = GameHandler.Instance.UserSaveData;
-		Assert.Equal(RankStar.Three, save.GetStageCleared(3).Star);
+		Assert.Equal(RankStar.Two, save.GetStageCleared(3).Star);
 		Assert.Contains(save.UnlockedStages, stage => stage.StageId == 4);
 	}
 
@@ -162,13 +171,24 @@ public class GameSceneTests
 		Assert.Contains("Attack (60, 275) text=\"4-6\"", screen);
 	}
 
+	/// <summary>
+	/// A hastier defence: the same caves left at level 1 while the hero hurries on to the rock, and
+	/// each wave called as soon as it shows. Less food is left (1 to 9): one star.
+	/// </summary>
 	[Fact]
 	public void StarsComeFromTheFoodLeft()
 	{
 		Game game = InStage3();
-		UnityEngine.Object.FindObjectOfType<FoodAltarController>().SetFood(12);
-		DefendAllWaves(game);
-		Assert.Equal(RankStar.Two, GameHandler.Instance.UserSaveData.GetStageCleared(3).Star);
+		game.Do("touch 470 440\nrun 4\ntap GruntCaveButton(Clone)\nrun 1\ntouch 470 200\nrun 4\ntap GruntCaveButton(Clone)\nrun 1"
+			+ "\ntouch 760 400\nrun 4\ntap SlingerCaveButton(Clone)\nrun 1\ntouch 600 520\nrun 4\ntap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");
+		for (int call = 0; call < 5; call++)
+		{
+			game.Do("run 10\ntap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");
+		}
+		Assert.Contains("VictoryText", PlayAllWaves(game));
+		Assert.InRange(UnityEngine.Object.FindObjectOfType<FoodAltarController>().CurrentFood, 1, 9);
+		Assert.Equal(RankStar.One, UnityEngine.Object.FindObjectOfType<VictoryScreenController>().starRating);
+		Assert.Equal(RankStar.One, GameHandler.Instance.UserSaveData.GetStageCleared(3).Star);
 	}
 
 	[Fact]

@@ -25,11 +25,6 @@ public class HeroTests
 		return GameObject.FindWithTag("Hero").GetComponent<Health>();
 	}
 
-	private static void Hit(float damage, GameObject source)
-	{
-		GameObject.FindWithTag("Hero").GetComponent<HeroDamageReceiver>().TakeDamage(damage, source);
-	}
-
 	[Fact]
 	public void TouchMovesTheHeroAndArrivingBySlotOpensItsBuildMenu()
 	{
@@ -53,8 +48,13 @@ public class HeroTests
 		Assert.Contains("HeroMain(Clone) (600, 250)", game.Do("touch 600 250\nrun 3\nlook"));
 	}
 
+	/// <summary>
+	/// The hero left standing in the first wave's path: each capybara walking into him takes one of
+	/// his five health, the fifth touch knocks him out and he drops that monster's pebble penalty
+	/// (1); he lies there for his death time (8 s), gets up with full health and picks it up.
+	/// </summary>
 	[Fact]
-	public void MonsterWalkingIntoTheHeroHurtsHim()
+	public void MonstersWalkingIntoTheHeroKnockHimOutAndUpAgainHePicksUpHisPebbles()
 	{
 		Game game = Level();
 		game.Do("touch 480 320\nrun 3\ntap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)");
@@ -62,6 +62,16 @@ public class HeroTests
 		string hurt = game.Do("run 6\nlook");
 		Assert.Contains("HeroMain(Clone) (480, 320)", hurt);
 		Assert.Contains("Bar (480, 320) sprite=healthbar_back", hurt);
+
+		string down = game.Do("run 4\nlook");
+		Assert.Equal(0, Hero().CurrentHP);
+		Assert.Contains("PebbleText (-440, 330) text=\"279\"", down);
+		Assert.Contains("PebbleLoot(Clone) (", down);
+		game.Do("run 6.5");
+		Assert.Equal(0, Hero().CurrentHP);
+		game.Do("run 1.5");
+		Assert.Equal(5, Hero().CurrentHP);
+		Assert.Contains("PebbleText (-440, 330) text=\"280\"", game.Do("run 3\nlook"));
 	}
 
 	[Fact]
@@ -130,47 +140,32 @@ public class HeroTests
 		Assert.Equal(100, health.CurrentHP);
 	}
 
-	[Fact]
-	public void KnockedOutHeroDropsPebblesAndPicksThemUpWhenUp()
-	{
-		Game game = Level();
-		game.Do("tap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)\nrun 3");
-		// A monster's blow knocks the hero out: it costs the monster's pebble penalty (1).
-		Hit(300, GameObject.FindGameObjectWithTag("monsterGround"));
-		string down = game.Do("run 0.5\nlook");
-		Assert.Contains("PebbleText (-440, 330) text=\"279\"", down);
-		Assert.Contains("PebbleLoot(Clone) (", down);
-
-		Assert.Contains("PebbleText (-440, 330) text=\"280\"", game.Do("run 10\nlook"));
-	}
-
-	[Fact]
-	public void KnockedOutHeroGetsUpAfterDeathTimeWithFullHealth()
-	{
-		Game game = Level();
-		Hit(300, null);
-		game.Do("run 7.8");
-		Assert.Equal(0, Hero().CurrentHP);
-		game.Do("run 0.6");
-		Assert.Equal(300, Hero().CurrentHP);
-	}
-
+	/// <summary>
+	/// Two capybaras touch the hero (5 to 3); he steps off the path and, after three seconds idle,
+	/// heals 5% of his health a second.
+	/// </summary>
 	[Fact]
 	public void IdleHeroHealsFivePercentASecondAfterThreeSeconds()
 	{
 		Game game = Level();
-		Hit(100, null);
-		game.Do("run 2.9");
-		Assert.Equal(200, Hero().CurrentHP);
-		game.Do("run 2.2");
-		Assert.Equal(245, Hero().CurrentHP);
+		game.Do("touch 480 320\nrun 3\ntap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)\nrun 17.5");
+		Assert.Equal(3, Hero().CurrentHP);
+		game.Do("touch 480 420\nrun 3.2");
+		Assert.Equal(3, Hero().CurrentHP);
+		game.Do("run 2");
+		Assert.Equal(3.5f, Hero().CurrentHP);
 	}
 
+	/// <summary>
+	/// The hero walks into the debris of his own rock slide: knocked out by no monster, he drops a
+	/// tenth of his pebbles.
+	/// </summary>
 	[Fact]
 	public void KnockOutWithoutAMonsterDropsATenthOfThePebbles()
 	{
 		Game game = Level();
-		Hit(300, null);
-		Assert.Contains("PebbleText (-440, 330) text=\"252\"", game.Do("run 0.5\nlook"));
+		game.Do("tap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)\nrun 2\ntap rockSlide\nrun 0.5\ntouch 340 320\nrun 3");
+		Assert.Contains("PebbleText (-440, 330) text=\"252\"", game.Do("touch 340 320\nrun 3\nlook"));
+		Assert.Equal(0, Hero().CurrentHP);
 	}
 }

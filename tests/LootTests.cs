@@ -70,7 +70,9 @@ public class LootTests
 		Assert.Contains("FlowerLoot(Clone)", screen);
 		Assert.Contains("PebbleText (-440, 330) text=\"300\"", screen);
 
-		Assert.Contains("PebbleText (-440, 330) text=\"301\"", game.Do("tap PebbleLoot(Clone)\nrun 2\nlook"));
+		// The hero keeps off the rock slide's debris, which would knock him out, while the pebble is
+		// tapped.
+		Assert.Contains("PebbleText (-440, 330) text=\"301\"", game.Do("touch 450 450\nrun 1\ntap PebbleLoot(Clone)\ntouch 450 450\nrun 2\nlook"));
 		screen = game.Do("run 10\nlook");
 		Assert.DoesNotContain("Loot(Clone)", screen);
 		Assert.Contains("FlowerText (-300, 330) text=\"0\"", screen);
