@@ -36,7 +36,9 @@ public class TutorialTests
 			// The hand points at the next wave: a touch shows its info, a second calls it.
 			(() => Touch("HandPointer(Clone)") + "\nrun 1\n" + Touch("HandPointer(Clone)") + "\nrun 40", "The Elk is stronger than those puny snouts!"),
 			(() => Pointed("The Elk is stronger", 0, 60) + "\nrun 2", "We need a stronger warrior!"),
-			(() => Touch("CaveSlot(Clone)") + "\nrun 6", "CaveInfoCloseButton"),
+			// The hero, who walked to the wave icon, stood in the elks' path and was knocked out:
+			// once up (his death time), he walks to the lit slot.
+			(() => "run 10\n" + Touch("CaveSlot(Clone)") + "\nrun 6", "CaveInfoCloseButton"),
 			(() => Touch("CaveInfoCloseButton") + "\nrun 1\n" + Touch("TankCaveButton(Clone)") + "\nrun 8", "Rally your tank cavemen here!"),
 			(() => Touch("RallyIcon") + "\nrun 1\n" + Pointed("Rally your tank cavemen here!", 0, -60) + "\nrun 20", "Move to your cave! Hurry!"),
 			(() => Pointed("Move to your cave!", -100, -40) + "\nrun 4", "Rally Flag"),
