@@ -10,7 +10,7 @@ public class EncyclopediaTests
 	private static Game OpenEncyclopedia()
 	{
 		string seen = "<SpawnedMonsterList><string>shrew</string><string>capybara</string></SpawnedMonsterList>";
-		Game game = LevelMapTests.OpenMap("", LevelMapTests.Stage(1, 1, "Unlocked"), seen);
+		Game game = LevelMapTests.OpenMap(LevelMapTests.Stage(1, 3, "Cleared"), LevelMapTests.Stage(2, 1, "Unlocked"), seen);
 		game.Do("tap InfoButton\nrun 1");
 		return game;
 	}
