@@ -37,8 +37,9 @@ public class TutorialTests
 			(() => Touch("HandPointer(Clone)") + "\nrun 1\n" + Touch("HandPointer(Clone)") + "\nrun 40", "The Elk is stronger than those puny snouts!"),
 			(() => Pointed("The Elk is stronger", 0, 60) + "\nrun 2", "We need a stronger warrior!"),
 			// The hero, who walked to the wave icon, stood in the elks' path and was knocked out:
-			// once up (his death time), he walks to the lit slot.
-			(() => "run 10\n" + Touch("CaveSlot(Clone)") + "\nrun 6", "CaveInfoCloseButton"),
+			// once up (his death time), he walks to the lit slot from the north-west, where the
+			// built cave's range must hold him.
+			(() => "run 10\n" + Touch("CaveSlot(Clone)", -100, 100) + "\nrun 4\n" + Touch("CaveSlot(Clone)") + "\nrun 6", "CaveInfoCloseButton"),
 			(() => Touch("CaveInfoCloseButton") + "\nrun 1\n" + Touch("TankCaveButton(Clone)") + "\nrun 8", "Rally your tank cavemen here!"),
 			(() => Touch("RallyIcon") + "\nrun 1\n" + Pointed("Rally your tank cavemen here!", 0, -60) + "\nrun 20", "Move to your cave! Hurry!"),
 			(() => Pointed("Move to your cave!", -100, -40) + "\nrun 4", "Rally Flag"),
@@ -66,12 +67,12 @@ public class TutorialTests
 	}
 
 	/// <summary>
-	/// A touch where the active object named name shows, through the camera that draws its
-	/// layer.
+	/// A touch where the active object named name shows, moved by dx, dy, through the camera that
+	/// draws its layer.
 	/// </summary>
-	private static string Touch(string name)
+	private static string Touch(string name, float dx = 0, float dy = 0)
 	{
-		return TouchAt(Engine.AllObjects.Last(go => go.activeInHierarchy && go.name == name), 0, 0);
+		return TouchAt(Engine.AllObjects.Last(go => go.activeInHierarchy && go.name == name), dx, dy);
 	}
 
 	/// <summary>

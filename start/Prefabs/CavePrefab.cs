@@ -41,6 +41,8 @@ public static class CavePrefab
 		cave.heroInteractableController = root.AddComponent<HeroInteractableController>();
 		cave.heroInteractableController.button = cave.button;
 		cave.heroInteractableController.radar = HeroRadar(root, 60);
+		// The cave stands 25 below its slot: its hero range is the slot's, where the hero stopped to build it.
+		cave.heroInteractableController.radar.transform.localPosition = new Vector3(0, 25, 1);
 
 		cave.caveUpgrader = global::Build.Object<CaveUpgrader>("Upgrader", root);
 		cave.caveUpgrader.detectTags.Add("Hero");
