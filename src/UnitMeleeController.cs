@@ -440,8 +440,11 @@ public class UnitMeleeController : FiniteStateMachineBase
         {
             CurrentState = UnitState.MoveToRallyPoint;
         }
-        // Clears the current enemy last, after the state is chosen.
+        // Clears the current enemy last, after the state is chosen, and lets the fought or followed
+        // one go: the spawner brings a dead monster back, and one still held would be skipped.
         targetAcquisition.SetCurrentEnemy(null);
+        combatController.NotifyDisengagedEnemy();
+        combatController.NotifyUnfollowedEnemy();
     }
 
     private void OnDeathAnimationCompleted()
