@@ -49,7 +49,7 @@ public class TutorialTests
 			(() => Pointed("Rally your caveman here!", 0, -60) + "\nrun 60", "Drops a boulder on the monsters below."),
 			(() => Touch("GodAbilityLetsRockButton") + "\nrun 2", "HandPointer(Clone)"),
 			(() => Touch("rockSlide") + "\nrun 1", "text=\"TAP!\""),
-			(() => Pointed("TAP!", -120, -40) + "\nrun 5", "Stand by rocks to throw stones!"),
+			(() => Pointed("TAP!", -120, -40) + "\nrun 20", "Stand by rocks to throw stones!"),
 		};
 		foreach ((System.Func<string> does, string shows) in steps)
 		{
