@@ -96,6 +96,17 @@ public class GameSceneTests
 	}
 
 	/// <summary>
+	/// Grunt caves on slots 2 and 3 and a slinger cave on slot 4, the hero staying at each for
+	/// grunt or slinger seconds (his dance raises it), then at the rock by path 1's last bend as the
+	/// first wave is called.
+	/// </summary>
+	private static void Defend(Game game, int grunt, int slinger)
+	{
+		game.Do("touch 470 440\nrun 4\ntap GruntCaveButton(Clone)\nrun " + grunt + "\ntouch 470 200\nrun 4\ntap GruntCaveButton(Clone)\nrun " + grunt
+			+ "\ntouch 760 400\nrun 4\ntap SlingerCaveButton(Clone)\nrun " + slinger + "\ntouch 600 520\nrun 4\ntap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");
+	}
+
+	/// <summary>
 	/// Grunt caves by both paths (slots 2 and 3) and a slinger cave at their ends (slot 4), each
 	/// danced up by the hero, who then throws stones from the rock by path 1's last bend. The food
 	/// left (10 to 17) gives two stars: the victory screen and the save hold them, and stage 4
@@ -105,8 +116,7 @@ public class GameSceneTests
 	public void BeatingAllWavesShowsVictorySavesTheStarsAndUnlocksTheNextStage()
 	{
 		Game game = InStage3();
-		game.Do("touch 470 440\nrun 4\ntap GruntCaveButton(Clone)\nrun 22\ntouch 470 200\nrun 4\ntap GruntCaveButton(Clone)\nrun 22"
-			+ "\ntouch 760 400\nrun 4\ntap SlingerCaveButton(Clone)\nrun 15\ntouch 600 520\nrun 4\ntap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");
+		Defend(game, 22, 15);
 		Assert.Contains("VictoryText", PlayAllWaves(game));
 		Assert.InRange(UnityEngine.Object.FindObjectOfType<FoodAltarController>().CurrentFood, 10, 17);
 		Assert.Equal(RankStar.Two, UnityEngine.Object.FindObjectOfType<VictoryScreenController>().starRating);
@@ -179,8 +189,7 @@ public class GameSceneTests
 	public void StarsComeFromTheFoodLeft()
 	{
 		Game game = InStage3();
-		game.Do("touch 470 440\nrun 4\ntap GruntCaveButton(Clone)\nrun 1\ntouch 470 200\nrun 4\ntap GruntCaveButton(Clone)\nrun 1"
-			+ "\ntouch 760 400\nrun 4\ntap SlingerCaveButton(Clone)\nrun 1\ntouch 600 520\nrun 4\ntap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");
+		Defend(game, 1, 1);
 		for (int call = 0; call < 5; call++)
 		{
 			game.Do("run 10\ntap WaveIndicator(Clone)\ntap WaveIndicator(Clone)");

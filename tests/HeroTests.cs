@@ -3,6 +3,9 @@ using Xunit;
 
 public class HeroTests
 {
+	// The hero stands in path 1 as the first wave is called.
+	private const string InThePath = "touch 480 320\nrun 3\ntap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)";
+
 	/// <summary>
 	/// Stage 3 entered from the level map, its ability intro closed; the basher, unlocked in the
 	/// save, is chosen in the hero selection first when asked.
@@ -57,7 +60,7 @@ public class HeroTests
 	public void MonstersWalkingIntoTheHeroKnockHimOutAndUpAgainHePicksUpHisPebbles()
 	{
 		Game game = Level();
-		game.Do("touch 480 320\nrun 3\ntap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)");
+		game.Do(InThePath);
 		Assert.DoesNotContain("healthbar_back", game.Do("run 12\nlook"));
 		string hurt = game.Do("run 6\nlook");
 		Assert.Contains("HeroMain(Clone) (480, 320)", hurt);
@@ -148,7 +151,7 @@ public class HeroTests
 	public void IdleHeroHealsFivePercentASecondAfterThreeSeconds()
 	{
 		Game game = Level();
-		game.Do("touch 480 320\nrun 3\ntap WaveIndicator(Clone)\nrun 0.5\ntap WaveIndicator(Clone)\nrun 17.5");
+		game.Do(InThePath + "\nrun 17.5");
 		Assert.Equal(3, Hero().CurrentHP);
 		game.Do("touch 480 420\nrun 3.2");
 		Assert.Equal(3, Hero().CurrentHP);
