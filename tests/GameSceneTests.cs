@@ -229,7 +229,7 @@ public class GameSceneTests
 		Assert.Contains("OffScreenWaveIcon (462, -234) sprite=wave_pterodactyl", game.Do("run 12\nlook"));
 		Assert.DoesNotContain("OffScreenWaveIcon", game.Do("drag 900 700 300 700\nrun 2\nlook"));
 
-		string screen = game.Do("drag 300 700 900 700\nrun 28\nlook");
+		string screen = game.Do("drag 300 700 900 700\nrun 20\nlook");
 		Assert.Contains("OutOfScreenArrow(Clone) (462, ", screen);
 	}
 }
