@@ -130,6 +130,9 @@ public class TutorialWaitForMonsters : TutorialStepBase
         pos.z = 600;
 
         transform.position = pos;
+
+        // The wave's first monster may have entered the combat zone before this step listened.
+        LookForMonsters();
     }
 
     public override void Play()

@@ -162,6 +162,22 @@ public class TutorialTests
 	}
 
 	/// <summary>
+	/// The wave called as soon as the spotlight shows it: under this seed its first shrew takes the
+	/// near lane and enters the combat zone before the item step listens; the step finds it on the
+	/// field and the items still show.
+	/// </summary>
+	[Fact]
+	public void StageTwoItemStepFindsAShrewAlreadyInTheCombatZone()
+	{
+		Game game = GameSceneTests.AtStagePopup(2);
+		game.Do("tap Battle\nrun 5\ntouch 250 210\nrun 5\ntouch 302 170\nrun 1\ntap FlowerLoot(Clone)\ntap FlowerLoot(Clone)\nrun 6");
+		game.Do("tap item_shop\nrun 2\ntap ShopItem_fireball\nrun 2\ntap BuyButton\nrun 1\ntap CloseButton\nrun 3");
+		UnityEngine.Random.InitState(2);
+		Assert.Contains("Your purchased items are here!", game.Do("tap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 3\nlook"));
+		Assert.Contains("text=\"TAP!\"", game.Do("tap ItemHudButton\nrun 1\ntap fireballItem\nrun 2\nlook"));
+	}
+
+	/// <summary>
 	/// With the store seen, stage 2 skips the flower and item groups: its first wave shows at once,
 	/// and the sell group starts with the second wave.
 	/// </summary>
