@@ -162,6 +162,11 @@ public class TutorialTests
 	}
 
 	/// <summary>
+	/// Stage 2 entered: the hero walks into the flower patch and its two flowers are picked up.
+	/// </summary>
+	private const string StageTwoFlowers = "tap Battle\nrun 5\ntouch 250 210\nrun 5\ntouch 302 170\nrun 1\ntap FlowerLoot(Clone)\ntap FlowerLoot(Clone)\nrun 6";
+
+	/// <summary>
 	/// The wave called as soon as the spotlight shows it: under this seed its first shrew takes the
 	/// near lane and enters the combat zone before the item step listens; the step finds it on the
 	/// field and the items still show.
@@ -170,7 +175,7 @@ public class TutorialTests
 	public void StageTwoItemStepFindsAShrewAlreadyInTheCombatZone()
 	{
 		Game game = GameSceneTests.AtStagePopup(2);
-		game.Do("tap Battle\nrun 5\ntouch 250 210\nrun 5\ntouch 302 170\nrun 1\ntap FlowerLoot(Clone)\ntap FlowerLoot(Clone)\nrun 6");
+		game.Do(StageTwoFlowers);
 		game.Do("tap item_shop\nrun 2\ntap ShopItem_fireball\nrun 2\ntap BuyButton\nrun 1\ntap CloseButton\nrun 3");
 		UnityEngine.Random.InitState(2);
 		Assert.Contains("Your purchased items are here!", game.Do("tap WaveIndicator(Clone)\nrun 1\ntap WaveIndicator(Clone)\nrun 3\nlook"));
@@ -197,7 +202,7 @@ public class TutorialTests
 	public void LeavingStageTwoBeforeTheStoreTakesBackItsFlowers()
 	{
 		Game game = GameSceneTests.AtStagePopup(2);
-		game.Do("tap Battle\nrun 5\ntouch 250 210\nrun 5\ntouch 302 170\nrun 1\ntap FlowerLoot(Clone)\ntap FlowerLoot(Clone)\nrun 6");
+		game.Do(StageTwoFlowers);
 		Assert.Equal(200, Soomla.Store.StoreInventory.GetItemBalance(IAPManager.FLOWER_CURRENCY_ID));
 
 		Assert.Equal("LevelMap", game.Do("tap PauseButton\nrun 1\ntap Quit\nrun 5\nscene").Trim());
