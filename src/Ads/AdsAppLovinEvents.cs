@@ -58,7 +58,7 @@ namespace Ads
 		/// <summary>
 		/// Names are matched exactly, and unknown names are ignored. The reward-info event carries
 		/// data, "REWARDAPPROVEDINFO|5|coins" gives (5.0, "coins"), so it is matched by Contains
-		/// and checked last. double.Parse uses the current culture.
+		/// and checked last. double.Parse uses the invariant culture.
 		/// </summary>
 		private void onAppLovinEventReceived (string eventName)
 		{
@@ -96,7 +96,7 @@ namespace Ads
 			} else if (eventName.Contains ("REWARDAPPROVEDINFO")) {
 				char separator = '|';
 				string[] elems = eventName.Split (separator);
-				double amount = double.Parse (elems [1]);
+				double amount = double.Parse (elems [1], System.Globalization.CultureInfo.InvariantCulture);
 				string type = elems [2];
 				OnRewardInfoApproved (amount, type);
 			}
