@@ -27,7 +27,7 @@ public class AltarSoundController : MonoBehaviour
 		this.player.SoundHandler = gameController.AltarSoundHandler;
 	}
 
-	private void Enable()
+	private void OnEnable()
 	{
 		Messenger.AddListener("OnFoodAltarClick", new Callback(this.PlayClickSound));
 		if (this.altarController != null)
@@ -36,7 +36,7 @@ public class AltarSoundController : MonoBehaviour
 		}
 	}
 
-	private void Disable()
+	private void OnDisable()
 	{
 		Messenger.RemoveListener("OnFoodAltarClick", new Callback(this.PlayClickSound));
 		if (this.altarController != null)
