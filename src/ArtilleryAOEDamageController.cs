@@ -11,8 +11,7 @@ public class ArtilleryAOEDamageController : MonoBehaviour {
 	UnitProjectileMotionController projectileController;
 	
 	/// <summary>
-	/// Updated on level-up but only read in Start, so the effect data keeps the level it had at
-	/// startup.
+	/// Updated on level-up, and the effect data is fetched again for the new level.
 	/// </summary>
 	int currentLevel = 1;
 	
@@ -39,6 +38,8 @@ public class ArtilleryAOEDamageController : MonoBehaviour {
 	
 	void LeveledUp(Level level) {
 		currentLevel = level.CurrentLevel;
+		GameController gameController = FindObjectOfType(typeof(GameController)) as GameController;
+		unitEffectData = gameController.CurrentConfigData.GetUnitEffect(effectKey, currentLevel);
 	}
 		
 	void OnWillLaunchProjectile(GameObject projectile, GameObject targetEnemy) {
