@@ -37,6 +37,8 @@ public class AttackRadiusPreview : MonoBehaviour
 		// if one still exists.
 		if (currentAttackRadiusDisplay == null || isCurrentRadiusUp == false)
 		{
+			if (currentAttackRadiusDisplay != null)
+				Destroy(currentAttackRadiusDisplay);
 			currentAttackRadiusDisplay = CreateAttackRadiusPreview(currentAttackRadius);
 			isCurrentRadiusUp = true;
 		}
