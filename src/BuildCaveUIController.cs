@@ -166,7 +166,11 @@ public class BuildCaveUIController : MonoBehaviour {
 		Vector2 centerPoint = Vector2.zero;
 
 		// Only buttons for the current data are tracked, so stale pooled buttons are never
-		// re-enabled or re-priced.
+		// re-enabled or re-priced. Previous buttons are hidden first; GetCaveButton reactivates
+		// the ones the current data uses.
+		foreach (BuildCaveButtonController previousButton in activeCaveButtons) {
+			previousButton.gameObject.SetActive(false);
+		}
 		activeCaveButtons.Clear();
 		foreach (CaveLevel data in caveData) {
 			GameObject caveButtonInstance = GetCaveButton(data.CaveKey);
