@@ -274,9 +274,10 @@ public class Burnable : FiniteStateMachineBase {
         FireEffect existingFireeffect = gameObject.GetComponent<FireEffect> ();
 
         if (existingExtinguisher != null) {
-            // This reads existingFireeffect without a null check, so an extinguisher with no fire
-            // effect throws here. It resets the extinguisher to end when the fire would.
-            existingExtinguisher.Duration = existingFireeffect.RemainingTime;
+            // If a fire effect remains, this resets the extinguisher to end when the fire would.
+            if (existingFireeffect != null) {
+                existingExtinguisher.Duration = existingFireeffect.RemainingTime;
+            }
         } else if (existingFireeffect != null) {
             existingExtinguisher = gameObject.AddComponent<FireExtinguisher> ();
             existingExtinguisher.Duration = existingFireeffect.RemainingTime;
