@@ -63,7 +63,10 @@ public class BurnableHeroCustomization: MapObjectCustomization {
         
         if (Network.peerType != NetworkPeerType.Disconnected) 
         {
-            NetworkBurnable networkComp = hero.AddComponent<NetworkBurnable>();
+            NetworkBurnable networkComp = hero.GetComponent<NetworkBurnable>();
+            if (networkComp == null) {
+                networkComp = hero.AddComponent<NetworkBurnable>();
+            }
         }
     }
 }
