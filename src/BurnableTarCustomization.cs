@@ -112,7 +112,7 @@ public class BurnableTarCustomization : MapObjectCustomization
 			}
 		}
 		
-		burn.burningEffectRotation = -tar.transform.rotation.z;
+		burn.burningEffectRotation = -tar.transform.eulerAngles.z;
 		burn.burningAnimationClipName = BURNING_TAR_ANIMATION_CLIP_KEY;
 		
 		burn.mapObjectEffectData = tarFireData;
