@@ -77,6 +77,7 @@ public class ButtonWithDustController : MonoBehaviour {
 
             if (animateWithDust == true) {
                 // Plays ignoring time scale so the dust still animates while the game is paused.
+                dustAnimator.gameObject.GetComponent<Renderer>().enabled = true;
                 dustAnimator.IgnoreTimeScalePlay(dustAnimator.DefaultClip);
             }
 
