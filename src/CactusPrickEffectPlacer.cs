@@ -42,6 +42,12 @@ public class CactusPrickEffectPlacer : MonoBehaviour
 	{
 		gameObject.AddEventListener<GameObject>("EventOnObjectEnter", OnObjectEnter);
 		gameObject.AddEventListener<GameObject>("EventOnObjectExit", OnObjectExit);
+
+		if(spikesExtending)
+		{
+			ExtendSpike();
+			InvokeRepeating("RecheckEnemyCount", 0, 1);
+		}
 	}
 	
 	void OnDisable()
@@ -49,6 +55,7 @@ public class CactusPrickEffectPlacer : MonoBehaviour
 		gameObject.RemoveEventListener<GameObject>("EventOnObjectEnter", OnObjectEnter);
 		gameObject.RemoveEventListener<GameObject>("EventOnObjectExit", OnObjectExit);
 		StopAllCoroutines();
+		CancelInvoke("RecheckEnemyCount");
 	}
 
 	/// <summary>
