@@ -186,6 +186,8 @@ public class CaveEnemyRadar : MonoBehaviour
             enemiesInRange.Remove(enemy);
         }
 
+        enemiesOutsideCombatZone.Remove(enemy);
+
         // The exit callback fires even for enemies that were never reported in range, such as
         // those still outside the combat zone.
         if (OnEnemyExitRange != null)
@@ -270,7 +272,7 @@ public class CaveEnemyRadar : MonoBehaviour
     {
         // Replays the enter callback for every enemy already tracked, for a listener that
         // subscribed late.
-        foreach (var enemy in enemiesInRange)
+        foreach (var enemy in EnemiesInRange)
         {
             if (OnEnemyEnterRange != null)
             {
