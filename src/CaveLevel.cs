@@ -1,4 +1,5 @@
 using System;using System.Collections.Generic;using System.Collections;using System.Linq;
+using System.Globalization;
 
 public class CaveLevel
 {
@@ -37,16 +38,15 @@ public class CaveLevel
         // The number is cast straight to CurrencyType; a value with no matching member is kept
         // as-is without any error.
         try { int costTypeString = int.Parse(serverDictionary["CostType"]); CostType = (CurrencyType)costTypeString; } catch (Exception e) { throw new Exception("CostType: " + e.ToString()); }
-        try { AttackRadius = float.Parse(serverDictionary["CaveRadius"]); } catch (Exception e) { throw new Exception("CaveRadius: " + e.ToString()); }
+        try { AttackRadius = float.Parse(serverDictionary["CaveRadius"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("CaveRadius: " + e.ToString()); }
         try { SellAmount = int.Parse(serverDictionary["SellAmount"]); } catch (Exception e) { throw new Exception("SellAmount: " + e.ToString()); }
         try { int sellTypeString = int.Parse(serverDictionary["SellType"]); SellType = (CurrencyType)sellTypeString; } catch (Exception e) { throw new Exception("SellType: " + e.ToString()); }
         try { ExperienceToNextLevel = int.Parse(serverDictionary["ExperienceToNextLevel"]); } catch (Exception e) { throw new Exception("ExperienceToNextLevel: " + e.ToString()); }
-        try { RespawnDelay = float.Parse(serverDictionary["RespawnDelay"]); } catch (Exception e) { throw new Exception("RespawnDelay: " + e.ToString()); }
+        try { RespawnDelay = float.Parse(serverDictionary["RespawnDelay"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("RespawnDelay: " + e.ToString()); }
         try { WarriorSpawnCount = int.Parse(serverDictionary["WarriorSpawnCount"]); } catch (Exception e) { throw new Exception("WarriorSpawnCount: " + e.ToString()); }
-        // The value is parsed as int before widening to float, so a fractional entry like "3.5"
-        // throws.
-        try { WarriorMaxDistanceFromRally = int.Parse(serverDictionary["WarriorMaxDistanceFromRally"]); } catch (Exception e) { throw new Exception("WarriorMaxDistanceFromRally: " + e.ToString()); }
-        try { OutOfRangeOffset = float.Parse(serverDictionary["OutOfRangeOffset"]); } catch (Exception e) { throw new Exception("OutOfRangeOffset: " + e.ToString()); }
+        // The value is parsed as float, so a fractional entry like "3.5" is accepted.
+        try { WarriorMaxDistanceFromRally = float.Parse(serverDictionary["WarriorMaxDistanceFromRally"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("WarriorMaxDistanceFromRally: " + e.ToString()); }
+        try { OutOfRangeOffset = float.Parse(serverDictionary["OutOfRangeOffset"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("OutOfRangeOffset: " + e.ToString()); }
     }
 
 
