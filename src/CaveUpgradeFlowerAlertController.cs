@@ -298,7 +298,7 @@ public class CaveUpgradeFlowerAlertController : MonoBehaviour
     }
 
     private void UpdateBackgroundPosition(Vector3 position) {
-        this.gameObject.transform.position = position;
+        this.gameObject.transform.localPosition = position;
     }
 
     private void OnClipRegionUpAnimationComplete() {
