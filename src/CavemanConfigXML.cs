@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
+using System.Globalization;
 
 [Serializable]
 public class CavemanConfigXML
@@ -365,7 +366,7 @@ public class CavemanConfigXML
     public float FloatValueFromGameConfigKey(string key)
     {
         float value = 0;
-        float.TryParse(GameConfig[key], out value);
+        float.TryParse(GameConfig[key], NumberStyles.Float, CultureInfo.InvariantCulture, out value);
         return value;
     }
 
@@ -380,8 +381,8 @@ public class CavemanConfigXML
         float xValue = 0.0f;
         float yValue = 0.0f;
 
-        float.TryParse(vector2FloatStrings[0], out xValue);
-        float.TryParse(vector2FloatStrings[1], out yValue);
+        float.TryParse(vector2FloatStrings[0], NumberStyles.Float, CultureInfo.InvariantCulture, out xValue);
+        float.TryParse(vector2FloatStrings[1], NumberStyles.Float, CultureInfo.InvariantCulture, out yValue);
 
         return new Vector2(xValue, yValue);
     }
