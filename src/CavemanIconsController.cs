@@ -171,7 +171,9 @@ public class CavemanIconsController : MonoBehaviour {
 		currentlySelectedData = cavemanData;
 		
 		// With no unlocked cavemen, button is null here and selection cannot proceed.
-		SelectIcon(button);
+		if (button != null) {
+			SelectIcon(button);
+		}
 	}
 	
 	// Selects the icon and highlights it

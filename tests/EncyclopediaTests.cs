@@ -26,6 +26,14 @@ public class EncyclopediaTests
 	}
 
 	[Fact]
+	public void EncyclopediaOpensWhenEveryStageIsCleared()
+	{
+		Game game = LevelMapTests.OpenMap(LevelMapTests.Stage(1, 3, "Cleared"));
+		Assert.Contains("EncyclopediaClose", game.Do("tap InfoButton\nrun 1\nlook"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void ChoosingACavemanShowsItsPreviewDescriptionStatsLevelsAndTips()
 	{
 		Game game = OpenEncyclopedia();
