@@ -49,11 +49,20 @@ public class CollectableLoot : MonoBehaviour
 		{
 			canTurnMagnetOn = value;
 			
-			// Once the loot has landed, the new permission is applied at once through CanMagnet.
+			// Once the loot has landed, the new permission is applied at once.
 			// Mid-flight, it can only clear the flag, so OnTrajectoryFinished decides later.
-			if (trajectoryFinished)
+			if (trajectoryFinished && canTurnMagnetOn)
 			{
-				CanMagnet = canTurnMagnetOn;
+				CanMagnet = true;
+			}
+			else if (trajectoryFinished)
+			{
+				canMagnet = false;
+
+				if (OnMagnetToggled != null)
+				{
+					OnMagnetToggled(canMagnet);
+				}
 			}
 			else if (!canTurnMagnetOn)
 			{
