@@ -26,7 +26,11 @@ public class CountDown : MonoBehaviour {
     }
 
     public void StartTimer(float time, float countSpeed, List<float> checkPoints) {
-        if (isRunning == true) { return; }
+        if (isRunning == true) {
+            // Starting a paused timer carries on the countdown from where it was paused.
+            isPause = false;
+            return;
+        }
         isRunning = true;
         // The list is copied, because fired checkpoints are removed from it.
         this.checkPoints = new List<float>(checkPoints);
@@ -38,8 +42,8 @@ public class CountDown : MonoBehaviour {
 
     public void PauseTimer () {
         if (isRunning == false) { return; }
-        // This only sets a flag; the coroutine ends on its next loop check and then reports done,
-        // so a pause acts like a finish.
+        // This only sets a flag; the coroutine holds on its next loop check until StartTimer is
+        // called again.
         isPause = true;
         if (OnPaused != null) {
             OnPaused(remainingTime);
@@ -92,7 +96,10 @@ public class CountDown : MonoBehaviour {
 
     private IEnumerator PlayTimer (float time, float countSpeed) {
         remainingTime = time;
-        while (remainingTime > 0 && isPause == false) {
+        while (remainingTime > 0) {
+            while (isPause == true) {
+                yield return null;
+            }
             // The final fraction of a second is waited out exactly. With 0.4 s left, the wait is
             // 0.4 s.
             if (remainingTime < 1) {
