@@ -66,11 +66,12 @@ public class FoodCaveController : MonoBehaviour
         {
             if(holderData.orientation.Equals(this.orientation))
             {
+                Vector3 holderPosition = holderData.position;
                 if(foodHolder.transform.parent.transform.rotation.y != 0f)
                 {
-                    holderData.position.z *= -1f;
+                    holderPosition.z *= -1f;
                 }
-                this.foodHolder.transform.localPosition = holderData.position;
+                this.foodHolder.transform.localPosition = holderPosition;
                 break;
             }
         }
