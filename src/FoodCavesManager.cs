@@ -73,7 +73,7 @@ public class FoodCavesManager : MonoBehaviour {
 	private void OnFoodCaveInactive(FoodCaveController foodCaveController){
 		// A repeated report from the same cave is ignored, so it neither advances the path twice
 		// nor counts twice.
-		if(foodCaveController == lastInactiveFoodCave) {
+		if(inactiveFoodCaves.Contains(foodCaveController)) {
 			return;
 		}
 
