@@ -2,6 +2,7 @@ using UnityEngine;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 /// <summary>
@@ -33,16 +34,16 @@ public class GodAbilityUpgrade
         try { SubDescription = serverDictionary["SubDescription"]; } catch (Exception e) { throw new Exception("SubDescription: " + e.ToString()); }
         // Level is read from the "UpgradeId" key, so the error names UpgradeId rather than Level.
         try { Level = int.Parse(serverDictionary["UpgradeId"]); } catch (Exception e) { throw new Exception("UpgradeId: " + e.ToString()); }
-        // float.Parse and int.Parse use the current culture, so a decimal point may be rejected or
-        // misread on machines with a comma separator.
-        try { Cooldown = float.Parse(serverDictionary["Cooldown"]); } catch (Exception e) { throw new Exception("Cooldown: " + e.ToString()); }
-        try { Duration = float.Parse(serverDictionary["Duration"]); } catch (Exception e) { throw new Exception("Duration: " + e.ToString()); }
-        try { Damage = float.Parse(serverDictionary["Damage"]); } catch (Exception e) { throw new Exception("Damage: " + e.ToString()); }
-        try { Count = int.Parse(serverDictionary["Count"]); } catch (Exception e) { throw new Exception("Count: " + e.ToString()); }
-        try { Radius = float.Parse(serverDictionary["Radius"]); } catch (Exception e) { throw new Exception("Radius: " + e.ToString()); }
-        try { Cost = int.Parse(serverDictionary["Cost"]); } catch (Exception e) { throw new Exception("Cost: " + e.ToString()); }
-        try { Slow = float.Parse(serverDictionary["Slow"]); } catch (Exception e) { throw new Exception("Slow: " + e.ToString()); }
-        try { SlowStack = float.Parse(serverDictionary["SlowStack"]); } catch (Exception e) { throw new Exception("SlowStack: " + e.ToString()); }
+        // The values below are parsed with the invariant culture, so a decimal point is read the
+        // same way on every machine.
+        try { Cooldown = float.Parse(serverDictionary["Cooldown"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("Cooldown: " + e.ToString()); }
+        try { Duration = float.Parse(serverDictionary["Duration"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("Duration: " + e.ToString()); }
+        try { Damage = float.Parse(serverDictionary["Damage"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("Damage: " + e.ToString()); }
+        try { Count = int.Parse(serverDictionary["Count"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("Count: " + e.ToString()); }
+        try { Radius = float.Parse(serverDictionary["Radius"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("Radius: " + e.ToString()); }
+        try { Cost = int.Parse(serverDictionary["Cost"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("Cost: " + e.ToString()); }
+        try { Slow = float.Parse(serverDictionary["Slow"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("Slow: " + e.ToString()); }
+        try { SlowStack = float.Parse(serverDictionary["SlowStack"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("SlowStack: " + e.ToString()); }
     }
 
 
