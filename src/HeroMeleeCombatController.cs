@@ -151,6 +151,7 @@ public class HeroMeleeCombatController : CombatController
 	protected override void OnTargetAcquired (GameObject enemy)
 	{
 		// Acquired and chosen targets both restart the chase from Following.
+		StopHostilities();
 		base.OnTargetAcquired (enemy);
 		AssignEnemy(enemy);
 		FollowEnemy();
@@ -159,6 +160,7 @@ public class HeroMeleeCombatController : CombatController
 	
 	protected override void OnTargetChosen (GameObject enemy)
 	{
+		StopHostilities();
 		base.OnTargetChosen (enemy);
 		AssignEnemy(enemy);		
 		FollowEnemy();
