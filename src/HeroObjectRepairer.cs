@@ -94,7 +94,7 @@ public class HeroObjectRepairer : MonoBehaviour, IRepairer
 		// After a controller leaves, falls back to the next closest request, or reports the stop
 		// if none remain.
 		RepairController priorityRepair = GetPriorityRepair();
-		if(priorityRepair != null){
+		if(CanRepair && priorityRepair != null){
 			RepairObject(priorityRepair);
 		}else{
 			if(OnStopRepairing != null){
