@@ -92,6 +92,7 @@ public class HeroRockThrowController : UnityEngine.MonoBehaviour {
 		targetAcquisition.OnTargetChosen -= OnTargetChosen;
 		targetAcquisition.OnTargetLost -= OnTargetLost;
 		projectileController.OnProjectileHitEnemy -= OnProjectileHit;
+		attackCooldowned = true;
 	}
 	
 	// Update is called once per frame
@@ -170,8 +171,10 @@ public class HeroRockThrowController : UnityEngine.MonoBehaviour {
 	void OnRockInVicinity(GameObject rock) {
 		rockEnterCount++;
 		
-		if (radiusPreviewHandler != null && !targetAcquisition.enabled) {
-			radiusPreviewHandler.ShowAttackRadiusPreview(Radius);
+		if (!targetAcquisition.enabled) {
+			if (radiusPreviewHandler != null) {
+				radiusPreviewHandler.ShowAttackRadiusPreview(Radius);
+			}
 			targetAcquisition.enabled = rockDetected = true;
 		}
 	}
