@@ -274,6 +274,72 @@ public class HeroStateController : FiniteStateMachineBase
 
     void OnEnable()
     {
+        // Handlers are removed first so that the subscriptions made in Awake are not doubled.
+        animationController.OnAnimationComplete -= OnHeroAnimationComplete;
+        animationController.OnAnimationComplete += OnHeroAnimationComplete;
+        animationController.OnAttackAnimationLanded -= OnHeroAnimationAttackLanded;
+        animationController.OnAttackAnimationLanded += OnHeroAnimationAttackLanded;
+
+        movementController.OnChangedDirection -= OnChangedDirection;
+        movementController.OnChangedDirection += OnChangedDirection;
+        movementController.OnReachedDestination -= OnReachedDestination;
+        movementController.OnReachedDestination += OnReachedDestination;
+        movementController.enabled = true;
+
+        heroTouchHandler.didTap -= OnTap;
+        heroTouchHandler.didTap += OnTap;
+        heroTouchHandler.enabled = true;
+
+        heroHurtHandler.OnHeroGotUp -= OnHeroGotUp;
+        heroHurtHandler.OnHeroGotUp += OnHeroGotUp;
+
+        health.OnHealthChanged -= OnHealthChanged;
+        health.OnHealthChanged += OnHealthChanged;
+        health.OnHealthReduced -= OnHealthReduced;
+        health.OnHealthReduced += OnHealthReduced;
+        health.OnHealthDead -= OnHealthDead;
+        health.OnHealthDead += OnHealthDead;
+
+        heroCaveUpgrader.OnStartUpgrading -= OnHeroStartUpradingCave;
+        heroCaveUpgrader.OnStartUpgrading += OnHeroStartUpradingCave;
+        heroCaveUpgrader.OnStopUpgrading -= OnHeroStopUpgradingCave;
+        heroCaveUpgrader.OnStopUpgrading += OnHeroStopUpgradingCave;
+
+        if(damageReceiver != null)
+        {
+            damageReceiver.HeroTakingDamage -= OnTakingDamage;
+            damageReceiver.HeroTakingDamage += OnTakingDamage;
+            damageReceiver.enabled = true;
+        }
+
+        if(meleeCombatController != null)
+        {
+            meleeCombatController.enabled = true;
+            meleeCombatController.OnFollowEnemy -= OnFollowEnemy;
+            meleeCombatController.OnFollowEnemy += OnFollowEnemy;
+            meleeCombatController.OnFightEnemyAtPosition -= OnFightEnemyAtPosition;
+            meleeCombatController.OnFightEnemyAtPosition += OnFightEnemyAtPosition;
+            meleeCombatController.OnAttackEnemy -= OnAttackEnemy;
+            meleeCombatController.OnAttackEnemy += OnAttackEnemy;
+            meleeCombatController.OnEnemyLost -= OnEnemyLost;
+            meleeCombatController.OnEnemyLost += OnEnemyLost;
+        }
+
+        if (rangedCombatController != null)
+        {
+            rangedCombatController.enabled = true;
+        }
+
+        heroObjectRepairer.OnStartRepairing -= OnHeroStartRepairing;
+        heroObjectRepairer.OnStartRepairing += OnHeroStartRepairing;
+        heroObjectRepairer.OnStopRepairing -= OnHeroStopRepairing;
+        heroObjectRepairer.OnStopRepairing += OnHeroStopRepairing;
+
+        if(heroMonsterCollisionHandler != null)
+        {
+            heroMonsterCollisionHandler.OnCollidedWithMonster = OnCollidedWithMonster;
+        }
+
         Messenger<Collector>.AddListener("EventCollectedCurrency", OnCurrencyCollected);
     }
 
@@ -890,8 +956,8 @@ public class HeroStateController : FiniteStateMachineBase
         {
             CurrentState = HeroState.Combat;
             movementController.showLocationMarker = false;
-            movementController.Move();
             movementController.TargetLocation = enemyPosition;
+            movementController.Move();
             currentDirection = movementController.Direction;
             heroSoundController.PlayMoveSound();
             UpdateMoveAnimation(movementController.Direction);
