@@ -141,7 +141,8 @@ public class InputHandler : MonoBehaviour {
 			canDoubleTap = false;
 			Messenger<Vector3>.Broadcast("EventInputDoubleTapAtLocationOnScreen",inputPosition,MessengerMode.DONT_REQUIRE_LISTENER);
 		} else {
-			canDoubleTap = false;
+			canDoubleTap = true;
+			doubleTapTimer = 0;
 			Messenger<Vector3>.Broadcast("EventInputEndedAtLocationOnScreen",inputPosition,MessengerMode.DONT_REQUIRE_LISTENER);
 		}
 	}
