@@ -9,6 +9,7 @@ public class IsometricTransparency : MonoBehaviour {
 	private BoxTrigger trigger;
 
 	private List <string> detectTags;
+	private HashSet<GameObject> hiddenObjects = new HashSet<GameObject>();
 
 	//// Use this for initialization
 	private void Awake () {
@@ -55,15 +56,15 @@ public class IsometricTransparency : MonoBehaviour {
 			// An object in front of this one (lower z) or farther sideways than the half-width is
 			// not hidden; for half-width 2, an x offset of 3 gives 9 > 4.
 			if ((other.transform.position.z<myTransform.position.z)||(xrelerick*xrelerick>myColliderExtentsX)){
-				// Stay fires every frame for every object, so this counter is a running tally and
-				// fading follows its crossings of 0 and 1.
-				setTransparentCount--;
+				// Stay fires every frame for every object, so this counter counts each hidden object
+				// once and fading follows its crossings of 0 and 1.
+				if (hiddenObjects.Remove(other)) setTransparentCount--;
 				if ((isTransparent)&&(setTransparentCount==0)){
 					gameObject.ChangeTransparencyRecursively(1.0f);
 					isTransparent=false;
 				}
 			} else {
-				setTransparentCount++;
+				if (hiddenObjects.Add(other)) setTransparentCount++;
 				if ((!isTransparent)&&(setTransparentCount==1)){
 					// Fades to half opacity only on the transition into the hidden state, not on
 					// every frame.
@@ -77,11 +78,17 @@ public class IsometricTransparency : MonoBehaviour {
 	private void OnObjectExit(GameObject other){
 		if (detectTags.Contains(other.tag)){
 			inContactCount--;
+			if (hiddenObjects.Remove(other)) setTransparentCount--;
+			if ((isTransparent)&&(setTransparentCount==0)){
+				gameObject.ChangeTransparencyRecursively(1.0f);
+				isTransparent=false;
+			}
 			// When the last tagged object leaves, counters reset and full opacity is restored, so
 			// drift cannot leave the scenery faded.
 			if (inContactCount<=0){
 				inContactCount=0;
 				setTransparentCount = 0;
+				hiddenObjects.Clear();
 				if (isTransparent){
 					gameObject.ChangeTransparencyRecursively(1.0f);
 					isTransparent=false;
