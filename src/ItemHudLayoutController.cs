@@ -53,6 +53,9 @@ public class ItemHudLayoutController : MonoBehaviour {
 		}
 
 
+		if(availableKeyIdx == 1)
+			return;
+
 		//search setting
 		var setting = backgroundSetup[availableKeyIdx - 2];
 
