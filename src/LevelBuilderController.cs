@@ -315,8 +315,8 @@ public class LevelBuilderController : MonoBehaviour {
         // Keeps the same remainder below a whole tile as the current size. For 1024 wide with 100
         // per tile, wModulo is 24, so 11 tiles gives 1100 - 76 = 1024 and 12 tiles gives 1124. For
         // 768 high, hModulo is 68, so 8 tiles gives 800 - 32 = 768.
-        currentMapHeight = (height * mapTileLength) - (mapTileLength - hModulo);
-        currentMapWidth = (width * mapTileLength) - (mapTileLength - wModulo);
+        currentMapHeight = (height * mapTileLength) - ((mapTileLength - hModulo) % mapTileLength);
+        currentMapWidth = (width * mapTileLength) - ((mapTileLength - wModulo) % mapTileLength);
 
         // The grid, the editor's tile counts and the camera bounds are all updated from the same
         // new size, so they stay in agreement before FillMap runs.
