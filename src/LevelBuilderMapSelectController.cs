@@ -344,10 +344,12 @@ public class LevelBuilderMapSelectController : MonoBehaviour {
         mapLayout.MapName = filename;
 
         // The new file is saved before the old one is deleted, so a failed save leaves the
-        // original in place. If the new name equals the old file name, this Delete removes the
-        // file that was just written.
+        // original in place. If the new name equals the old file name, nothing is deleted.
         XmlManager.SaveInstanceAsXml(filename + ".xml", saveDirectory, typeof(MapLayout), mapLayout);
-        File.Delete(saveDirectory + activeMapFilename);
+        if (!string.Equals(filename + ".xml", activeMapFilename, System.StringComparison.OrdinalIgnoreCase))
+        {
+            File.Delete(saveDirectory + activeMapFilename);
+        }
 
         GenerateLevelButtons();
 

@@ -193,6 +193,20 @@ public class LevelBuilderTests : IDisposable
 	}
 
 	[Fact]
+	public void RenamingAMapToItsOwnNameKeepsIt()
+	{
+		Game game = OpenMapList();
+		MakeMap(game);
+		SaveAndExit(game, "valley");
+
+		game.Do("tap RenameButton");
+		TapMap("valley.xml");
+		LevelBuilderRegistry.Type("InputField", "valley");
+		game.Do("tap InputSetButton");
+		Assert.Equal(new[] { "valley.xml" }, Directory.GetFiles(Path.Combine(game.DataPath, "Maps")).Select(Path.GetFileName));
+	}
+
+	[Fact]
 	public void OpenPlaysTheMapOnTheChosenStageAndAWaveWalksItsPath()
 	{
 		Game game = OpenMapList();
