@@ -413,6 +413,8 @@ public class MapEditorController : MonoBehaviour
 	/// </summary>
 	public void LoadMap(MapLayout layout)
 	{
+		MapAssetCollectionData previousMapAssetCollection = currentMapAssetCollection;
+
 		if (layout.BuildSlots != null) {
 			foreach (MapObject caveSlotMapObject in layout.BuildSlots) {
 				// CreateAssetGameObject reads currentMapAssetCollection for the sprite collection,
@@ -549,6 +551,7 @@ public class MapEditorController : MonoBehaviour
 			}
 		}
 
+		currentMapAssetCollection = previousMapAssetCollection;
 	}
 
 	#endregion
@@ -931,6 +934,10 @@ public class MapEditorController : MonoBehaviour
 			break;
 
 		case MapObjectType.Shadow:
+			assetGameObject.transform.parent = staticObjectsHolder.transform;
+			break;
+
+		case MapObjectType.ObjectShadow:
 			assetGameObject.transform.parent = staticObjectsHolder.transform;
 			break;
 
