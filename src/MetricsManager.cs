@@ -26,7 +26,7 @@ public class MetricsManager : MonoBehaviour
 		// The indexer is given the key name chosen above, not the API key itself. If the config
 		// value is an empty string, the platform's placeholder literal below is sent instead.
 		string flurryKey = Singleton<GameHandler>.Instance.CavemanConfig.ConfigXml.GameConfig[config];
-		if (flurryKey.Equals(string.Empty))
+		if (string.IsNullOrEmpty(flurryKey))
 		{
 			if (DeviceRecognizer.IsPlatformIOS())
 				flurryKey = "FLURRY_IOS_API_KEY";
