@@ -105,6 +105,8 @@ public class MonsterRangeStateController : FiniteStateMachineBase {
 		health.OnHealthReduced += OnHealthReduced;
 		health.OnHealthDead += OnHealthDead;
 
+		freezed = false;
+
 		CurrentState = MonsterState.Move;
 		
 		pendingState = CurrentState;
