@@ -107,6 +107,10 @@ public class MonsterWavesHandler : MonoBehaviour {
         }
         loadedWaves.Clear();
         waveClearedCounter = 0;
+        waveCounter = 0;
+        startedWaveIds.Clear();
+        clearedWaves.Clear();
+        endedWaves.Clear();
 
         // Load new waves
         Wave[] waves = currentGameConfig.GetStageWithId(stageId).Waves;
