@@ -207,6 +207,20 @@ public class NativeCallReceiver : Singleton<NativeCallReceiver>
 			{ 	typeof(List<int>),                       
 				()=>{var r = parameter as List<int>; MessageCenter.Broadcast<List<int>>(eventName, r, MessageMode.DONT_REQUIRE_LISTENER); } 
 			},
+			{ 	typeof(List<object>),                       
+				()=>{var r = parameter as List<object>; MessageCenter.Broadcast<List<object>>(eventName, r, MessageMode.DONT_REQUIRE_LISTENER); } 
+			},
+			// result is a number
+			{ 	typeof(long),                       
+				()=>{var r = (long)parameter; MessageCenter.Broadcast<long>(eventName, r, MessageMode.DONT_REQUIRE_LISTENER); } 
+			},
+			{ 	typeof(double),                       
+				()=>{var r = (double)parameter; MessageCenter.Broadcast<double>(eventName, r, MessageMode.DONT_REQUIRE_LISTENER); } 
+			},
+			// result is a boolean
+			{ 	typeof(bool),                       
+				()=>{var r = (bool)parameter; MessageCenter.Broadcast<bool>(eventName, r, MessageMode.DONT_REQUIRE_LISTENER); } 
+			},
 		};
 		
 		table[actual_type](); // dispatch
