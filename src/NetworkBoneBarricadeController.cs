@@ -92,7 +92,6 @@ public class NetworkBoneBarricadeController : MonoBehaviour
 		PacketWriter.AddFloat(data.RepairRate);
 		PacketWriter.AddFloat(data.RepairInterval);
 		GetComponent<NetworkView>().SendPacket("ReceiveStartRepairCall", RPCMode.Server, 5, PacketWriter.PacketBytes);
-		GetComponent<NetworkView>().RPC("ReceiveStartRepairCall", RPCMode.Server, data.RepairRate, data.RepairInterval);
 	}
 
 	private void OnStopRepairCalled()
@@ -232,7 +231,7 @@ public class NetworkBoneBarricadeController : MonoBehaviour
 	private void ReceiveUnOccupied()
 	{
 		boneBarricadeRepair.occupied = false;
-		boneBarricadeRepair.localRepairerOccupying = true;
+		boneBarricadeRepair.localRepairerOccupying = false;
 	}
 	
 	#endregion
