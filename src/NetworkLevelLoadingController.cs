@@ -59,6 +59,7 @@ public class NetworkLevelLoadingController : MonoBehaviour
 
 		levelToLoad = level;
 		lastLevelPrefix = levelPrefix;
+		Network.SetLevelPrefix( levelPrefix );
 	
 		// There is no reason to send any more data over the network on the default channel,
 		// because we are about to load the level, thus all those objects will get deleted anyway!

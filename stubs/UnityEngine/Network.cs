@@ -315,6 +315,11 @@ namespace UnityEngine
 			Unbuffered(2, 0, new NetworkViewID(), group);
 		}
 
+		// View ids are never reused here, so the old and new level's ids stay apart without a prefix.
+		public static void SetLevelPrefix(int prefix)
+		{
+		}
+
 		public static void SetSendingEnabled(int group, bool enabled)
 		{
 			if (enabled)
