@@ -211,6 +211,7 @@ public class NetworkMonsterController : MonoBehaviour
 	/// </summary>
 	void OnFreeze()
 	{
+		monsterColor = GetComponent<tk2dSprite>().color;
 		// Sending across 4 floats.  No biggie.
 		PacketWriter.BuildPacket(3);
 		PacketWriter.AddFloat(monsterColor.r);
@@ -230,6 +231,7 @@ public class NetworkMonsterController : MonoBehaviour
 	/// </summary>
 	void OnUnfreeze()
 	{
+		monsterColor = GetComponent<tk2dSprite>().color;
 		// Sending across 4 floats.  No biggie.
 		PacketWriter.BuildPacket(3);
 		PacketWriter.AddFloat(monsterColor.r);
@@ -397,6 +399,7 @@ public class NetworkMonsterController : MonoBehaviour
 		Color c = new Color(r, g, b, a);
 		
 		monsterColor = c;
+		GetComponent<tk2dSprite>().color = c;
 	}
 
 	[RPC]
