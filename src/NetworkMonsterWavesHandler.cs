@@ -123,8 +123,8 @@ public class NetworkMonsterWavesHandler : MonoBehaviour
         {
             waveCompassPopupHandler.SetTime(remainingTimeToShowPopup);
 
-            // When the countdown reaches zero the wave starts without full approval, but the popup
-            // is left in place.
+            // When the countdown reaches zero the wave starts without full approval; SetTime above
+            // has already destroyed the popup.
             if (remainingTimeToShowPopup <= 0)
             {
                 if (Network.isServer)
