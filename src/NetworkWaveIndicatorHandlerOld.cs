@@ -29,6 +29,20 @@ public class NetworkWaveIndicatorHandlerOld : MonoBehaviour {
 	void OnEnable ()
 	{
 		Messenger.AddListener("EventNetworkWaveStarted", this.OnNetworkWaveStarted);
+		if (Network.peerType == NetworkPeerType.Server)
+		{
+			waveIndicatorHandler.OnWaveDataUpdated -= this.OnWaveDataUpdated;
+			waveIndicatorHandler.OnWaveDataUpdated += this.OnWaveDataUpdated;
+			waveIndicatorHandler.OnWaveIndicatorReactivated -= this.OnWaveIndicatorReactivated;
+			waveIndicatorHandler.OnWaveIndicatorReactivated += this.OnWaveIndicatorReactivated;
+			waveIndicatorHandler.OnWaveIndicatorHidden -= this.OnWaveIndicatorHidden;
+			waveIndicatorHandler.OnWaveIndicatorHidden += this.OnWaveIndicatorHidden;
+		}
+		else if (listenerAdded)
+		{
+			Messenger<GameObject>.RemoveListener(NetworkWaveIndicatorController.EventNetworkWaveIndicatorInstantiated, this.OnWaveIndicatorInstantiated);
+			Messenger<GameObject>.AddListener(NetworkWaveIndicatorController.EventNetworkWaveIndicatorInstantiated, this.OnWaveIndicatorInstantiated);
+		}
 	}
 
 	void OnDisable()
