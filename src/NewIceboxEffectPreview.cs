@@ -50,6 +50,7 @@ public class NewIceboxEffectPreview : MonoBehaviour, IItemAbilityPreview {
 	void DelayCall(System.Action method, float delayTime) {
 		callMethod = method;
 		delay = delayTime;
+		lastRealTime = Time.realtimeSinceStartup;
 		shouldCountdown = true;
 	}
 	
