@@ -331,10 +331,10 @@ public class TutorialLevelOneHandlerNew : MonoBehaviour, ITutorialStepCallback {
 		{
 			cleared = true;
 			
-			if (waveIndicatorShowing)
+			if (waveIndicatorShowing && handPointerInstance != null)
 			{
-				// Relies on handPointerInstance existing, which holds once a wave indicator has
-				// been shown with useTextBox set.
+				// Needs handPointerInstance, which exists once a wave indicator has been shown
+				// with useTextBox set.
 				handPointerInstance.gameObject.SetActive(true);
 				handPointerInstance.Play();
 				
