@@ -56,7 +56,7 @@ public class PathGridGenerator : MonoBehaviour {
 
                     box.size = size;
 
-                    Vector2 position = begining + new Vector2(i * width,j * height);
+                    Vector2 position = begining + new Vector2(j * width,i * height);
                     grid.transform.position = position;
                 }
             }
