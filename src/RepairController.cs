@@ -34,6 +34,7 @@ public class RepairController : MonoBehaviour {
 		health.OnHealthReduced -= OnHealthReduced;
 		health.OnHealthFull -= OnHealthFull;
 		health.OnHealthDead -= OnHealthDead;
+		isRepairCooledDown = true;
 	}
 
 	protected virtual void OnTriggerEnter(Collider other) {
