@@ -17,12 +17,14 @@ public class SplashScreenHandler
 	{
 		if (splashScreenInstance == null)
 		{
-			// A landing screen created here has no OnHidden or OnShown hooks, so its hide end is
-			// never reported.
+			// A landing screen created here gets the same OnHidden and OnShown hooks as a loading
+			// screen, so it is destroyed and its hide end reported once it hides.
 			GameObject splashScreenPrefab = Resources.Load<GameObject>(splashScreenPrefabName);
 			GameObject go = UnityEngine.Object.Instantiate(splashScreenPrefab) as GameObject;
 
 			splashScreenInstance = go.GetComponent<SplashScreenController>();
+			splashScreenInstance.OnHidden += OnSplashScreenHidden;
+			splashScreenInstance.OnShown += OnSplashScreenShown;
 		}
 		// Hiding later is refused unless a loading screen is active.
 		loadingSceneActive = false;
