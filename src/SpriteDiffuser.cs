@@ -77,11 +77,14 @@ public class SpriteDiffuser:MonoBehaviour
 	}
 	
 	public void OnConcise() {
-		if (sprite==null) { return; }
+		if (sprite==null || !isDiffused) { return; }
 		
 		isDiffused = false;
-		// Restores material 0, which is only correct for sprites whose normal material is the
-		// first one.
-		sprite.GetComponent<Renderer>().sharedMaterial = sprite.Collection.materials[0];
+		// Restores the normal material from the first half that matches the current dimmed copy.
+		int half = sprite.Collection.materials.Length / 2;
+		int current = Array.IndexOf(sprite.Collection.materials, sprite.GetComponent<Renderer>().sharedMaterial);
+		if (half > 0 && current >= half) {
+			sprite.GetComponent<Renderer>().sharedMaterial = sprite.Collection.materials[current - half];
+		}
 	}
 }
