@@ -26,7 +26,13 @@ public class StageMarkerConnector : MonoBehaviour
 		// With fewer than two anchors no prints are drawn, but the completion callback still
 		// fires.
 		if(anchors.Count < 2)
+		{
+			if (OnConnectorCompleted != null)
+			{
+				OnConnectorCompleted(stageInfo);
+			}
 			return;
+		}
 		
 		for(int i=0; i<anchors.Count-1; i++)
 		{
