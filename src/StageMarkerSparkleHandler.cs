@@ -66,6 +66,7 @@ public class StageMarkerSparkleHandler : MonoBehaviour
 		// Disabling drops all registered emitters, so they must be added again after re-enabling.
 		if (sparkleEmitters != null)
 			sparkleEmitters.Clear();
+		ActiveSparkleEmitter.Clear();
 	}
 	
 	public void AddSparkleEmitter (ParticleEmitter emitter)
@@ -84,6 +85,9 @@ public class StageMarkerSparkleHandler : MonoBehaviour
 		// Stops every coroutine on this component, including pending per-emitter activations and
 		// deactivations.
 		StopAllCoroutines();
+		foreach (ParticleEmitter emitter in ActiveSparkleEmitter)
+			emitter.emit = false;
+		ActiveSparkleEmitter.Clear();
 		sparkleEmitters.Clear();
 	}
 	
