@@ -68,9 +68,9 @@ public class TransformableScorchedEarthCustomization : MapObjectCustomization {
             form.name = SCORCHED_EARTH_FORM_KEY;
             form.position = mapObject.transform.position;
 
-            form.rotation = new Vector3(mapObject.transform.rotation.x,
-                                        mapObject.transform.rotation.y,
-                                        mapObject.transform.rotation.z);
+            form.rotation = new Vector3(mapObject.transform.eulerAngles.x,
+                                        mapObject.transform.eulerAngles.y,
+                                        mapObject.transform.eulerAngles.z);
 
             form.spriteKey = SCORCHED_EARTH_SPRITE;
 
@@ -148,9 +148,9 @@ public class TransformableScorchedEarthCustomization : MapObjectCustomization {
                 //Straight Vertical Lava - No rotation
                 form.spriteKey = LAVA_SPRITE_STRAIGHT_KEY;
                 form.position = data.position;
-                form.rotation = new Vector3(go.transform.rotation.x,
-                                            go.transform.rotation.y,
-                                            go.transform.rotation.z);
+                form.rotation = new Vector3(go.transform.eulerAngles.x,
+                                            go.transform.eulerAngles.y,
+                                            go.transform.eulerAngles.z);
 
                 form.name = LAVA_SPRITE_STRAIGHT_KEY;
 
@@ -159,7 +159,7 @@ public class TransformableScorchedEarthCustomization : MapObjectCustomization {
                 form.spriteKey = LAVA_SPRITE_STRAIGHT_KEY;
                 form.position = data.position;
                 // 270 degrees about z lays the straight sprite horizontally.
-                form.rotation = new Vector3(go.transform.rotation.x, go.transform.rotation.y, 90f * 3f);
+                form.rotation = new Vector3(go.transform.eulerAngles.x, go.transform.eulerAngles.y, 90f * 3f);
 
                 form.name = LAVA_SPRITE_STRAIGHT_KEY;
 
@@ -167,9 +167,9 @@ public class TransformableScorchedEarthCustomization : MapObjectCustomization {
                 //Curved right then up.
                 form.spriteKey = LAVA_SPRITE_CORNER_KEY;
                 form.position = data.position;
-                form.rotation = new Vector3(go.transform.rotation.x,
-                                            go.transform.rotation.y,
-                                            go.transform.rotation.z);
+                form.rotation = new Vector3(go.transform.eulerAngles.x,
+                                            go.transform.eulerAngles.y,
+                                            go.transform.eulerAngles.z);
 
                 form.name = LAVA_SPRITE_CORNER_KEY;
 
@@ -177,8 +177,8 @@ public class TransformableScorchedEarthCustomization : MapObjectCustomization {
                 //Curves Left then Up
                 form.spriteKey = LAVA_SPRITE_CORNER_KEY;
                 form.position = data.position;
-                form.rotation = new Vector3(go.transform.rotation.x,
-                                            go.transform.rotation.x,
+                form.rotation = new Vector3(go.transform.eulerAngles.x,
+                                            go.transform.eulerAngles.x,
                                             -90f);
 
                 form.name = LAVA_SPRITE_CORNER_KEY;
@@ -187,8 +187,8 @@ public class TransformableScorchedEarthCustomization : MapObjectCustomization {
                 //Curves Right then Down
                 form.spriteKey = LAVA_SPRITE_CORNER_KEY;
                 form.position = data.position;
-                form.rotation = new Vector3(go.transform.rotation.x,
-                                            go.transform.rotation.y,
+                form.rotation = new Vector3(go.transform.eulerAngles.x,
+                                            go.transform.eulerAngles.y,
                                             90f);
 
                 form.name = LAVA_SPRITE_CORNER_KEY;
@@ -197,8 +197,8 @@ public class TransformableScorchedEarthCustomization : MapObjectCustomization {
                 //Curves Left then Down
                 form.spriteKey = LAVA_SPRITE_CORNER_KEY;
                 form.position = data.position;
-                form.rotation = new Vector3(go.transform.rotation.x,
-                                            go.transform.rotation.y,
+                form.rotation = new Vector3(go.transform.eulerAngles.x,
+                                            go.transform.eulerAngles.y,
                                             -180f);
 
                 form.name = LAVA_SPRITE_CORNER_KEY;
@@ -207,8 +207,8 @@ public class TransformableScorchedEarthCustomization : MapObjectCustomization {
                 //Only an up piece of lava.
                 form.spriteKey = LAVA_SPRITE_END_KEY;
                 form.position = data.position;
-                form.rotation = new Vector3(go.transform.rotation.x,
-                                             go.transform.rotation.y,
+                form.rotation = new Vector3(go.transform.eulerAngles.x,
+                                             go.transform.eulerAngles.y,
                                              -180f);
 
                 form.name = LAVA_SPRITE_END_KEY;
@@ -217,9 +217,9 @@ public class TransformableScorchedEarthCustomization : MapObjectCustomization {
                 //Only a down piece of lava.
                 form.spriteKey = LAVA_SPRITE_END_KEY;
                 form.position = data.position;
-                form.rotation = new Vector3(go.transform.rotation.x,
-                                             go.transform.rotation.y,
-                                             go.transform.rotation.z);
+                form.rotation = new Vector3(go.transform.eulerAngles.x,
+                                             go.transform.eulerAngles.y,
+                                             go.transform.eulerAngles.z);
 
                 form.name = LAVA_SPRITE_END_KEY;
 
@@ -227,8 +227,8 @@ public class TransformableScorchedEarthCustomization : MapObjectCustomization {
                 //Only a left piece of lava.
                 form.spriteKey = LAVA_SPRITE_END_KEY;
                 form.position = data.position;
-                form.rotation = new Vector3(go.transform.rotation.x,
-                                            go.transform.rotation.y,
+                form.rotation = new Vector3(go.transform.eulerAngles.x,
+                                            go.transform.eulerAngles.y,
                                              -90f);
 
                 form.name = LAVA_SPRITE_END_KEY;
@@ -237,11 +237,15 @@ public class TransformableScorchedEarthCustomization : MapObjectCustomization {
                 //Only a right piece of lava.
                 form.spriteKey = LAVA_SPRITE_END_KEY;
                 form.position = data.position;
-                form.rotation = new Vector3(go.transform.rotation.x,
-                                            go.transform.rotation.y,
+                form.rotation = new Vector3(go.transform.eulerAngles.x,
+                                            go.transform.eulerAngles.y,
                                             90f);
 
                 form.name = LAVA_SPRITE_END_KEY;
+            }
+
+            if (form.name == null) {
+                continue;
             }
 
             // Renames the object after its lava piece type, and the name checks below read
