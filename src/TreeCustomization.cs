@@ -137,6 +137,7 @@ public class TreeCustomization : MapObjectCustomization
                 else
                 {
                     // no prefab is defined for this tree, so it is customized in place
+                    treeTypeHolder.treeID = counter;
                     treeSlowCustomization.Customize(MapObjectCategory.Tree, mapObject);
                     burnableTreeCustomization.Customize(MapObjectCategory.Tree, mapObject);
                 }
