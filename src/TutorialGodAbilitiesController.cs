@@ -114,12 +114,13 @@ public class TutorialGodAbilitiesController : MonoBehaviour
 		
 		if (tutorialsToOpen.Count <= 0)
 		{
+			GameHandler.Instance.PauseHandler.Resume(gameObject);
 			Destroy(gameObject);
 			return;
 		}
 
-		// Pauses before the skip checks, so a call that only skips and ends in Destroy has still
-		// paused with this object.
+		// Pauses before the skip checks; a call that only skips ends in the Resume and Destroy
+		// above.
 		GameHandler.Instance.PauseHandler.Pause(gameObject, true, false, true);
 
 		var gaKey = tutorialsToOpen [0];
