@@ -108,6 +108,8 @@ public class TutorialLevelFiveHandler : MonoBehaviour, ITutorialStepCallback {
 	}
 
 	void StopTutorial() {
+		LootDropper.pauseLootExpiration = false;
+
 		// Throws if the scene has no MonsterWavesHandler, since the cast result is used unchecked.
 		MonsterWavesHandler waveHandler = FindObjectOfType(typeof(MonsterWavesHandler)) as MonsterWavesHandler;
 		waveHandler.ScheduleNextWave(false);

@@ -266,5 +266,8 @@ public class TutorialTests
 		game.Do("tap Battle\nrun 5");
 		Assert.Null(Object.FindObjectOfType<TutorialLevelFiveHandler>());
 		Assert.Contains("WaveIndicator(Clone)", string.Join(",", Engine.AllObjects.Where(go => go.activeInHierarchy).Select(go => go.name)));
+		// Loot expires again: the flowers a patch leaves lying are gone after their time.
+		Assert.Contains("FlowerLoot(Clone)", game.Do("tap flower_patch_1\nrun 5\nlook"));
+		Assert.DoesNotContain("FlowerLoot(Clone)", game.Do("run 10\nlook"));
 	}
 }
