@@ -89,7 +89,7 @@ public class TutorialStepInterceptMonsters : TutorialStepBase
 
     private void ClearDeadMonsters()
     {
-        monsterWaypoints.RemoveAll(item => item.gameObject == null);
+        monsterWaypoints.RemoveAll(item => item == null);
         // If destroyed objects are not removed first, reading activeSelf on them throws.
         monsterWaypoints.RemoveAll(item => !item.gameObject.activeSelf);
     }
