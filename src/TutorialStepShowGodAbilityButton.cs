@@ -33,6 +33,9 @@ public class TutorialStepShowGodAbilityButton : TutorialStepBase
 	{
 		if (checkMonsterDistance) {
 			foreach (GameObject monster in lastWaveMonsters) {
+				if (monster == null) {
+					continue;
+				}
 				WayPoints wayPoint = monster.GetComponent<WayPoints>();
 				// Triggers once any last-wave monster is 46% along its path; the flag is cleared
 				// so only one popup is created.
@@ -211,7 +214,7 @@ public class TutorialStepShowGodAbilityButton : TutorialStepBase
 		// Inactive and dead monsters are removed so the textbox is not placed over them.
 		lastWaveMonsters.RemoveAll(delegate (GameObject item)
 		{
-			return item.activeSelf == false;
+			return item == null || item.activeSelf == false;
 		});
 
 		lastWaveMonsters.RemoveAll(delegate (GameObject item)
@@ -274,6 +277,7 @@ public class TutorialStepShowGodAbilityButton : TutorialStepBase
 	void OnGodAbilityCast (string godAbilityKey, Vector3 location, GodAbilityUpgrade data)
 	{
 		CancelInvoke ("FollowElks");
+		StopAllCoroutines ();
 		textboxController.MoveDown ();
 		Stop ();
 	}
