@@ -10,9 +10,10 @@ public class TweenController : MonoBehaviour {
 	public void MoveLocal(Vector3 position, float time) {
 		// Stopping the running move first keeps two tweens from fighting; the new one starts from
 		// the current position, so a reversal mid-tween is smooth.
-		iTween.Stop(gameObject, "move");
+		iTween.StopByName(gameObject, "move");
 		Hashtable args = new Hashtable();
 		args.Add ("type", "move");
+		args.Add ("name", "move");
 		args.Add ("from", transform.localPosition);
 		args.Add ("to", position);
 		args.Add ("time", time);
@@ -28,9 +29,10 @@ public class TweenController : MonoBehaviour {
 	
 	public void Rescale(Vector3 scale, float time) {
 		// Stops only tweens of this type, leaving any move tween on the same object running.
-		iTween.Stop(gameObject, "rescale");
+		iTween.StopByName(gameObject, "rescale");
 		Hashtable args = new Hashtable();
 		args.Add ("type", "rescale");
+		args.Add ("name", "rescale");
 		args.Add ("from", transform.localScale);
 		args.Add ("to", scale);
 		args.Add ("time", time);
