@@ -39,6 +39,8 @@ public class UIStatusController : MonoBehaviour
 	
 	private bool isActive = true;
 
+	private int shownCount = 0;
+
 	void Awake()
 	{
 		// An empty name from the inspector is not null, so this fallback applies only to a name
@@ -92,9 +94,13 @@ public class UIStatusController : MonoBehaviour
 		{
 			if (ShouldHide)
 			{
-				// Saves the state before hiding so a later removal restores it rather than forcing
+				// Saves the state before the first hiding so a later removal restores it rather than forcing
 				// it on.
-				isActive = gameObject.activeSelf;
+				if (shownCount == 0)
+				{
+					isActive = gameObject.activeSelf;
+				}
+				shownCount++;
 				gameObject.SetActive(false);
 			}
 		}
@@ -106,8 +112,15 @@ public class UIStatusController : MonoBehaviour
 	
 	private void UpdateUIStatusOnHide()
 	{
-		// Restores on any matching removal, even if other listened UIs are still shown.
-		gameObject.SetActive(isActive);
+		// Restores only once no listened UIs that hid this one are still shown.
+		if (shownCount > 0)
+		{
+			shownCount--;
+			if (shownCount == 0)
+			{
+				gameObject.SetActive(isActive);
+			}
+		}
 	}
 	
 	private void OnUIPopupAdded(string uiName)
