@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 /// <summary>
 /// Effect data for a unit, filled from server key/value text; each field is read in turn, and the
 /// first missing key or bad value aborts construction with that field's name prefixed.
@@ -30,22 +31,22 @@ public class UnitEffect{
 		}
 
 		try{
-			this.AOE=float.Parse(serverDictionary["AOE"]);
+			this.AOE=float.Parse(serverDictionary["AOE"], CultureInfo.InvariantCulture);
 		}catch(System.Exception e){
 			throw new System.Exception("AOE: "+e);
 		}
 		try{
-			this.Duration=float.Parse(serverDictionary["Duration"]);
+			this.Duration=float.Parse(serverDictionary["Duration"], CultureInfo.InvariantCulture);
 		}catch(System.Exception e){
 			throw new System.Exception("Duration:  "+e);
 		}
 		try{
-			this.Damage=float.Parse(serverDictionary["Damage"]);
+			this.Damage=float.Parse(serverDictionary["Damage"], CultureInfo.InvariantCulture);
 		}catch(System.Exception e){
 			throw new System.Exception("Damage: "+e);
 		}
 		try{
-			this.Slow= float.Parse(serverDictionary["Slow"]);
+			this.Slow= float.Parse(serverDictionary["Slow"], CultureInfo.InvariantCulture);
 		}catch(System.Exception e){
 			throw new System.Exception("Slow: "+e);
 		}
@@ -73,7 +74,7 @@ public class UnitEffect{
 			throw new System.Exception("EffectiveAgainst: "+e);
 		}
 		try{
-			this.SlowStack=float.Parse(serverDictionary["SlowStack"]);
+			this.SlowStack=float.Parse(serverDictionary["SlowStack"], CultureInfo.InvariantCulture);
 		}catch(System.Exception e){
 			throw new System.Exception("SlowStack: "+e);
 		}
