@@ -39,6 +39,7 @@ public class UnitMeleeCombat : MonoBehaviour
     private float enemyBattleRadius;
     private bool checkDistanceToBattlePosition;
     private bool isOnBattlePosition;
+    private bool targetEnemyReached;
 
     public delegate void UnitMeleeCombatDelegate();
     public bool CanFight
@@ -90,6 +91,13 @@ public class UnitMeleeCombat : MonoBehaviour
     {
         UnfollowCurrentEnemy();
         DisengageCurrentEnemy();
+    }
+    private void OnEnable()
+    {
+        if (!attackCoolDowned)
+        {
+            StartCoroutine("CoolDown");
+        }
     }
     private void OnDisable()
     {
@@ -230,7 +238,13 @@ public class UnitMeleeCombat : MonoBehaviour
             
         // Speed is read every frame so slows and boosts take effect during the chase.
         movementController.speed = effectiveStatsHandler.GetCurrentStatValue(StatID.MoveSpeed, Modifier.CRITERIA_NONE);
+        targetEnemyReached = false;
         movementController.MoveUpdate();
+
+        if(targetEnemyReached)
+        {
+            return;
+        }
 
         if(checkDistanceToBattlePosition)
         {
@@ -251,11 +265,12 @@ public class UnitMeleeCombat : MonoBehaviour
     }
 
     /// <summary>
-    /// Unsubscribing first stops a second trigger when both the distance check and the movement
-    /// callback fire in the same frame.
+    /// The distance check is skipped when the movement callback already ran this frame, so the
+    /// two never trigger twice in the same frame.
     /// </summary>
     private void OnTargetEnemyReached()
     {
+        targetEnemyReached = true;
         movementController.OnTargetLocationReached -= OnTargetEnemyReached;
         followingEnemy.GetComponent<MonsterMeleeCombat>().EnemyCatchedUp(); 
         MonsterMeleeStateController stateController = followingEnemy.GetComponent<MonsterMeleeStateController>();
@@ -330,7 +345,7 @@ public class UnitMeleeCombat : MonoBehaviour
 
         if(AttackAvailable())
         {
-            if(engagedEnemy.GetComponent<Health>().IsDead() || !engagedEnemy.activeSelf)
+            if(engagedEnemy == null || engagedEnemy.GetComponent<Health>().IsDead() || !engagedEnemy.activeSelf)
             {
                 OnAttackingEnemyDied.Invoke();
                 return;
