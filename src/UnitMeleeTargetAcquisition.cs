@@ -156,9 +156,9 @@ public class UnitMeleeTargetAcquisition : MonoBehaviour {
 
 		var result = AddEnemy( enemy );
 
-		// A newly added enemy only triggers retargeting when the unit has no target, so repeated
-		// stay events for known enemies cost nothing.
-		if( result == true && currentEnemy == null ) {
+		// Any reported enemy triggers retargeting while the unit has no target, so repeated
+		// stay events cost nothing once a target is held.
+		if( currentEnemy == null ) {
 			UpdateTarget( );
 		}
 	}
