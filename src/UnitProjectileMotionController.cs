@@ -189,10 +189,9 @@ public class UnitProjectileMotionController : MonoBehaviour {
 			}
 		}
 		
-		if( shouldAddOffsetToTarget )
+		if( shouldAddOffsetToTarget && targetEnemy != null )
 		{
-			// The enemy is dereferenced here without a null check, even though the null case above
-			// was guarded.
+			// The enemy is dereferenced here, so the offset is only added when the enemy exists.
 			return ( position + targetEnemy.GetComponent<TargetPointController>( ).GetTargetPointGivenDirection( direction ) );
 		}
 		else
@@ -202,6 +201,8 @@ public class UnitProjectileMotionController : MonoBehaviour {
 	}
 
 	void OnDestroyBullet( GameObject bullet ) {
+		BulletTargets.Remove( bullet.GetInstanceID( ) );
+
 		var projectileTarget = bullet.GetComponent<ProjectileTarget>( );
 		if( projectileTarget != null ) {
 			projectileTarget.targetEnemy = null;
