@@ -77,8 +77,8 @@ public class UnitRadar : MonoBehaviour {
 	}
 
 	void OnEnemyEnter(GameObject enemy) {
-		// The exit check below uses the same distance test, so an enemy that moves beyond the
-		// combined radius is never reported as leaving.
+		// The exit check below applies the same distance test only to enemies not in range, so an
+		// enemy that moves beyond the combined radius is still reported as leaving.
 		if( algoMode == (int)RallyAlgo.SelfOptimized &&  Vector2.Distance( enemy.transform.position, caveRadar.transform.position ) > caveRadar.Radius + radius ) {
 			return;
 		}
@@ -108,7 +108,7 @@ public class UnitRadar : MonoBehaviour {
 	}
 
 	void OnEnemyExit(GameObject enemy) {	
-		if( algoMode == (int)RallyAlgo.SelfOptimized &&  Vector2.Distance( enemy.transform.position, caveRadar.transform.position ) > caveRadar.Radius + radius ) {
+		if( !enemiesInRange.Contains(enemy) && algoMode == (int)RallyAlgo.SelfOptimized &&  Vector2.Distance( enemy.transform.position, caveRadar.transform.position ) > caveRadar.Radius + radius ) {
 			return;
 		}
 
