@@ -186,8 +186,10 @@ public class UnitRangedCombat : MonoBehaviour
 
 	void OnThrowProjectile()
 	{
-		if(targetEnemy==null)
+		if(targetEnemy==null){
+			projectileThrown=true;
 			return;
+		}
 
 		if(!targetEnemy.GetComponent<Health>().IsDead()&&targetEnemy.activeSelf){
 			projectileLauncher.LaunchProjectileWithDirection(targetEnemy,ObjectDirectionHelper.GetDirection(this.transform.position,targetEnemy.transform.position));
