@@ -121,7 +121,7 @@ public class UpgradeHutUIController : MonoBehaviour
 	public void EnableButtons()
 	{
 		buttonsEnabled = true;
-		upgradeButton.enabled = true;
+		upgradeButton.enabled = ShouldUpgradeCaveButtonBeActive();
 		if( rallyButton != null)
 		{
 			rallyButton.enabled = true;
