@@ -415,23 +415,28 @@ public class UserSaveData {
 	private bool saving;
 	private bool savingQueued;
 	private bool setup;
+	private readonly object saveLock = new object ();
+	private UserSaveData queuedClone;
 
 	/// <summary>
 	/// Only one write thread runs at a time. A Save requested during a write only sets
-	/// savingQueued, so any number of requests made meanwhile collapse into one more write
+	/// savingQueued and takes a snapshot, so any number of requests made meanwhile collapse into one more write
 	/// afterwards. The snapshot is taken here, before the thread starts, so the worker does not
 	/// walk lists that the game is still changing.
 	/// </summary>
 	public void Save () {
-		if (!saving) {
-			Setup();
-			saving = true;
-			UserSaveData saveDataClone = Clone ();
-			Thread savingThread = new Thread (() => Saving (saveDataClone));
-			savingThread.Start ();
-		} else {
-			DLogger.Log("A saving process is currently in progress. Queueing saving process...");
-			savingQueued = true;
+		lock (saveLock) {
+			if (!saving) {
+				Setup();
+				saving = true;
+				UserSaveData saveDataClone = Clone ();
+				Thread savingThread = new Thread (() => Saving (saveDataClone));
+				savingThread.Start ();
+			} else {
+				DLogger.Log("A saving process is currently in progress. Queueing saving process...");
+				savingQueued = true;
+				queuedClone = Clone ();
+			}
 		}
 	}
 
@@ -448,7 +453,7 @@ public class UserSaveData {
 	}
 
 	/// <summary>
-	/// Runs on the worker thread. Saved, and any queued Save it starts, also run on that thread.
+	/// Runs on the worker thread. Saved, and any queued write it starts, also run on that thread.
 	/// </summary>
 	private void Saving (UserSaveData saveDataClone) {
 		DLogger.Log ("Saving...");
@@ -460,14 +465,22 @@ public class UserSaveData {
 
 	private void Saved () {
 		DLogger.Log ("Saving done.");
-		// saving must be cleared before the queued check, otherwise the follow-up Save would only
-		// queue itself again and never write.
-		saving = false;
-		
-		if (savingQueued) {
-			DLogger.Log ("Starting queued saving process...");
-			savingQueued = false;
-			Save ();
+		UserSaveData next = null;
+		lock (saveLock) {
+			// A queued snapshot is written next on this thread with saving still set, so a Save
+			// made meanwhile only queues itself again.
+			saving = false;
+			
+			if (savingQueued) {
+				DLogger.Log ("Starting queued saving process...");
+				savingQueued = false;
+				next = queuedClone;
+				queuedClone = null;
+				saving = true;
+			}
+		}
+		if (next != null) {
+			Saving (next);
 		}
 	}
 
@@ -533,7 +546,7 @@ public class UserSaveData {
 	}
 
 	public bool HasUnlockedStage (int stageId) {
-		if (HasClearedStage (stageId)) {
+		if (HasClearedStage (stageId) || unlockedStages.Any (stage => stage.StageId == stageId)) {
 			return true;
 		} else {
 			return false;
@@ -549,6 +562,7 @@ public class UserSaveData {
 			hasDelayedRateMePopup = hasDelayedRateMePopup,
 			neverShowRateMe = neverShowRateMe,
 			rateMePopupOcurrence = rateMePopupOcurrence,
+			flowers = flowers,
 			saveDirectory = saveDirectory.ToString (),
 			saving = saving,
 			savingQueued = savingQueued,
