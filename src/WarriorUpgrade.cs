@@ -1,6 +1,7 @@
 using System;using System.Collections.Generic;using System.Collections;using System.Linq;
 
 using UnityEngine;
+using System.Globalization;
 using System.Collections.Generic;
 
 
@@ -39,22 +40,22 @@ public class WarriorUpgrade
     public WarriorUpgrade(Dictionary<string, string> serverDictionary)
     {
         try { WarriorKey = serverDictionary["WarriorKey"]; } catch (Exception e) { throw new Exception("WarriorKey: " + e.ToString()); }
-        try { IdleTimeToHeal = float.Parse(serverDictionary["IdleTimeToHeal"]); } catch (Exception e) { throw new Exception("IdleTimeToHeal: " + e.ToString()); }
+        try { IdleTimeToHeal = float.Parse(serverDictionary["IdleTimeToHeal"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("IdleTimeToHeal: " + e.ToString()); }
         try { Id = int.Parse(serverDictionary["UpgradeId"]); } catch (Exception e) { throw new Exception("UpgradeId: " + e.ToString()); }
         try { Hp = int.Parse(serverDictionary["Hp"]); } catch (Exception e) { throw new Exception("Hp: " + e.ToString()); }
-        try { GroundDamageMultiplier = float.Parse(serverDictionary["GroundDamageMultiplier"]); } catch (Exception e) { throw new Exception("GroundDamageMultiplier: " + e.ToString()); }
+        try { GroundDamageMultiplier = float.Parse(serverDictionary["GroundDamageMultiplier"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("GroundDamageMultiplier: " + e.ToString()); }
         // AttackDamage reads its own keys from the same dictionary and is not wrapped, so its
         // failures carry no field prefix added here.
         AttackDamage = new AttackDamage(serverDictionary);
-        try { MoveSpeed = float.Parse(serverDictionary["MoveSpeed"]); } catch (Exception e) { throw new Exception("MoveSpeed: " + e.ToString()); }
-        try { BaseAttackTime = float.Parse(serverDictionary["BaseAttackTime"]); } catch (Exception e) { throw new Exception("BaseAttackTime: " + e.ToString()); }
-        try { HealRate = float.Parse(serverDictionary["HealRate"]); } catch (Exception e) { throw new Exception("HealRate: " + e.ToString()); }
-        try { HealPercentage = float.Parse(serverDictionary["HealPercentage"]); } catch (Exception e) { throw new Exception("HealPercentage: " + e.ToString()); }
-        try { AttackRadius = float.Parse(serverDictionary["AttackRadius"]); } catch (Exception e) { throw new Exception("AttackRadius: " + e.ToString()); }
+        try { MoveSpeed = float.Parse(serverDictionary["MoveSpeed"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("MoveSpeed: " + e.ToString()); }
+        try { BaseAttackTime = float.Parse(serverDictionary["BaseAttackTime"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("BaseAttackTime: " + e.ToString()); }
+        try { HealRate = float.Parse(serverDictionary["HealRate"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("HealRate: " + e.ToString()); }
+        try { HealPercentage = float.Parse(serverDictionary["HealPercentage"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("HealPercentage: " + e.ToString()); }
+        try { AttackRadius = float.Parse(serverDictionary["AttackRadius"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("AttackRadius: " + e.ToString()); }
         // Keys are read in a different order from the field list; the first missing one is the one
         // reported.
-        try { WaterResistance = float.Parse(serverDictionary["WaterResistance"]); } catch (Exception e) { throw new Exception("WaterResistance: " + e.ToString()); }
-        try { EnemySearchInterval = float.Parse(serverDictionary["EnemySearchInterval"]); } catch (Exception e) { throw new Exception("EnemySearchInterval: " + e.ToString()); }
+        try { WaterResistance = float.Parse(serverDictionary["WaterResistance"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("WaterResistance: " + e.ToString()); }
+        try { EnemySearchInterval = float.Parse(serverDictionary["EnemySearchInterval"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("EnemySearchInterval: " + e.ToString()); }
     }
 
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Ads;
@@ -79,6 +80,25 @@ public class ServicesTests : IDisposable
 		string cached = game.Do("run 3\ntap TapToStartButton\nrun 3\ntap SettingsButton\nrun 1\ntap BuildVersion\nlook");
 		Assert.Contains(date, cached);
 		Assert.Equal("2", ConfigVersion());
+	}
+
+	[Fact]
+	public void ServerTablesKeepTheirDecimalsOnADeviceWithACommaDecimalSeparator()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			ServicesRegistry.StartServer();
+			LevelMap();
+			Warrior fireWarrior = Singleton<GameHandler>.Instance.CavemanConfig.ConfigXml.GetWarriorWithKey("fireWarrior");
+			Assert.Equal(1.5f, CavemanConfigXML.GetWarriorUpgradeFromWarrior(fireWarrior, 1).BaseAttackTime);
+			Assert.Equal("2", ConfigVersion());
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
