@@ -132,8 +132,9 @@ public class WaveIndicatorHandlerOld : MonoBehaviour
     /// </summary>
     public void ShowNextWaveInfoPopup(WaveIndicatorID waveIdentification, Action<WaveInfoPopupController> callback)
     {
-        GameObject waypoint1 = GetWaypoint(1, this.waveData.PathNumber);
-        GameObject waypoint2 = GetWaypoint(2, this.waveData.PathNumber);
+        GameObject path = GetPath(this.waveData.PathNumber);
+        GameObject waypoint1 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(1);
+        GameObject waypoint2 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(2);
 
         float lineAngle = 180f;
         // Two waypoints at the same spot give zero distance, so the direction below becomes NaN
@@ -196,8 +197,9 @@ public class WaveIndicatorHandlerOld : MonoBehaviour
     {
         this.WaveData = wave;
 
-        GameObject waypoint1 = GetWaypoint(1, this.waveData.PathNumber);
-        GameObject waypoint2 = GetWaypoint(2, this.waveData.PathNumber);
+        GameObject path = GetPath(this.waveData.PathNumber);
+        GameObject waypoint1 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(1);
+        GameObject waypoint2 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(2);
 
         // 30 is the angle passed to PointInLine, which sets the marker's offset from the first
         // waypoint.
@@ -411,7 +413,7 @@ public class WaveIndicatorHandlerOld : MonoBehaviour
     /// Paths are children named "Path1", "Path2" and so on; a path number outside 1 to childCount
     /// picks a random child.
     /// </summary>
-    GameObject GetWaypoint(int waypointNumber, int pathNumber)
+    GameObject GetPath(int pathNumber)
     {
         if (this.pathsParent == null)
         {
@@ -428,7 +430,7 @@ public class WaveIndicatorHandlerOld : MonoBehaviour
             // Find returns null if no child has that name, so a gap in the numbering throws here.
             pathGameObject = this.pathsParent.transform.Find("Path" + pathNumber).gameObject;
         }
-        return pathGameObject.GetComponent<WaypointTrafficSystem>().GetWaypoint(waypointNumber);
+        return pathGameObject;
     }
 
     /// <summary>
