@@ -50,6 +50,15 @@ public class WaypointTrafficSystem : MonoBehaviour {
         }
     }
 
+    private bool HasIncludedLane(int laneCount) {
+        for (int i = 0; i < laneCount; i++) {
+            if (!excludedLanes.Contains(i)) {
+                return true;
+            }
+        }
+        return false;
+    }
+
     public GameObject[] RandomLaneWaypoints(int waveId) {
         if (!waveLaneWaypoints.ContainsKey (waveId)) {
             return null; 
@@ -57,7 +66,7 @@ public class WaypointTrafficSystem : MonoBehaviour {
 
         List<List<GameObject>> list = waveLaneWaypoints [waveId]; 
         int randomIndex = Random.Range(0, list.Count); 
-        while (excludedLanes.Contains (randomIndex)) {
+        while (excludedLanes.Contains (randomIndex) && HasIncludedLane(list.Count)) {
             randomIndex = Random.Range(0, list.Count); 
         }
 
@@ -71,7 +80,7 @@ public class WaypointTrafficSystem : MonoBehaviour {
         
         List<List<GameObject>> list = waveLaneWaypoints [waveId]; 
         int randomIndex = Random.Range(0, list.Count); 
-        while (excludedLanes.Contains (randomIndex)) {
+        while (excludedLanes.Contains (randomIndex) && HasIncludedLane(list.Count)) {
             randomIndex = Random.Range(0, list.Count); 
         }
 
