@@ -63,6 +63,8 @@ public class WowFactor : MonoBehaviour
 	
 	void OnEnable()
 	{
+		heroSpawner = FindObjectOfType(typeof(HeroCavemanSpawner)) as HeroCavemanSpawner;
+		gameController = FindObjectOfType(typeof(GameController)) as GameController;
 		Messenger<Wave>.AddListener("EventWaveStarted", OnWaveStarted);
 		Messenger<GameObject>.AddListener("savethecave.event.waypointcollider.enteredcombatzone", OnMonsterEnteredCombatZone);
 		Messenger<GameObject,Vector3>.AddListener("ReachedDestination", OnHeroReachedDestination);		
@@ -81,7 +83,7 @@ public class WowFactor : MonoBehaviour
 		Messenger<int,string,int>.RemoveListener("EventCaveExperienceMet", OnCaveExperiencePointsMet);
 		Messenger<GameObject, float>.RemoveListener("EventMonsterHealthReduced", OnMonsterHealthReduced );
 		Messenger.RemoveListener("EventStageComplete", OnStageComplete);
-		// The references are dropped here, so Awake must run again before the handlers can use
+		// The references are dropped here, so OnEnable finds them again before the handlers can use
 		// them after a re-enable.
 		gameController = null;
 		heroSpawner = null;
