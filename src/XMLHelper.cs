@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 
 static class XMLHelper {
@@ -18,7 +19,7 @@ static class XMLHelper {
 	public static float FloatValue(XmlNode node) {
 		if (node != null) {
 			float value = 0.0f;
-			float.TryParse (node.InnerText, out value);
+			float.TryParse (node.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
 			return value;
 		}
 		
