@@ -1,4 +1,5 @@
 using System;using System.Collections.Generic;using System.Collections;using System.Linq;
+using System.Globalization;
 
 using UnityEngine;
 using System.Collections.Generic;
@@ -24,7 +25,7 @@ public class ExtraStats
         try { StatId = serverDictionary["StatId"]; } catch (Exception e) { throw new Exception("StatId: " + e.ToString()); }
         try { EffectiveAgainst = serverDictionary["EffectiveAgainst"]; } catch (Exception e) { throw new Exception("EffectiveAgainst: " + e.ToString()); }
         try { Level = int.Parse(serverDictionary["Level"]); } catch (Exception e) { throw new Exception("Level: " + e.ToString()); }
-        try { StatValue = float.Parse(serverDictionary["StatValue"]); } catch (Exception e) { throw new Exception("StatValue: " + e.ToString()); }
+        try { StatValue = float.Parse(serverDictionary["StatValue"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("StatValue: " + e.ToString()); }
     }
 
 

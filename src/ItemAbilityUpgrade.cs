@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -30,12 +31,12 @@ public class ItemAbilityUpgrade
         // Damage is an int here, unlike the float Damage in GodAbilityUpgrade, so a value such as
         // "2.5" throws.
         try { Damage = int.Parse(serverDictionary["Damage"]); } catch (Exception e) { throw new Exception("Damage: " + e.ToString()); }
-        try { Duration = float.Parse(serverDictionary["Duration"]); } catch (Exception e) { throw new Exception("Duration: " + e.ToString()); }
-        try { Radius = float.Parse(serverDictionary["Radius"]); } catch (Exception e) { throw new Exception("Radius: " + e.ToString()); }
-        try { Cooldown = float.Parse(serverDictionary["Cooldown"]); } catch (Exception e) { throw new Exception("Cooldown: " + e.ToString()); }
+        try { Duration = float.Parse(serverDictionary["Duration"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("Duration: " + e.ToString()); }
+        try { Radius = float.Parse(serverDictionary["Radius"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("Radius: " + e.ToString()); }
+        try { Cooldown = float.Parse(serverDictionary["Cooldown"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("Cooldown: " + e.ToString()); }
         try { Health = int.Parse(serverDictionary["Health"]); } catch (Exception e) { throw new Exception("Health: " + e.ToString()); }
         try { Quantity = int.Parse(serverDictionary["Quantity"]); } catch (Exception e) { throw new Exception("Quantity: " + e.ToString()); }
-        try { FireSpread = float.Parse(serverDictionary["FireSpread"]); } catch (Exception e) { throw new Exception("FireSpread: " + e.ToString()); }
+        try { FireSpread = float.Parse(serverDictionary["FireSpread"], CultureInfo.InvariantCulture); } catch (Exception e) { throw new Exception("FireSpread: " + e.ToString()); }
     }
 
 
