@@ -103,6 +103,7 @@ public class MonsterMeleeCombat : MonoBehaviour {
 		currentEnemy = null;
 		engagedMeleeEnemies.Clear ();
 		followingEnemies.Clear ();
+		ResetAttackState ();
 
 		animationController.OnAttacked += OnAttackHit;
 		animationController.OnAttackAnimationComplete += OnAttackAnimationComplete;

@@ -42,6 +42,7 @@ public class MonsterRangedCombat : MonoBehaviour
     public void Refresh()
     {
         currentEnemy = null;
+        ResetAttackState();
         // Refresh adds the hit handler and OnDisable removes it. Calling Refresh twice while
         // enabled subscribes it twice, so each hit deals damage twice.
         animationController.OnAttackHit += OnAttackHit;

@@ -108,15 +108,17 @@ public class GameSceneTests
 
 	/// <summary>
 	/// Grunt caves by both paths (slots 2 and 3) and a slinger cave at their ends (slot 4), each
-	/// danced up by the hero, who then throws stones from the rock by path 1's last bend. The food
-	/// left (10 to 17) gives two stars: the victory screen and the save hold them, and stage 4
-	/// opens on the map.
+	/// danced up by the hero, who then throws stones from the rock by path 1's last bend. Wave 4's
+	/// later elks, on path 2, are those the grunts killed on path 1, back from the pool: they wound
+	/// the grunts there too (their health bars show). The food left (10 to 17) gives two stars: the
+	/// victory screen and the save hold them, and stage 4 opens on the map.
 	/// </summary>
 	[Fact]
 	public void BeatingAllWavesShowsVictorySavesTheStarsAndUnlocksTheNextStage()
 	{
 		Game game = InStage3();
 		Defend(game, 22, 15);
+		Assert.Contains("sprite=healthbar_back", game.Do("run 135\nlook"));
 		Assert.Contains("VictoryText", PlayAllWaves(game));
 		Assert.InRange(UnityEngine.Object.FindObjectOfType<FoodAltarController>().CurrentFood, 10, 17);
 		Assert.Equal(RankStar.Two, UnityEngine.Object.FindObjectOfType<VictoryScreenController>().starRating);
