@@ -34,6 +34,11 @@ public class NetworkWaveIndicatorHandler : MonoBehaviour
 	void OnEnable ()
 	{
 		Messenger.AddListener("EventNetworkWaveStarted", this.OnNetworkWaveStarted);
+		if (listenerAdded)
+		{
+			Messenger<GameObject>.RemoveListener(NetworkWaveIndicatorController.EventNetworkWaveIndicatorInstantiated, this.OnWaveIndicatorInstantiated);
+			Messenger<GameObject>.AddListener(NetworkWaveIndicatorController.EventNetworkWaveIndicatorInstantiated, this.OnWaveIndicatorInstantiated);
+		}
 	}
 
 	void OnDisable()
