@@ -92,8 +92,10 @@ public class ItemHudController : MonoBehaviour {
 	void OnEnable(){
 		// On the first enable Start has not yet found the game controller, so data is refreshed
 		// from Start instead.
-		if(gameController != null)
+		if(gameController != null){
 			UpdateData();
+			cooldownProgressAnimator.AnimationCompleted += OnAnimationCompleted;
+		}
 
 		Messenger.AddListener("EventItemStatusUpdated", UpdateData);
 		Messenger.AddListener("EventItemShopClicked", OnFoodAltarClicked);
