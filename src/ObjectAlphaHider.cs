@@ -7,6 +7,7 @@ using UnityEngine;
 public class ObjectAlphaHider : MonoBehaviour {
 	
 	public string[] listen;
+	private int hiddenCount = 0;
 	
 	// Use this for initialization
 	void Start () {
@@ -80,6 +81,7 @@ public class ObjectAlphaHider : MonoBehaviour {
 		// A name repeated in the listen array triggers Hide once per match.
 		foreach(string listensTo in listen) {
 			if(uiName.Equals(listensTo)) {
+				hiddenCount++;
 				Hide(gameObject);
 			}
 		}
@@ -87,8 +89,12 @@ public class ObjectAlphaHider : MonoBehaviour {
 	
 	void OnUIPopupRemoved (string uiName) {
 		foreach(string listensTo in listen) {
-			if(uiName.Equals(listensTo)) {
-				Show(gameObject);
+			if(uiName.Equals(listensTo) && hiddenCount > 0) {
+				hiddenCount--;
+				// Shows again only once no listened popup that hid it is still open.
+				if(hiddenCount == 0) {
+					Show(gameObject);
+				}
 			}
 		}
 	}
