@@ -298,8 +298,9 @@ public class WaveIndicatorHandler : MonoBehaviour
         }
 
         // add wave indicator
-        GameObject waypoint1 = GetWaypoint(1, waveData.First().PathNumber);
-        GameObject waypoint2 = GetWaypoint(2, waveData.First().PathNumber);
+        GameObject path = GetPath(waveData.First().PathNumber);
+        GameObject waypoint1 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(1);
+        GameObject waypoint2 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(2);
         // The indicator sits 30 units along the line from waypoint 1 toward waypoint 2. Its z of
         // -33 is fixed and does not come from the path.
         var position = Vector2DHelper.PointInLine(waypoint1.transform.position, waypoint2.transform.position, 30.0f);
@@ -412,8 +413,9 @@ public class WaveIndicatorHandler : MonoBehaviour
         GameObject waveInfoPopupInstance = waveIndicatorData.waveInfoPopupInstance;
 
         // position wave info pop up on the path, just after the wave indicator
-        GameObject waypoint1 = GetWaypoint(1, waveIndicatorData.waveData.First().PathNumber);
-        GameObject waypoint2 = GetWaypoint(2, waveIndicatorData.waveData.First().PathNumber);
+        GameObject path = GetPath(waveIndicatorData.waveData.First().PathNumber);
+        GameObject waypoint1 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(1);
+        GameObject waypoint2 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(2);
         
         // The popup sits further along the path than the indicator: 150 units on vertical paths
         // and 180 on horizontal or diagonal ones. A direction within 0.1 of an axis counts as that
@@ -538,8 +540,8 @@ public class WaveIndicatorHandler : MonoBehaviour
         HideWaveIndicator();
     }
 
-    // This returns the waypoint for the given waypoint number and path number
-    GameObject GetWaypoint(int waypointNumber, int pathNumber)
+    // This returns the path for the given path number
+    GameObject GetPath(int pathNumber)
     {
         if (pathsParent == null)
         {
@@ -557,7 +559,7 @@ public class WaveIndicatorHandler : MonoBehaviour
             pathInstance = pathsParent.transform.Find("Path" + pathNumber).gameObject;
         }
 
-        return pathInstance.GetComponent<WaypointTrafficSystem>().GetWaypoint(waypointNumber);
+        return pathInstance;
     }
 
     // This converts the position given to a position in the UI (2D)
