@@ -28,8 +28,8 @@ public class CheatUnlockAllCavesController : MonoBehaviour {
             
             foreach (Cave cave in caves)
             {
-                bool isLocked = this.gameController.LevelManager.IsCaveUnlock(cave.CaveKey);
-                if (!isLocked)
+                bool isUnlocked = this.gameController.LevelManager.IsCaveUnlock(cave.CaveKey);
+                if (!isUnlocked)
                 {
                     this.gameController.LevelManager.UnlockCave(cave.CaveKey);
                 }
