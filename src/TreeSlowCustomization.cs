@@ -45,12 +45,12 @@ public class TreeSlowCustomization : MapObjectCustomization
         }
         trigger.AddDetectTags(mapObjectData.affectedTags);
 
-        TreeSlowEffectPlacer tarSlowEffectPlacer = tree.AddComponent<TreeSlowEffectPlacer>();
-        tarSlowEffectPlacer.slow = effectData.SpeedModifier;
-        tarSlowEffectPlacer.slowStack = effectData.SpeedModifierStack;
-        tarSlowEffectPlacer.modifierType = Modifier.ModifierType.Multiplicative;
+        TreeSlowEffectPlacer treeSlowEffectPlacer = tree.AddComponent<TreeSlowEffectPlacer>();
+        treeSlowEffectPlacer.slow = effectData.SpeedModifier;
+        treeSlowEffectPlacer.slowStack = effectData.SpeedModifierStack;
+        treeSlowEffectPlacer.modifierType = Modifier.ModifierType.Multiplicative;
         // The trigger may also report burn tags, so the placer filters units with this list.
-        tarSlowEffectPlacer.detectTags = mapObjectData.affectedTags;
+        treeSlowEffectPlacer.detectTags = mapObjectData.affectedTags;
     }
 
     private void CustomizeTrees(List<GameObject> trees, InteractableMapObject mapObjectData, MapObjectEffect effectData)
