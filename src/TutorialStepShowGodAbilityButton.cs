@@ -105,10 +105,10 @@ public class TutorialStepShowGodAbilityButton : TutorialStepBase
 
 	void StartPulse ()
 	{
-		GodAbilityButtonsManager gameController = FindObjectOfType(typeof(GodAbilityButtonsManager)) as GodAbilityButtonsManager;
+		GodAbilityButtonsManager buttonsManager = FindObjectOfType(typeof(GodAbilityButtonsManager)) as GodAbilityButtonsManager;
 
-		for (int i = 0; i < gameController.buttons.Length; i++) {
-			GodAbilityButtonController button = gameController.buttons[i];
+		for (int i = 0; i < buttonsManager.buttons.Length; i++) {
+			GodAbilityButtonController button = buttonsManager.buttons[i];
 			if (button.isUnlocked) {
 				button.Pulse = true;
 				// Every unlocked button moves the single hand pointer, so it ends up 13 units
@@ -202,10 +202,10 @@ public class TutorialStepShowGodAbilityButton : TutorialStepBase
 
 	void OnGodAbilitySelected (string godAbilityKey)
 	{
-		GodAbilityButtonsManager gameController = FindObjectOfType(typeof(GodAbilityButtonsManager)) as GodAbilityButtonsManager;
+		GodAbilityButtonsManager buttonsManager = FindObjectOfType(typeof(GodAbilityButtonsManager)) as GodAbilityButtonsManager;
 		
-		for (int i = 0; i < gameController.buttons.Length; i++) {
-			GodAbilityButtonController button = gameController.buttons[i];
+		for (int i = 0; i < buttonsManager.buttons.Length; i++) {
+			GodAbilityButtonController button = buttonsManager.buttons[i];
 			if (button.isUnlocked) {
 				button.Pulse = false;
 			}
