@@ -49,13 +49,13 @@ public class TutorialStepCaveInfoPopupController : MonoBehaviour {
 
     private void PauseGame()
     {
-        var gameController = GetComponent<PauseController>();
-        gameController.Pause();
+        var pauseController = GetComponent<PauseController>();
+        pauseController.Pause();
     }
 
     private void ResumeGame()
     {
-        var gameController = GetComponent<PauseController>();
-        gameController.Resume();
+        var pauseController = GetComponent<PauseController>();
+        pauseController.Resume();
     }
 }
