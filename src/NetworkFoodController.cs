@@ -86,8 +86,8 @@ public class NetworkFoodController : MonoBehaviour
     [RPC]
     void ReceiveDataUpdate(string serializedFoodInfo)
     {
-        FoodInfo orcData = DataSerializer.DeserializeData<FoodInfo>(serializedFoodInfo) as FoodInfo;
-		foodController.FoodInfo = orcData;
+        FoodInfo foodInfo = DataSerializer.DeserializeData<FoodInfo>(serializedFoodInfo) as FoodInfo;
+		foodController.FoodInfo = foodInfo;
     }
 
     [RPC]
