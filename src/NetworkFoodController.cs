@@ -93,11 +93,11 @@ public class NetworkFoodController : MonoBehaviour
     [RPC]
     void ReceiveTransformUpdate(NetworkViewID viewId, Vector3 position, Vector3 localPosition)
     {
-        var sync = NetworkView.Find(viewId);
-        var spawningPosition = sync.gameObject;
+        var altarView = NetworkView.Find(viewId);
+        var altar = altarView.gameObject;
         // The receiving peer puts the piece under its own altar's foodParent and then applies the
         // sender's positions.
-        transform.parent = spawningPosition.GetComponent<FoodAltarController>().foodParent.transform;
+        transform.parent = altar.GetComponent<FoodAltarController>().foodParent.transform;
         transform.position = position;
         transform.localPosition = localPosition;
     }
