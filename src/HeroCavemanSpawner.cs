@@ -29,29 +29,29 @@ public class HeroCavemanSpawner : MonoBehaviour {
 		// Stays empty when no entry matches the hero key, and only the first match is used when
 		// several share a key.
 		string heroPrefabName = string.Empty;
-		IEnumerable<HeroPrefabName> hero = heroList.Where(hp => hp.key.Equals(data.HeroKey));
-		if (hero.Count() > 0) {
-			heroPrefabName = hero.First().prefabName;
+		IEnumerable<HeroPrefabName> matchingPrefabNames = heroList.Where(hp => hp.key.Equals(data.HeroKey));
+		if (matchingPrefabNames.Count() > 0) {
+			heroPrefabName = matchingPrefabNames.First().prefabName;
 		}
 		
 		var prefab = Resources.Load(heroPrefabName) as GameObject;
-		GameObject hs = null;
+		GameObject hero = null;
 
 		// Offline play instantiates locally; otherwise Network.Instantiate with group 0 spawns the
 		// hero on every connected peer.
 		if (Network.peerType == NetworkPeerType.Disconnected) {
-			hs = Instantiate (prefab, position, Quaternion.identity) as GameObject;
+			hero = Instantiate (prefab, position, Quaternion.identity) as GameObject;
 		} else {
-			hs = Network.Instantiate (prefab, position, Quaternion.identity, 0) as GameObject;
+			hero = Network.Instantiate (prefab, position, Quaternion.identity, 0) as GameObject;
 		}
 
-		hs.GetComponent<HeroStateController> ().UpdateHeroData (data);
-		hs.GetComponent<HeroStateController> ().HeroID = heroID;
+		hero.GetComponent<HeroStateController> ().UpdateHeroData (data);
+		hero.GetComponent<HeroStateController> ().HeroID = heroID;
 		// IDs start at 0 and rise by one per spawn from this spawner, so Add never meets a
 		// duplicate key here.
-		spawnedHeroes.Add (heroID, hs);
+		spawnedHeroes.Add (heroID, hero);
 		heroID++;
-		return hs;
+		return hero;
 	}
 
 	/// <summary>
