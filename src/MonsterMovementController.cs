@@ -188,25 +188,25 @@ public class MonsterMovementController : MonoBehaviour {
 	/// </summary>
 	public Vector3 MoveTowards_XY( Vector3 current , Vector3 target, float maxDistanceDelta )
 	{
-		Vector3 a = target;
-		a.x = a.x - current.x;
-		a.y = a.y - current.y;
-		a.z = current.z ;
+		Vector3 offset = target;
+		offset.x = offset.x - current.x;
+		offset.y = offset.y - current.y;
+		offset.z = current.z ;
 
 		Vector3 ret;
 
-		float num = (a.x * a.x) + (a.y * a.y);
-		if (((num == 0f) || (num <= (maxDistanceDelta * maxDistanceDelta)))) 
+		float sqrDistance = (offset.x * offset.x) + (offset.y * offset.y);
+		if (((sqrDistance == 0f) || (sqrDistance <= (maxDistanceDelta * maxDistanceDelta)))) 
 		{
 			ret = target;
 			ret.z = current.z;
 			return ret;
 		}
 
-		float num2 = (float) Mathf.Sqrt(num);
-		float num3 = num2 / maxDistanceDelta;
-		ret.x = current.x + (a.x / num3);
-		ret.y = current.y + (a.y / num3);
+		float distance = (float) Mathf.Sqrt(sqrDistance);
+		float stepsToTarget = distance / maxDistanceDelta;
+		ret.x = current.x + (offset.x / stepsToTarget);
+		ret.y = current.y + (offset.y / stepsToTarget);
 		ret.z = current.z;
 
 		return ret;
