@@ -65,9 +65,9 @@ public class SpriteDiffuser:MonoBehaviour
 			}
 			// The collection is taken to hold its normal materials in the first half and dimmed
 			// copies in the second. Example: 4 materials, current index 1 gives 1 + 2 = 3.
-			int diffusedMat = materialsList.IndexOf(sprite.GetComponent<Renderer>().sharedMaterial) + materialsList.Count / 2;
-			if (diffusedMat < materialsList.Count) {
-				sprite.GetComponent<Renderer>().sharedMaterial = sprite.Collection.materials[diffusedMat];
+			int diffusedMaterialIndex = materialsList.IndexOf(sprite.GetComponent<Renderer>().sharedMaterial) + materialsList.Count / 2;
+			if (diffusedMaterialIndex < materialsList.Count) {
+				sprite.GetComponent<Renderer>().sharedMaterial = sprite.Collection.materials[diffusedMaterialIndex];
 			}else {
 				DLogger.Log(string.Format("[{0}] Failed to change material. The sprite collection only has {1} material.", typeof(SpriteDiffuser).ToString(), sprite.Collection.materials.Length));
 			}
