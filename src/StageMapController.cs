@@ -249,9 +249,9 @@ public class StageMapController : MonoBehaviour
 
 	private GameObject CreateStageMarker(Vector3 location, StageInfo stageInfo) 
 	{
-		GameObject markerPrefab = Instantiate(stageMarkerPrefab, location, Quaternion.identity) as GameObject;
-		markerPrefab.transform.parent = stageMarkerHolder.transform;
-		StageMarkerController marker = markerPrefab.GetComponent<StageMarkerController>();
+		GameObject markerObject = Instantiate(stageMarkerPrefab, location, Quaternion.identity) as GameObject;
+		markerObject.transform.parent = stageMarkerHolder.transform;
+		StageMarkerController marker = markerObject.GetComponent<StageMarkerController>();
 		marker.stageInfo = stageInfo;
 		marker.OnMarkerClicked = OnStageMarkerSelected;
 		switch(stageInfo.State)
@@ -273,7 +273,7 @@ public class StageMapController : MonoBehaviour
 			marker.SetCleared();
 			break;
 		}
-		return markerPrefab;
+		return markerObject;
 	}
 
 	private void PlayBattleCry()
@@ -287,9 +287,9 @@ public class StageMapController : MonoBehaviour
 
 	private void AddConnector(LevelMapStage start, LevelMapStage end, StageInfo stageInfo, bool animated) 
 	{
-		GameObject connectorPrefab = Instantiate(stageMarkerConnectorPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-		connectorPrefab.transform.parent = stageMarkerConnectorHolder.transform;
-		StageMarkerConnector connector = connectorPrefab.GetComponent<StageMarkerConnector>();
+		GameObject connectorObject = Instantiate(stageMarkerConnectorPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		connectorObject.transform.parent = stageMarkerConnectorHolder.transform;
+		StageMarkerConnector connector = connectorObject.GetComponent<StageMarkerConnector>();
 		connector.stageInfo = stageInfo;
 		if (stageInfo != null)
 		{
