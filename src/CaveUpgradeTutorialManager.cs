@@ -154,8 +154,8 @@ public class CaveUpgradeTutorialManager : MonoBehaviour
         // counter indexes flowerUpgradePrefabNames; the walkthrough uses two entries, so the list
         // needs at least two.
         var prefab = Resources.Load(flowerUpgradePrefabNames[counter]) as GameObject;
-        var newPrefab = (GameObject)GameObject.Instantiate(prefab);
-        var flowerAlert = newPrefab.GetComponent<CaveUpgradeFlowerAlertController>();
+        var flowerAlertObject = (GameObject)GameObject.Instantiate(prefab);
+        var flowerAlert = flowerAlertObject.GetComponent<CaveUpgradeFlowerAlertController>();
         flowerAlert.OnAlertMoveUpComplete += OnAlertMoveUpComplete;
         flowerAlert.OnAlertMoveDownComplete += OnAlertMoveDownComplete;
         flowerAlert.OnAlertButtonPressed += OnButtonPressed;        
@@ -267,10 +267,10 @@ public class CaveUpgradeTutorialManager : MonoBehaviour
         if(counter < 2)
         {
             var prefab = Resources.Load(flowerUpgradePrefabNames[counter]) as GameObject;
-            var newPrefab = (GameObject)GameObject.Instantiate(prefab);
+            var flowerAlertObject = (GameObject)GameObject.Instantiate(prefab);
             var alertBox = alert.transform.position;
-            newPrefab.transform.position = alertBox;
-            var flowerAlert = newPrefab.GetComponent<CaveUpgradeFlowerAlertController>();
+            flowerAlertObject.transform.position = alertBox;
+            var flowerAlert = flowerAlertObject.GetComponent<CaveUpgradeFlowerAlertController>();
             flowerAlert.OnAlertMoveUpComplete += OnAlertMoveUpComplete;
             flowerAlert.OnAlertMoveDownComplete += OnAlertMoveDownComplete;
             flowerAlert.OnAlertButtonPressed += OnButtonPressed;        
