@@ -202,8 +202,8 @@ public class SplashScreenController : MonoBehaviour
 			Singleton<SoundStatus>.Instance.BgmMute = true;
 			if(Singleton<SoundStatus>.Instance.SfxOn)
 			{
-				PersistingSoundScript audioGameObject = (PersistingSoundScript) Instantiate(persistingSoundPrefab);
-				audioGameObject.audioClip = toBattleSound;
+				PersistingSoundScript persistingSound = (PersistingSoundScript) Instantiate(persistingSoundPrefab);
+				persistingSound.audioClip = toBattleSound;
 			}
 		}
 		Hide();
