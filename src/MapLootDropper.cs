@@ -228,8 +228,8 @@ public class MapLootDropper : MonoBehaviour {
 			lootScript.PauseExpiration(pauseLootExpiration);
 			lootScript.GameController = gameController;
             
-            BezierCurve newLootRect = newLoot.GetComponent<BezierCurve>();
-            newLootRect.WorldRect = worldBounds;
+            BezierCurve lootCurve = newLoot.GetComponent<BezierCurve>();
+            lootCurve.WorldRect = worldBounds;
 			
 			if(enableMagnet) lootScript.TurnMagnetOn();
 			
