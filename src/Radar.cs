@@ -75,37 +75,37 @@ public class Radar : MonoBehaviour
 		{
 			return;
 		}
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> found = new List<GameObject>();
 		// First selects colliders by radius, then keeps only those whose bounds overlap the
 		// sphere's bounds.
-		Collider[] array = Physics.OverlapSphere(this.sphereCollider.bounds.center, this.Radius);
-		foreach (Collider collider in array)
+		Collider[] nearbyColliders = Physics.OverlapSphere(this.sphereCollider.bounds.center, this.Radius);
+		foreach (Collider collider in nearbyColliders)
 		{
 			if (this.sphereCollider.bounds.Intersects(collider.bounds))
 			{
 				for (int j = 0; j < this.detectTags.Length; j++)
 				{
-					string text = this.detectTags[j];
-					if (collider.CompareTag(text))
+					string tag = this.detectTags[j];
+					if (collider.CompareTag(tag))
 					{
-						list.Add(collider.gameObject);
+						found.Add(collider.gameObject);
 						// Each object is added once, even if several of its tags match.
 						break;
 					}
 				}
 			}
 		}
-		if (list.Count > 0)
+		if (found.Count > 0)
 		{
 			// When a batch listener is set, only the batch listener is called. Otherwise each
 			// object goes to OnObjectEnter one at a time.
 			if (this.OnFoundObjectsWithinRadius != null)
 			{
-				this.OnFoundObjectsWithinRadius(list);
+				this.OnFoundObjectsWithinRadius(found);
 			}
 			else
 			{
-				foreach (GameObject obj in list)
+				foreach (GameObject obj in found)
 				{
 					if (this.OnObjectEnter != null)
 					{
@@ -125,8 +125,8 @@ public class Radar : MonoBehaviour
 		// There is no break in this loop, so a tag listed twice fires the event twice.
 		for (int i = 0; i < this.detectTags.Length; i++)
 		{
-			string text = this.detectTags[i];
-			if (other.CompareTag(text) && this.OnObjectEnter != null)
+			string tag = this.detectTags[i];
+			if (other.CompareTag(tag) && this.OnObjectEnter != null)
 			{
 				this.OnObjectEnter(other.gameObject);
 			}
@@ -141,8 +141,8 @@ public class Radar : MonoBehaviour
 		}
 		for (int i = 0; i < this.detectTags.Length; i++)
 		{
-			string text = this.detectTags[i];
-			if (other.CompareTag(text) && this.OnObjectStay != null)
+			string tag = this.detectTags[i];
+			if (other.CompareTag(tag) && this.OnObjectStay != null)
 			{
 				this.OnObjectStay(other.gameObject);
 			}
@@ -157,8 +157,8 @@ public class Radar : MonoBehaviour
 		}
 		for (int i = 0; i < this.detectTags.Length; i++)
 		{
-			string text = this.detectTags[i];
-			if (other.CompareTag(text) && this.OnObjectExit != null)
+			string tag = this.detectTags[i];
+			if (other.CompareTag(tag) && this.OnObjectExit != null)
 			{
 				this.OnObjectExit(other.gameObject);
 			}
