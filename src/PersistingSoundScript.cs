@@ -16,9 +16,9 @@ public class PersistingSoundScript : MonoBehaviour
 	private void Start()
 	{
 		this.audioClipLength = this.audioClip.length;
-		AudioSource component = base.GetComponent<AudioSource>();
-		component.clip = this.audioClip;
-		component.Play();
+		AudioSource audioSource = base.GetComponent<AudioSource>();
+		audioSource.clip = this.audioClip;
+		audioSource.Play();
 		// Destroys itself once the clip's length in seconds has passed.
 		base.Invoke("ClipFinishedPlaying", this.audioClipLength);
 	}
