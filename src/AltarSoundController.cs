@@ -83,8 +83,8 @@ public class AltarSoundController : MonoBehaviour
 		{
 			return;
 		}
-		int num = UnityEngine.Random.Range(0, keys.Length);
-		string text = keys[num];
-		this.player.PlaySound(text, 1f, volumeLevel);
+		int index = UnityEngine.Random.Range(0, keys.Length);
+		string soundKey = keys[index];
+		this.player.PlaySound(soundKey, 1f, volumeLevel);
 	}
 }

@@ -60,8 +60,8 @@ public class CaveUISoundController : MonoBehaviour
 		{
 			return;
 		}
-		int num = UnityEngine.Random.Range(0, this.SellSoundKeys.Length);
-		string key = this.SellSoundKeys[num];
+		int index = UnityEngine.Random.Range(0, this.SellSoundKeys.Length);
+		string key = this.SellSoundKeys[index];
 		AudioClip sound = this.player.SoundHandler.GetSound(key);
 		AudioSource.PlayClipAtPoint(sound, base.transform.position);
 	}
@@ -92,8 +92,8 @@ public class CaveUISoundController : MonoBehaviour
 		{
 			return;
 		}
-		int num = UnityEngine.Random.Range(0, keys.Length);
-		string text = keys[num];
-		this.player.PlaySound(text, 1f, volumeLevel);
+		int index = UnityEngine.Random.Range(0, keys.Length);
+		string soundKey = keys[index];
+		this.player.PlaySound(soundKey, 1f, volumeLevel);
 	}
 }

@@ -62,8 +62,8 @@ public class MonsterSoundController : MonoBehaviour
 		}
 		float volumeLevel = 0.55f;
 		// The draw is 1 to 99, so 70 of the 99 values play a sound.
-		int num = UnityEngine.Random.Range(1, 100);
-		if (num <= this.attackSoundChance)
+		int roll = UnityEngine.Random.Range(1, 100);
+		if (roll <= this.attackSoundChance)
 		{
 			this.PlayRandomSound(this.AttackSoundKeys, this.RandomPitch(), volumeLevel);
 		}
@@ -90,8 +90,8 @@ public class MonsterSoundController : MonoBehaviour
 			return;
 		}
 		float volumeLevel = 0.8f;
-		int num = UnityEngine.Random.Range(0, this.DeathSoundKeys.Length);
-		string key = this.DeathSoundKeys[num];
+		int index = UnityEngine.Random.Range(0, this.DeathSoundKeys.Length);
+		string key = this.DeathSoundKeys[index];
 		AudioClip sound = this.player.SoundHandler.GetSound(key);
 		AudioSource.PlayClipAtPoint(sound, base.transform.position, volumeLevel);
 	}
@@ -128,16 +128,16 @@ public class MonsterSoundController : MonoBehaviour
 		{
 			return;
 		}
-		int num = UnityEngine.Random.Range(0, keys.Length);
-		string text = keys[num];
-		this.player.PlaySound(text, pitch, volumeLevel);
+		int index = UnityEngine.Random.Range(0, keys.Length);
+		string soundKey = keys[index];
+		this.player.PlaySound(soundKey, pitch, volumeLevel);
 	}
 
 	private float RandomPitch()
 	{
 		// Float draw between -6 and 6 percent. For example, 3 gives a pitch of 1.03 and -6 gives
 		// 0.94.
-		float num = (float)UnityEngine.Random.Range(this.pitchMinPercentage, this.pitchMaxPercentage);
-		return 1f + 1f * (num / 100f);
+		float percent = (float)UnityEngine.Random.Range(this.pitchMinPercentage, this.pitchMaxPercentage);
+		return 1f + 1f * (percent / 100f);
 	}
 }
