@@ -169,23 +169,23 @@ public class MapAssetMenuController : MonoBehaviour {
         mapPiecesMenuController.gameObject.SetActive(false);
     }
 
-    AssetObject[] SortAssetObjects(AssetObject[] mapObject)
+    AssetObject[] SortAssetObjects(AssetObject[] assets)
     {
         tk2dSpriteCollectionData collection = mapCollectionData.collection;
-        List<AssetObject> assetObjects = new List<AssetObject>(mapObject);
+        List<AssetObject> assetObjects = new List<AssetObject>(assets);
         // Sorts ascending by sprite half-height. Each comparison builds two temporary sprites only
         // to read their bounds, so the cost grows with the number of comparisons.
         assetObjects.Sort((firstObject, secondObject) => {
-            GameObject tempObject = new GameObject("obj1");
-            tk2dSprite firstSprite = tk2dSprite.AddComponent(tempObject, collection, collection.GetSpriteIdByName(firstObject.AssetName));
-            GameObject go_2 = new GameObject("obj2");
-            tk2dSprite secondSprite = tk2dSprite.AddComponent(go_2, collection, collection.GetSpriteIdByName(secondObject.AssetName));
+            GameObject firstSpriteObject = new GameObject("obj1");
+            tk2dSprite firstSprite = tk2dSprite.AddComponent(firstSpriteObject, collection, collection.GetSpriteIdByName(firstObject.AssetName));
+            GameObject secondSpriteObject = new GameObject("obj2");
+            tk2dSprite secondSprite = tk2dSprite.AddComponent(secondSpriteObject, collection, collection.GetSpriteIdByName(secondObject.AssetName));
 
             Vector2 firstExtends = firstSprite.GetBounds().extents;
             Vector2 secondExtends = secondSprite.GetBounds().extents;
 
-            Destroy(tempObject);
-            Destroy(go_2);
+            Destroy(firstSpriteObject);
+            Destroy(secondSpriteObject);
 
             return firstExtends.y.CompareTo(secondExtends.y);
         });
