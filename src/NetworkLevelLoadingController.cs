@@ -63,10 +63,10 @@ public class NetworkLevelLoadingController : MonoBehaviour
 	
 		// There is no reason to send any more data over the network on the default channel,
 		// because we are about to load the level, thus all those objects will get deleted anyway!
-		Network.SetSendingEnabled( 0, false );
+		Network.SetSendingEnabled( gamePlayDataNetworkGroup, false );
 	
 		// Disable all sending on the level loading channel as well
-		Network.SetSendingEnabled( 1, false );
+		Network.SetSendingEnabled( levelLoadingDataNetworkGroup, false );
 		
 		// Stop receiving because objects will be removed anyway
 		// We want to stop in the same frame the other clients get out of the other room into the fade room
@@ -87,8 +87,8 @@ public class NetworkLevelLoadingController : MonoBehaviour
 		}
 		else
 		{
-			Network.SetSendingEnabled( 0, true );
-			Network.SetSendingEnabled( 1, true );
+			Network.SetSendingEnabled( gamePlayDataNetworkGroup, true );
+			Network.SetSendingEnabled( levelLoadingDataNetworkGroup, true );
 			// Resumes receiving only after a frame ends, so objects in the new scene have started
 			// first.
 			yield return new WaitForEndOfFrame();
