@@ -49,7 +49,7 @@ public class AbilitiesRPC : MonoBehaviour {
 		
 		string itemAbilityKey = PacketReader.ReadString();
 		string itemAbilityStatusString = PacketReader.ReadString();
-		ItemAbilityStatus status = DataSerializer.DeserializeData<ItemAbilityStatus>(itemAbilityStatusString) as ItemAbilityStatus;
+		ItemAbilityStatus status = DataSerializer.DeserializeData<ItemAbilityStatus>(itemAbilityStatusString);
 		Vector3 location = PacketReader.ReadVector3();
 		
 		if(OnItemAbilityCastReceived != null) {

@@ -86,7 +86,7 @@ public class NetworkFoodController : MonoBehaviour
     [RPC]
     void ReceiveDataUpdate(string serializedFoodInfo)
     {
-        FoodInfo foodInfo = DataSerializer.DeserializeData<FoodInfo>(serializedFoodInfo) as FoodInfo;
+        FoodInfo foodInfo = DataSerializer.DeserializeData<FoodInfo>(serializedFoodInfo);
 		foodController.FoodInfo = foodInfo;
     }
 

@@ -196,7 +196,7 @@ public class NetworkLootController : MonoBehaviour
 	private void ReceiveLootDataUpdate(string serializedLootData)
 	{
 		// The payload must have been produced by DataSerializer.SerializeData for a Loot.
-		var lootData = DataSerializer.DeserializeData<Loot>(serializedLootData) as Loot;
+		var lootData = DataSerializer.DeserializeData<Loot>(serializedLootData);
 		lootController.LootData = lootData;
 	}
 	

@@ -94,7 +94,7 @@ public class NetworkLootsController : MonoBehaviour
 	[RPC]
 	private void ReceiveOnLootDataUpdated(string serializedLootData)
 	{
-		var lootData = DataSerializer.DeserializeData<Loot>(serializedLootData) as Loot;
+		var lootData = DataSerializer.DeserializeData<Loot>(serializedLootData);
 		lootController.LootData = lootData;
 	}
 	

@@ -419,7 +419,7 @@ public class NetworkMonsterController : MonoBehaviour
 	{
 		PacketReader.ReadPacket(packet);
 		string serialized = PacketReader.ReadString();
-		UnitEffect data = DataSerializer.DeserializeData<UnitEffect>(serialized) as UnitEffect;
+		UnitEffect data = DataSerializer.DeserializeData<UnitEffect>(serialized);
 		debuffHandler.AddMudSlowDebuff(data);
 	}
     

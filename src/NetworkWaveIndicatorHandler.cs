@@ -99,7 +99,7 @@ public class NetworkWaveIndicatorHandler : MonoBehaviour
 	[RPC]
 	void ReceiveShowWaveIndicatorCall(string serializedWaveData)
 	{
-		Wave waveData = DataSerializer.DeserializeData<Wave>(serializedWaveData) as Wave;
+		Wave waveData = DataSerializer.DeserializeData<Wave>(serializedWaveData);
 	}
 
 	[RPC]

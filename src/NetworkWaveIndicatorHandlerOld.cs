@@ -99,7 +99,7 @@ public class NetworkWaveIndicatorHandlerOld : MonoBehaviour {
 	[RPC]
 	void ReceiveWaveDataUpdate (string serializedData)
 	{
-		Wave waveData = DataSerializer.DeserializeData<Wave>(serializedData) as Wave;
+		Wave waveData = DataSerializer.DeserializeData<Wave>(serializedData);
 		waveIndicatorHandler.UpdateWaveData(waveData);
 	}
 
