@@ -67,7 +67,7 @@ public class BoneBarricadesHandler : MonoBehaviour
 					// add the network barricade controller
 					NetworkBoneBarricadeController networkController = currentBarricade.AddComponent<NetworkBoneBarricadeController>();
 					networkController.barricadeController = controller;
-					NetworkView view = currentBarricade.AddComponent<NetworkView>() as NetworkView;
+					NetworkView view = currentBarricade.AddComponent<NetworkView>();
 					view.observed = null;
 					view.stateSynchronization = NetworkStateSynchronization.Off;
 				}

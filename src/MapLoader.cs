@@ -478,7 +478,7 @@ public class MapLoader:MonoBehaviour
 		newPath.transform.parent = pathObjectsHolder.transform;
 		
 		// Attach the Waypoint Traffic Script to the object
-		WaypointTrafficSystem wayPointTrafficSystem = newPath.AddComponent<WaypointTrafficSystem>() as WaypointTrafficSystem;
+		WaypointTrafficSystem wayPointTrafficSystem = newPath.AddComponent<WaypointTrafficSystem>();
 		wayPointTrafficSystem.wayPointColliderPrefab = waypointColliderPrefab;
 		// The path size is a square whose side is the map's path width.
 		wayPointTrafficSystem.PathSize = new Rect(0.0f, 0.0f, currentMap.PathWidth, currentMap.PathWidth);
@@ -504,7 +504,7 @@ public class MapLoader:MonoBehaviour
 		}
 		
 		GameObject newWaypoint = new GameObject(waypointName);
-		ZOrdering zOrdering = newWaypoint.AddComponent<ZOrdering>() as ZOrdering;
+		ZOrdering zOrdering = newWaypoint.AddComponent<ZOrdering>();
 		zOrdering.DynamicZOrder = false;
 		// Z is left at 0 on purpose; waypoint height in the layout is ignored.
 		Vector3 position = Vector3.zero;
@@ -513,7 +513,7 @@ public class MapLoader:MonoBehaviour
 		newWaypoint.transform.position = position;
 		
 		newWaypoint.transform.parent = parentTransform;
-		WaypointID id = newWaypoint.AddComponent<WaypointID>() as WaypointID;
+		WaypointID id = newWaypoint.AddComponent<WaypointID>();
 		id.pathNumber = pathNumber;
 		id.waypointNumber = numberOfChildren;
 	}
