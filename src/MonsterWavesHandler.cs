@@ -310,7 +310,7 @@ public class MonsterWavesHandler : MonoBehaviour {
         } else {
             endedWaves[waveData.WaveId]++;
         }
-        int waveCount = (loadedWaves[waveData.WaveId] as List<GameObject>).Count;
+        int waveCount = loadedWaves[waveData.WaveId].Count;
 
         // Fires per WaveId, when all of that group's sub-waves have ended.
         if (endedWaves[waveData.WaveId] == waveCount) {
@@ -324,7 +324,7 @@ public class MonsterWavesHandler : MonoBehaviour {
         } else {
             clearedWaves[waveData.WaveId]++;
         }
-        int waveCount = (loadedWaves[waveData.WaveId] as List<GameObject>).Count;
+        int waveCount = loadedWaves[waveData.WaveId].Count;
 
         // Broadcast wave cleared event if all sub-waves in a wave has been cleared
         if (clearedWaves[waveData.WaveId] == waveCount) {
@@ -420,6 +420,6 @@ public class MonsterWavesHandler : MonoBehaviour {
 
         List<int> allWaveIds = loadedWaves.Keys.ToList();
         int currWaveId = allWaveIds[waveCounter];
-        return loadedWaves[currWaveId] as List<GameObject>;
+        return loadedWaves[currWaveId];
     }
 }
