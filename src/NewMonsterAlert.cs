@@ -61,7 +61,7 @@ public class NewMonsterAlert : MonoBehaviour
         Messenger.AddListener("EventTutorialGamePause", new Callback(OnTutorialGamePause));
         Messenger.AddListener("EventTutorialGameResume", new Callback(OnTutorialGameResume));
 
-        itemHudController = (ItemHudController) FindObjectOfType<ItemHudController>();
+        itemHudController = FindObjectOfType<ItemHudController>();
         if(itemHudController != null)
         {
             // The icon hides while the item HUD slider is out.

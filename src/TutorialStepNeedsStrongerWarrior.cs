@@ -43,7 +43,7 @@ public class TutorialStepNeedsStrongerWarrior: TutorialStepBase {
 
     // Requires an object tagged "Slots" whose children each carry a CaveSlotController. If no
     // child has id 1, buildableSlot stays null.
-    GameObject slotsObject = GameObject.FindGameObjectWithTag ("Slots") as GameObject;
+    GameObject slotsObject = GameObject.FindGameObjectWithTag ("Slots");
 
     for (int i = 0; i < slotsObject.transform.childCount; i++) {
       GameObject slotNode = slotsObject.transform.GetChild (i).gameObject;
