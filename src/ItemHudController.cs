@@ -248,7 +248,7 @@ public class ItemHudController : MonoBehaviour {
 			var level = gameController.itemAbilityHandler.user.GetItemAbilityStatus(itemKey).level;
 			var cooldown = gameController.itemAbilityHandler.config.GetAbilityUpgrade(itemKey, level).Cooldown;
 			// The remaining cooldown counter is in the same units as the configured cooldown.
-			var cdCounter = (float)gameController.itemAbilityHandler.itemCooldownDictionary[itemKey];
+			var cdCounter = gameController.itemAbilityHandler.itemCooldownDictionary[itemKey];
 
 			// The clip is read as 100 frames, one per percent: cooldown 10 and counter 4 give rate
 			// 10, start frame 60 and 10 fps, so it ends as the cooldown does.

@@ -203,7 +203,7 @@ public class MonsterMovementController : MonoBehaviour {
 			return ret;
 		}
 
-		float distance = (float) Mathf.Sqrt(sqrDistance);
+		float distance = Mathf.Sqrt(sqrDistance);
 		float stepsToTarget = distance / maxDistanceDelta;
 		ret.x = current.x + (offset.x / stepsToTarget);
 		ret.y = current.y + (offset.y / stepsToTarget);

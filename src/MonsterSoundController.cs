@@ -137,7 +137,7 @@ public class MonsterSoundController : MonoBehaviour
 	{
 		// Float draw between -6 and 6 percent. For example, 3 gives a pitch of 1.03 and -6 gives
 		// 0.94.
-		float percent = (float)UnityEngine.Random.Range(this.pitchMinPercentage, this.pitchMaxPercentage);
+		float percent = UnityEngine.Random.Range(this.pitchMinPercentage, this.pitchMaxPercentage);
 		return 1f + 1f * (percent / 100f);
 	}
 }
