@@ -80,7 +80,7 @@ public class NetworkGodAbilityController : MonoBehaviour {
 
 		didCastAbility = true;
 		
-		GetComponent<NetworkView>().SendPacket("ReceiveGodAbilityCast", RPCMode.All, (int)packetType, packet);
+		GetComponent<NetworkView>().SendPacket("ReceiveGodAbilityCast", RPCMode.All, packetType, packet);
 	}
 
 	[RPC]
