@@ -8,8 +8,7 @@ public class ReadText{
 
     public static string ReadTextFromFile(string filePath)
     {
-        string textFromFile = System.IO.File.ReadAllText(filePath);
-        return textFromFile;
+        return System.IO.File.ReadAllText(filePath);
     }
 
     public static void WriteTextFileTo(string filePath, string text)
