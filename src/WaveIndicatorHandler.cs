@@ -298,9 +298,9 @@ public class WaveIndicatorHandler : MonoBehaviour
         }
 
         // add wave indicator
-        GameObject path = GetPath(waveData.First().PathNumber);
-        GameObject waypoint1 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(1);
-        GameObject waypoint2 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(2);
+        WaypointTrafficSystem path = GetPath(waveData.First().PathNumber).GetComponent<WaypointTrafficSystem>();
+        GameObject waypoint1 = path.GetWaypoint(1);
+        GameObject waypoint2 = path.GetWaypoint(2);
         // The indicator sits 30 units along the line from waypoint 1 toward waypoint 2. Its z of
         // -33 is fixed and does not come from the path.
         var position = Vector2DHelper.PointInLine(waypoint1.transform.position, waypoint2.transform.position, 30.0f);
@@ -413,9 +413,9 @@ public class WaveIndicatorHandler : MonoBehaviour
         GameObject waveInfoPopupInstance = waveIndicatorData.waveInfoPopupInstance;
 
         // position wave info pop up on the path, just after the wave indicator
-        GameObject path = GetPath(waveIndicatorData.waveData.First().PathNumber);
-        GameObject waypoint1 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(1);
-        GameObject waypoint2 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(2);
+        WaypointTrafficSystem path = GetPath(waveIndicatorData.waveData.First().PathNumber).GetComponent<WaypointTrafficSystem>();
+        GameObject waypoint1 = path.GetWaypoint(1);
+        GameObject waypoint2 = path.GetWaypoint(2);
         
         // The popup sits further along the path than the indicator: 150 units on vertical paths
         // and 180 on horizontal or diagonal ones. A direction within 0.1 of an axis counts as that

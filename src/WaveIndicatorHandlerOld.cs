@@ -132,9 +132,9 @@ public class WaveIndicatorHandlerOld : MonoBehaviour
     /// </summary>
     public void ShowNextWaveInfoPopup(WaveIndicatorID waveIdentification, Action<WaveInfoPopupController> callback)
     {
-        GameObject path = GetPath(this.waveData.PathNumber);
-        GameObject waypoint1 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(1);
-        GameObject waypoint2 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(2);
+        WaypointTrafficSystem path = GetPath(this.waveData.PathNumber).GetComponent<WaypointTrafficSystem>();
+        GameObject waypoint1 = path.GetWaypoint(1);
+        GameObject waypoint2 = path.GetWaypoint(2);
 
         float lineAngle = 180f;
         // Two waypoints at the same spot give zero distance, so the direction below becomes NaN
@@ -197,9 +197,9 @@ public class WaveIndicatorHandlerOld : MonoBehaviour
     {
         this.WaveData = wave;
 
-        GameObject path = GetPath(this.waveData.PathNumber);
-        GameObject waypoint1 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(1);
-        GameObject waypoint2 = path.GetComponent<WaypointTrafficSystem>().GetWaypoint(2);
+        WaypointTrafficSystem path = GetPath(this.waveData.PathNumber).GetComponent<WaypointTrafficSystem>();
+        GameObject waypoint1 = path.GetWaypoint(1);
+        GameObject waypoint2 = path.GetWaypoint(2);
 
         // 30 is the angle passed to PointInLine, which sets the marker's offset from the first
         // waypoint.
