@@ -34,8 +34,8 @@ public class StoreTests : IDisposable
 		Game game = LevelMapTests.OpenMap("", "", "<Flowers>300</Flowers>");
 		Assert.Equal(300, Flowers());
 		Assert.Equal(0, StoreInventory.GetItemBalance("crafterHero"));
-		// The map's first save keeps them.
-		Assert.Contains("<Flowers>300</Flowers>", LevelMapTests.SaveFile(game, "<State>Unlocked</State>"));
+		// The map's first save keeps them (it is read once written past them, up to the element that follows).
+		Assert.Contains("<Flowers>300</Flowers>", LevelMapTests.SaveFile(game, "<RateMePopupOcurrence>"));
 	}
 
 	[Fact]
