@@ -43,13 +43,13 @@ public class BubblingEffect : MonoBehaviour {
             float toScale = BubbleLocationsAndScales [location];
 
             GameObject bubbleInstance = GetBubbleInstance();
-            bubbleInstance.transform.localPosition = location;
             // Only new instances have no parent; pooled ones are already under this object and
             // keep their sorting order.
             if (bubbleInstance.transform.parent == null) {
                 bubbleInstance.transform.parent = gameObject.transform;
                 bubbleInstance.GetComponent<tk2dSprite> ().SortingOrder = gameObject.GetComponent<tk2dSprite> ().SortingOrder;
             }
+            bubbleInstance.transform.localPosition = location;
             BubbleBurst burstInstance = bubbleInstance.GetComponent<BubbleBurst> ();
             burstInstance.Reset ();
             burstInstance.DidBurst = BubbleDidBurst;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -60,8 +61,13 @@ public class MapObjectsTests
 	[Fact]
 	public void EachMapObjectIsFittedByItsKind()
 	{
-		Game game = InStage6();
-		string screen = game.Do("run 2\nlook");
+		Game game = GameSceneTests.AtStagePopup(6);
+		// The tar's first bubbles, new instances, bubble on the tar pool too.
+		string firstBubbles = game.Do("tap Battle\nrun 2.5\nlook");
+		MatchCollection bubbles = Regex.Matches(firstBubbles, @"^TarBubble\(Clone\) \((\S+), (\S+)\)", RegexOptions.Multiline);
+		Assert.NotEmpty(bubbles);
+		Assert.All(bubbles, bubble => Assert.True(Math.Abs(float.Parse(bubble.Groups[1].Value) - 640) < 50 && Math.Abs(float.Parse(bubble.Groups[2].Value) - 400) < 50, bubble.Value));
+		string screen = game.Do("run 4.5\nlook");
 
 		Assert.Contains("cactus_a (340, 540) sprite=cactus_a-1", screen);
 		Assert.Contains("tree_b_trunk (400.6, 177.5) sprite=tree_b_trunk", screen);
