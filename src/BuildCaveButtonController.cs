@@ -7,9 +7,10 @@ using System;
 /// </summary>
 public class BuildCaveButtonController : MonoBehaviour {
 	private bool available = true;
+	private bool clickEnabled = true;
 	/// <summary>
-	/// Setting Available also re-enables or disables the click item, overriding any
-	/// EnableClick(false) made earlier.
+	/// Setting Available also enables or disables the click item, keeping any EnableClick(false)
+	/// made earlier.
 	/// </summary>
 	public bool Available { get { return available;}
 		set {
@@ -82,7 +83,7 @@ public class BuildCaveButtonController : MonoBehaviour {
 			priceBackground.spriteId = priceBackground.GetSpriteIdByName(priceBackgroundNotAvailableKey);
 			priceText.color = Color.gray;
 		}
-		button.enabled = available;
+		button.enabled = available && clickEnabled;
 		UpdatePriceIcon();
 	}
 
@@ -114,6 +115,7 @@ public class BuildCaveButtonController : MonoBehaviour {
 	/// are enabled for all buttons.
 	/// </summary>
 	public void EnableClick(bool enable) {
+		clickEnabled = enable;
 		if (available) {
 			button.enabled = enable;
 		}

@@ -31,6 +31,11 @@ public class CavesTests
 	public void BuildingACaveOnASlotPaysItsCostAndItsWarriorsCome()
 	{
 		Game game = GameSceneTests.InStage3();
+		// Flowers that come while a menu opens leave its buttons off until it has opened.
+		string opening = game.Do("touch 470 440\nrun 0.2\nnative DidReceiveCredits {\"creditType\":\"Hard\",\"credits\":\"50\"}\ntouch 470 460\nrun 1\nlook");
+		Assert.Contains("PebbleText (-440, 330) text=\"280\"", opening);
+		Assert.Contains("CaveIcon (470, 510) sprite=gruntCave_icon", opening);
+
 		string menu = game.Do(Slot2 + "look");
 		Assert.Equal(4, GameSceneTests.Count(menu, "CaveIcon"));
 		Assert.Contains("CaveIcon (470, 270) sprite=gruntCave_icon", menu);
