@@ -506,7 +506,7 @@ public class CavemanConfigXML
     /// Builds a new config table by table and publishes it to CurrentGameConfig only at the very
     /// end. Any faulty row logs its table, its 1-based row and the exception, then returns false
     /// while the previous config stays in place. The order of the blocks matters: CaveUpgrades must
-    /// come before Caves, WarriorUpgrades before Warriors, MonsterRatings before Monsters,
+    /// come before Caves, WarriorUpgrades and UnitExtraStats before Warriors, MonsterRatings before Monsters,
     /// StageWaves, StageCavesStatus and Maps before Stages, GodAbilityUpgrades before GodAbilities,
     /// and ItemAbilityUpgrades before ItemAbilities, because each later table reads the dictionary
     /// the earlier one filled.
@@ -759,6 +759,10 @@ public class CavemanConfigXML
                     // Each warrior must have at least one WarriorUpgrades row, otherwise the
                     // indexer throws and the load fails at this row.
                     warrior.WarriorUpgrades = gameConfig.WarriorUpgrades[warrior.WarriorKey].ToArray();
+                    if (gameConfig.ExtraStats != null && gameConfig.ExtraStats.ContainsKey(warrior.WarriorKey))
+                    {
+                        warrior.ExtraStats = gameConfig.ExtraStats[warrior.WarriorKey].ToArray();
+                    }
                     warriors.Add(warrior);
                 }
                 gameConfig.Warriors = warriors.ToArray();
