@@ -69,7 +69,7 @@ public class StandardPopup : MonoBehaviour {
 	}
 
 	void onOpenPopupCompleted () {
-		if (OnPopupClosed != null) OnPopupClosed();
+		if (OnPopupOpened != null) OnPopupOpened();
 	}
 
 	void onClosePopupCompleted () {
@@ -77,6 +77,6 @@ public class StandardPopup : MonoBehaviour {
 			Singleton<GameHandler>.Instance.PauseHandler.Resume(gameObject);
 		}
 
-		if (OnPopupOpened != null) OnPopupOpened();
+		if (OnPopupClosed != null) OnPopupClosed();
 	}
 }
