@@ -269,18 +269,14 @@ public class TutorialLevelTwoHandler : MonoBehaviour, ITutorialStepCallback
 		return result;
 	}
 
-    /// <summary>
-    /// The up and down callbacks broadcast the opposite event names; listeners on
-    /// EVENT_STEP_DOWN_ANIMATION_COMPLETED are woken by an up animation.
-    /// </summary>
     public void OnAnimationUpComplete(ITutorialStep step)
 	{
-        Messenger<ITutorialStep>.Broadcast("savethecave.event.tutorialmessages.step.down.animation.completed", step, MessengerMode.DONT_REQUIRE_LISTENER);
+        Messenger<ITutorialStep>.Broadcast("savethecave.event.tutorialmessages.step.up.animation.completed", step, MessengerMode.DONT_REQUIRE_LISTENER);
 	}
 	
 	public void OnAnimationDownComplete(ITutorialStep step)
 	{
-        Messenger<ITutorialStep>.Broadcast("savethecave.event.tutorialmessages.step.up.animation.completed", step, MessengerMode.DONT_REQUIRE_LISTENER);
+        Messenger<ITutorialStep>.Broadcast("savethecave.event.tutorialmessages.step.down.animation.completed", step, MessengerMode.DONT_REQUIRE_LISTENER);
 	}
 
 	/// <summary>
