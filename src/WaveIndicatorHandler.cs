@@ -136,9 +136,9 @@ public class WaveIndicatorHandler : MonoBehaviour
         // fetched only when the entry has none. GetWaveIndicatorInstance returns null when the
         // network peer type is neither Server nor Disconnected.
         GameObject waveIndicatorInstance = (waveIndicatorData.waveIndicatorInstance != null) ? waveIndicatorData.waveIndicatorInstance : GetWaveIndicatorInstance(spawnLocation);
-        waveIndicatorInstance.transform.position = spawnLocation;
         if (waveIndicatorInstance != null)
         {
+            waveIndicatorInstance.transform.position = spawnLocation;
             // save instance
             waveIndicatorData.waveIndicatorInstance = waveIndicatorInstance;
             // WaveIndicatorData is a struct, so the local copy must be written back into the
