@@ -166,10 +166,11 @@ public class HeroRockThrowController : UnityEngine.MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Counts overlapping rocks so that leaving one of two rocks does not disable throwing.
+	/// The detector reports the first rock and each rescan that finds one, and reports leaving once
+	/// none is left, so a rock sets the count to one rather than adding to it.
 	/// </summary>
 	void OnRockInVicinity(GameObject rock) {
-		rockEnterCount++;
+		rockEnterCount = 1;
 		
 		if (!targetAcquisition.enabled) {
 			if (radiusPreviewHandler != null) {
