@@ -398,7 +398,7 @@ public class StageMapController : MonoBehaviour
 				}
 				else if(activeStageId == 5)
 				{
-					GameHandler.Instance.LoadScene("Tutorialscene", true);
+					GameHandler.Instance.LoadScene("TutorialScene", true);
 				}
 				else
 				{

@@ -11,7 +11,6 @@ public static class TutorialRegistry
 {
 	public static void Register()
 	{
-		// StageMapController loads "Tutorialscene" for stage 5; scene names match case-insensitively.
 		Engine.RegisterScene("TutorialScene", TutorialScene.Build);
 		Engine.RegisterPrefab("HandPointer", TutorialHandPointerPrefab.Build);
 		Engine.RegisterPrefab("WowFactor", TutorialWowFactorPrefab.Build);

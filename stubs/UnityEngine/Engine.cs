@@ -552,8 +552,7 @@ namespace UnityEngine
 
 		internal static int SceneIndex(string name)
 		{
-			int index = sceneNames.IndexOf(name);
-			return index >= 0 ? index : sceneNames.FindIndex(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase));
+			return sceneNames.IndexOf(name);
 		}
 
 		internal static string SceneName(int index)
